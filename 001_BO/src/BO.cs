@@ -397,6 +397,7 @@ namespace BO
 
         #region Properties
         public string _URL_Name { get; set; }
+        public string _User_Id { get; set; }
 
 
         #endregion Properties

@@ -9,7 +9,6 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using BLL;
 using BO;
 using Newtonsoft.Json;
 
@@ -181,9 +180,9 @@ namespace ERP
                 bo._latitude = position.Latitude.ToString();
                 bo._longitude = position.Longitude.ToString();
             }
-            catch (Exception ex) { }
-            // On any failure the object comes back with empty coordinates rather than throwing, so
-            // callers must check the fields.
+            catch (Exception ex) { bo._longitude = "0"; }
+            // On any failure the object comes back with longitude "0" rather than throwing, the
+            // value callers check for "no fix".
             return bo;
         }
 
@@ -236,7 +235,7 @@ namespace ERP
                     bo._remark = bo_o._remark;
                 }
             }
-            catch (Exception ex) { }
+            catch (Exception ex) { bo._longitude = "0"; }
             return bo;
         }
 
@@ -294,7 +293,7 @@ namespace ERP
                     bo._premises = bo_o._premises;
                 }
             }
-            catch (Exception ex) { new MyMessageForm().Information_Message(_c, ex.Message); }
+            catch (Exception ex) { bo._longitude = "0"; new MyMessageForm().Information_Message(_c, ex.Message); }
             return bo;
         }
 

@@ -344,6 +344,7 @@ namespace ERP
                             _user_access_bo._pwd = et_password.Text.Trim();
                             DataBase _dbc = new DataBase();
                             _dbc.LT_User_Access_BO_CreateTable();
+                            _dbc.LT_User_Access_BO_Delete_All();
                             _dbc.LT_User_Access_BO_Insert(_user_access_bo);
                         }
                         catch (System.Exception) { }

@@ -9,7 +9,6 @@ using Android.Text;
 using Android.Text.Style;
 using Android.Views;
 using Android.Widget;
-using StringConstant;
 using System;
 
 

@@ -198,6 +198,8 @@ namespace ERP
                     // License No Update
                     _billing_bo._no_officer = _billing_bo._no_officer.ToString();
                     _billing_bo._purchase_token = token == null ? "" : token;
+                    _billing_bo._purchase_id = id == null ? "" : id;
+                    _billing_bo._purchase_state = state.ToString();
                     _billing_bo._option = "1";
 
                     // Set Server Database Update

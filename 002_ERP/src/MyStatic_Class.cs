@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ERP.DAL;
 using Android.App;
 using Android.Widget;
 using BO;

@@ -38,6 +38,10 @@ namespace ERP
 
         private void HandleEvents()
         {
+            FindViewById<Button>(Resource.Id.btn_help_company_info).Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Software_Company_Info_Activity)));
+            FindViewById<Button>(Resource.Id.btn_help_video).Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Video_Tutorial_Activity)));
+            FindViewById<Button>(Resource.Id.btn_help_agreement).Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Agrement_Activity)));
+            FindViewById<Button>(Resource.Id.btn_help_welcome).Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Welcome_Activity)));
         }
     }
 }

@@ -1,6 +1,5 @@
 using Android.Database;
 using BO;
-using ERP.DAL;
 using Android.Content;
 using Android.Provider;
 using Android.Net;

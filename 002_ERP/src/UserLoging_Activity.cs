@@ -9,7 +9,6 @@ using Newtonsoft.Json;
 using Plugin.Geolocator;
 using System;
 using System.Collections.Generic;
-using System.Json;
 using System.Linq;
 using System.Net;
 using System.Threading;
@@ -143,7 +142,7 @@ namespace ERP
 
         private void Imgv_com_info_Click(object sender, EventArgs e)
         {
-            Intent intent = new Intent(this, typeof(LT_Help_Activity));
+            Intent intent = new Intent(this, typeof(OR_Help_Activity));
             StartActivity(intent);
         }
 

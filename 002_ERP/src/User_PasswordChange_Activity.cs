@@ -1,5 +1,4 @@
 using System;
-using System.Json;
 
 using Android.App;
 using Android.OS;

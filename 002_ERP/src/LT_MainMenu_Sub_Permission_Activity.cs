@@ -1,0 +1,24 @@
+using System;
+using Android.App;
+using Android.Content.PM;
+using Android.OS;
+using Android.Widget;
+
+namespace ERP
+{
+    /// <summary>
+    /// Permission menu of the settings hub; its entries open the user search for each permission.
+    /// </summary>
+    [Activity(Label = "Tracker", ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize)]
+    public class LT_MainMenu_Sub_Permission_Activity : Activity
+    {
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            ActionBar.Hide();
+            base.OnCreate(savedInstanceState);
+            SetContentView(Resource.Layout.LT_MainMenu_Sub_Permission_Layout);
+            FindViewById<TextView>(Resource.Id.toptitle).Text = "PERMISSION";
+            new MyCommon_BLL().Set_Login_User_Image(FindViewById<ImageView>(Resource.Id.iv_user));
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using System;
+using Android.App;
+using Android.Content;
+using Android.Content.PM;
+using Android.OS;
+using Android.Widget;
+
+namespace ERP
+{
+    /// <summary>
+    /// The main menu after sign-in: one entry for each screen that is reached only from here.
+    /// </summary>
+    [Activity(Label = "Tracker", ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize)]
+    public class LT_MainMenu_Tracker_Activity : Activity
+    {
+        Button btn_settings;
+
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            ActionBar.Hide();
+            base.OnCreate(savedInstanceState);
+            SetContentView(Resource.Layout.LT_MainMenu_Tracker_Layout);
+            FindViews();
+            HandleEvents();
+        }
+
+        private void FindViews()
+        {
+            FindViewById<TextView>(Resource.Id.toptitle).Text = "MAIN MENU";
+            new MyCommon_BLL().Set_Login_User_Image(FindViewById<ImageView>(Resource.Id.iv_user));
+            btn_settings = FindViewById<Button>(Resource.Id.btn_menu_settings);
+        }
+
+        private void HandleEvents()
+        {
+            btn_settings.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_MainMenu_Sub_Settings_Activity)));
+        }
+    }
+}

@@ -73,12 +73,23 @@ namespace Device
             StandIn.Phone.Fix = new[] { 23.7808, 90.2792 };
             StandIn.Phone.NextPhoto = null;
             StandIn.Phone.NextPurchasePays = false;
+            phone.Launch();
+            return phone;
+        }
 
+        /// <summary>Closes the app (its services stop) and starts it again from the launcher, on the same phone.</summary>
+        public void Relaunch()
+        {
+            Apps.Reset();
+            Launch();
+        }
+
+        void Launch()
+        {
             var launcher = Apps.AppAssembly.GetTypes().First(t => t.GetCustomAttributes(typeof(ActivityAttribute), false)
                 .OfType<ActivityAttribute>().Any(a => a.MainLauncher));
             Apps.StartActivity(new Intent(Application.Context, launcher), null, -1);
-            phone.WaitIdle();
-            return phone;
+            WaitIdle();
         }
 
         static string AskFtp(string serverUrl)

@@ -43,13 +43,8 @@ namespace ERP.Tests
         /// <summary>The message of the newest dialog of the top screen.</summary>
         protected string Message() { return View<TextView>("lbl_message")?.Text; }
 
-        /// <summary>Closes the app and starts it again on the same data.</summary>
-        protected void Restart()
-        {
-            string dir = phone.DataDir;
-            phone.Dispose();
-            phone = Phone.Start(dir);
-        }
+        /// <summary>Closes the app and starts it again on the same phone.</summary>
+        protected void Restart() { phone.Relaunch(); }
 
         protected T Service<T>(Func<SQLite.SQLiteConnection, T> query)
         {

@@ -26,7 +26,6 @@ namespace Android.App
         public int Icon { get; set; }
         public bool NoHistory { get; set; }
         public ScreenOrientation ScreenOrientation { get; set; }
-        public SoftInput WindowSoftInputMode { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -65,7 +64,6 @@ namespace Android.App
         public string Title { get; set; }
         public LayoutInflater LayoutInflater => new LayoutInflater(this);
         public FragmentManager FragmentManager { get; }
-        public Window Window { get; } = new Window();
         /// <summary>The content view of the screen (null before SetContentView).</summary>
         public View ContentView => content;
         /// <summary>The dialogs of this window that are showing, oldest first.</summary>
@@ -131,27 +129,12 @@ namespace Android.App
         internal void AddDialog(Dialog d) { lock (dialogs) { dialogs.Remove(d); dialogs.Add(d); } }
     }
 
-    public class Window
-    {
-        public void SetSoftInputMode(SoftInput mode) { }
-        public void SetLayout(int width, int height) { }
-        public void AddFlags(WindowManagerFlags flags) { }
-    }
-
     public class Service : ContextWrapper
     {
         public virtual void OnCreate() { }
         public virtual StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId) { return StartCommandResult.Sticky; }
         public virtual void OnDestroy() { }
         public virtual IBinder OnBind(Intent intent) { return null; }
-        public void StopSelf()
-        {
-            Ui.Post(() =>
-            {
-                lock (Apps.Services) { if (!Apps.Services.Remove(GetType())) return; }
-                OnDestroy();
-            });
-        }
     }
 
     /// <summary>A window over the activity that owns it; visible state of the phone's top window.</summary>
@@ -163,9 +146,6 @@ namespace Android.App
         public string TitleText { get; protected set; }
         public string MessageText { get; protected set; }
         public bool IsShowing { get; private set; }
-        public Window Window { get; } = new Window();
-        public event EventHandler DismissEvent;
-        public event EventHandler CancelEvent;
 
         public Dialog(Context context) { this.context = context; }
         public Dialog(Context context, int themeResId) : this(context) { }
@@ -206,10 +186,9 @@ namespace Android.App
             {
                 if (!IsShowing) return;
                 IsShowing = false;
-                DismissEvent?.Invoke(this, EventArgs.Empty);
             });
         }
-        public void Cancel() { Ui.Post(() => CancelEvent?.Invoke(this, EventArgs.Empty)); Dismiss(); }
+        public void Cancel() { Dismiss(); }
     }
 
     public class DialogButton
@@ -312,7 +291,6 @@ namespace Android.App
             Activity = manager.Owner;
             Ui.Post(() => { dialog = OnCreateDialog(null); dialog?.Show(); });
         }
-        public void Dismiss() { dialog?.Dismiss(); }
     }
 
     public class FragmentManager

@@ -53,7 +53,7 @@ namespace Android.Runtime
 namespace Android.Content
 {
     [Flags]
-    public enum ActivityFlags { NewTask = 0x10000000, ClearTop = 0x04000000, ClearTask = 0x00008000, NoHistory = 0x40000000, GrantReadUriPermission = 1 }
+    public enum ActivityFlags { NewTask = 0x10000000 }
 
     public class ActivityNotFoundException : System.Exception { public ActivityNotFoundException(string message) : base(message) { } }
 
@@ -143,27 +143,15 @@ namespace Android.Content
         public Type ComponentType { get; set; }
         public string Action { get; set; }
         public Android.Net.Uri Data { get; set; }
-        public string Type { get; set; }
         public ActivityFlags Flags { get; private set; }
 
         public Intent PutExtra(string name, string value) { extras[name] = value; return this; }
         public Intent PutExtra(string name, int value) { extras[name] = value; return this; }
-        public Intent PutExtra(string name, bool value) { extras[name] = value; return this; }
-        public Intent PutExtra(string name, long value) { extras[name] = value; return this; }
-        public Intent PutExtra(string name, double value) { extras[name] = value; return this; }
-        public bool HasExtra(string name) { return extras.ContainsKey(name); }
         public string GetStringExtra(string name) { return extras.TryGetValue(name, out var v) ? v as string : null; }
         public int GetIntExtra(string name, int defaultValue) { return extras.TryGetValue(name, out var v) && v is int i ? i : defaultValue; }
-        public bool GetBooleanExtra(string name, bool defaultValue) { return extras.TryGetValue(name, out var v) && v is bool b ? b : defaultValue; }
-        public long GetLongExtra(string name, long defaultValue) { return extras.TryGetValue(name, out var v) && v is long l ? l : defaultValue; }
-        public IReadOnlyDictionary<string, object> AllExtras => extras;
 
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
         public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
-        public Intent SetAction(string action) { Action = action; return this; }
-        public Intent SetData(Android.Net.Uri data) { Data = data; return this; }
-        public Intent SetType(string type) { Type = type; return this; }
-        public Intent SetDataAndType(Android.Net.Uri data, string type) { Data = data; Type = type; return this; }
     }
 }
 
@@ -225,9 +213,6 @@ namespace Android.Net
         readonly string text;
         Uri(string text) { this.text = text; }
         public static Uri Parse(string uriString) { return new Uri(uriString); }
-        public static Uri FromFile(Java.IO.File file) { return new Uri("file://" + file.AbsolutePath); }
-        public string Scheme { get { int i = text.IndexOf(':'); return i < 0 ? null : text.Substring(0, i); } }
-        public string Path => System.Uri.TryCreate(text, UriKind.Absolute, out var u) ? u.AbsolutePath : text;
         public override string ToString() { return text; }
     }
 
@@ -252,15 +237,8 @@ namespace Android.OS
 
     public class Handler : Java.Lang.Object
     {
-        public Handler() { }
-        public Handler(Looper looper) { }
         public bool Post(Action action) { Ui.Post(action); return true; }
         public bool PostDelayed(Action action, long delayMillis) { Ui.PostDelayed(action, delayMillis); return true; }
-    }
-
-    public class Looper : Java.Lang.Object
-    {
-        public static Looper MainLooper { get; } = new Looper();
     }
 
     public static class Build
@@ -284,10 +262,8 @@ namespace Java.IO
     public class File : Java.Lang.Object
     {
         public File(string path) { AbsolutePath = path; }
-        public File(File dir, string name) { AbsolutePath = System.IO.Path.Combine(dir.AbsolutePath, name); }
         public string AbsolutePath { get; }
         public string Path => AbsolutePath;
-        public bool Exists() { return System.IO.File.Exists(AbsolutePath) || System.IO.Directory.Exists(AbsolutePath); }
     }
 }
 

@@ -5,23 +5,6 @@ using SkiaSharp;
 
 namespace Android.Graphics
 {
-    public struct Color
-    {
-        public Color(int r, int g, int b) { R = (byte)r; G = (byte)g; B = (byte)b; A = 255; }
-        public byte R, G, B, A;
-        public static Color ParseColor(string colorString)
-        {
-            var c = SKColor.Parse(colorString);
-            return new Color(c.Red, c.Green, c.Blue) { A = c.Alpha };
-        }
-        public static Color Black => new Color(0, 0, 0);
-        public static Color White => new Color(255, 255, 255);
-        public static Color Red => new Color(255, 0, 0);
-        public static Color Blue => new Color(0, 0, 255);
-        public static Color Purple => new Color(128, 0, 128);
-        public static Color DarkRed => new Color(139, 0, 0);
-    }
-
     public class Bitmap : Java.Lang.Object
     {
         internal readonly SKBitmap Image;
@@ -48,7 +31,6 @@ namespace Android.Graphics
             }
         }
 
-        public void Recycle() { }
     }
 
     public static class BitmapFactory
@@ -91,5 +73,4 @@ namespace Android.Graphics
 namespace Android.Graphics.Drawables
 {
     public class Drawable : Java.Lang.Object { }
-    public class ColorDrawable : Drawable { public ColorDrawable(Color color) { } }
 }

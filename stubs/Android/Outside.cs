@@ -25,7 +25,6 @@ namespace Android.Locations
     public class LocationManager : Java.Lang.Object
     {
         public const string GpsProvider = "gps";
-        public const string NetworkProvider = "network";
         public bool IsProviderEnabled(string provider) { return Phone.LocationOn; }
     }
 
@@ -82,11 +81,9 @@ namespace Android.Gms.Ads
     public class AdView : Android.Widget.FrameLayout
     {
         public AdView(Context c) : base(c) { }
-        public string AdUnitId { get; set; }
         public void LoadAd(AdRequest request) { }
         public void Resume() { }
         public void Pause() { }
-        public void Destroy() { }
     }
 
     public class AdRequest : Java.Lang.Object
@@ -143,7 +140,6 @@ namespace Plugin.CurrentActivity
     public class CrossCurrentActivity
     {
         public static CrossCurrentActivity Current { get; } = new CrossCurrentActivity();
-        public Activity Activity => Apps.Top;
     }
 }
 
@@ -154,8 +150,6 @@ namespace Plugin.Geolocator.Abstractions
         public double Latitude { get; set; }
         public double Longitude { get; set; }
         public double Speed { get; set; }
-        public double Accuracy { get; set; }
-        public DateTimeOffset Timestamp { get; set; }
     }
 
     public class ListenerSettings { }
@@ -169,7 +163,6 @@ namespace Plugin.Geolocator.Abstractions
     {
         double DesiredAccuracy { get; set; }
         bool IsListening { get; }
-        bool IsGeolocationEnabled { get; }
         Task<bool> StartListeningAsync(TimeSpan minimumTime, double minimumDistance, bool includeHeading = false, ListenerSettings listenerSettings = null);
         Task<bool> StopListeningAsync();
         Task<Position> GetPositionAsync(TimeSpan? timeout = null, CancellationToken? token = null, bool includeHeading = false);
@@ -190,7 +183,6 @@ namespace Plugin.Geolocator
     {
         public double DesiredAccuracy { get; set; }
         public bool IsListening { get; private set; }
-        public bool IsGeolocationEnabled => Phone.LocationOn;
         public Task<bool> StartListeningAsync(TimeSpan minimumTime, double minimumDistance, bool includeHeading = false, ListenerSettings listenerSettings = null)
         {
             IsListening = true;
@@ -201,7 +193,7 @@ namespace Plugin.Geolocator
         {
             var fix = Phone.Fix;
             if (!Phone.LocationOn || fix == null) return Task.FromException<Position>(new GeolocationException("A geolocation error occured: PositionUnavailable"));
-            return Task.FromResult(new Position { Latitude = fix[0], Longitude = fix[1], Speed = 0, Accuracy = 10, Timestamp = DateTimeOffset.Now });
+            return Task.FromResult(new Position { Latitude = fix[0], Longitude = fix[1], Speed = 0 });
         }
     }
 }

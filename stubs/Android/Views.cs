@@ -15,12 +15,9 @@ namespace Android.Views
 {
     public enum ViewStates { Visible = 0, Invisible = 4, Gone = 8 }
     public enum MeasureSpecMode { Unspecified = 0, Exactly = 0x40000000, AtMost = int.MinValue }
-    [Flags] public enum SoftInput { StateHidden = 2, StateAlwaysHidden = 3, AdjustResize = 0x10, AdjustPan = 0x20 }
-    [Flags] public enum WindowManagerFlags { KeepScreenOn = 0x80, Secure = 0x2000 }
 
     public class View : Java.Lang.Object
     {
-        readonly Dictionary<int, object> tags = new Dictionary<int, object>();
         public View(Context context) { Context = context; }
 
         public Context Context { get; }
@@ -42,13 +39,10 @@ namespace Android.Views
 
         public event EventHandler Click;
 
-        public void SetTag(int key, object tag) { tags[key] = tag; }
-        public object GetTag(int key) { return tags.TryGetValue(key, out var t) ? t : null; }
         public virtual bool PerformClick() { Click?.Invoke(this, EventArgs.Empty); return Click != null; }
         public bool RequestFocus() { return true; }
         public void RequestLayout() { }
         public void SetBackgroundResource(int resid) { Background = Res.DrawableName(resid); }
-        public void SetBackgroundColor(Color color) { }
 
         /// <summary>Rows are laid out at 48 dp (144 px at density 3).</summary>
         public void Measure(int widthMeasureSpec, int heightMeasureSpec) { MeasuredHeight = 144; MeasuredWidth = 1080; }
@@ -210,22 +204,13 @@ namespace Android.Widget
             {
                 text = value ?? "";
                 TextChanged?.Invoke(this, new TextChangedEventArgs(text));
-                AfterTextChanged?.Invoke(this, new AfterTextChangedEventArgs());
             }
         }
         public string Hint { get; set; }
         public InputTypes InputType { get; set; } = InputTypes.ClassText;
-        public string Error { get; set; }
-        public float TextSize { get; set; }
         public event EventHandler<TextChangedEventArgs> TextChanged;
-        public event EventHandler<AfterTextChangedEventArgs> AfterTextChanged;
-        public void SetText(string value, BufferType type) { Text = value; }
-        public void SetTextColor(Color color) { }
-
-        public enum BufferType { Normal, Spannable, Editable }
     }
 
-    public class AfterTextChangedEventArgs : EventArgs { }
     public class EditText : TextView { public EditText(Context c) : base(c) { } }
     public class Button : TextView { public Button(Context c) : base(c) { } }
 
@@ -272,7 +257,6 @@ namespace Android.Widget
         public Bitmap Bitmap { get; private set; }
         public void SetImageResource(int resId) { Image = "@drawable/" + Res.DrawableName(resId); Bitmap = null; }
         public void SetImageBitmap(Bitmap bm) { Bitmap = bm; Image = bm == null ? null : "bitmap " + bm.Width + "x" + bm.Height; }
-        public void SetImageDrawable(Android.Graphics.Drawables.Drawable drawable) { Image = null; Bitmap = null; }
     }
 
     public class ImageButton : ImageView { public ImageButton(Context c) : base(c) { } }
@@ -319,12 +303,6 @@ namespace Android.Widget
         }
     }
 
-    public abstract class BaseAdapter<T> : BaseAdapter
-    {
-        public abstract T this[int position] { get; }
-        public override Java.Lang.Object GetItem(int position) { return null; }
-    }
-
     /// <summary>A list adapter over a list; its default row is a TextView with the item's text.</summary>
     public class ArrayAdapter : BaseAdapter
     {
@@ -337,19 +315,12 @@ namespace Android.Widget
         public override int Count => items.Count;
         public override Java.Lang.Object GetItem(int position) { return items[position] as Java.Lang.Object; }
         public override long GetItemId(int position) { return position; }
-        public void SetDropDownViewResource(int resource) { }
         public override View GetView(int position, View convertView, ViewGroup parent)
         {
             var tv = convertView as TextView ?? new TextView(context);
             tv.Text = items[position]?.ToString();
             return tv;
         }
-    }
-
-    public class ArrayAdapter<T> : ArrayAdapter
-    {
-        public ArrayAdapter(Context context, int resource, IList<T> objects) : base(context, resource, (IList)objects) { }
-        public ArrayAdapter(Context context, int resource, T[] objects) : base(context, resource, objects) { }
     }
 
     /// <summary>Asks its adapter for Count and GetView for each row, as Android does when it lays the list out.</summary>
@@ -388,7 +359,6 @@ namespace Android.Widget
 
         public event EventHandler<ItemClickEventArgs> ItemClick;
         public event EventHandler<ItemSelectedEventArgs> ItemSelected;
-        public event EventHandler<NothingSelectedEventArgs> NothingSelected;
 
         public bool PerformItemClick(View view, int position, long id)
         {
@@ -412,7 +382,6 @@ namespace Android.Widget
         {
             public ItemSelectedEventArgs(AdapterView parent, View view, int position, long id) : base(parent, view, position, id) { }
         }
-        public class NothingSelectedEventArgs : EventArgs { }
     }
 
     public class ListView : AdapterView
@@ -421,8 +390,6 @@ namespace Android.Widget
         public IListAdapter Adapter { get { return (IListAdapter)AdapterCore; } set { AdapterCore = (BaseAdapter)value; } }
         public int DividerHeight { get; set; } = 3;
     }
-
-    public class GridView : ListView { public GridView(Context c) : base(c) { } }
 
     public class Spinner : AdapterView
     {
@@ -456,26 +423,17 @@ namespace Android.Widget
         public string Query { get; private set; } = "";
         public string QueryHint { get; private set; }
         public void SetQueryHint(string hint) { QueryHint = hint; }
-        public void SetIconifiedByDefault(bool iconified) { }
         public void SetQuery(string query, bool submit)
         {
             Query = query ?? "";
             QueryTextChange?.Invoke(this, new QueryTextChangeEventArgs(Query));
-            if (submit) QueryTextSubmit?.Invoke(this, new QueryTextSubmitEventArgs(Query));
         }
         public event EventHandler<QueryTextChangeEventArgs> QueryTextChange;
-        public event EventHandler<QueryTextSubmitEventArgs> QueryTextSubmit;
 
         public class QueryTextChangeEventArgs : EventArgs
         {
             public QueryTextChangeEventArgs(string newText) { NewText = newText; }
             public string NewText { get; }
-            public bool Handled { get; set; }
-        }
-        public class QueryTextSubmitEventArgs : EventArgs
-        {
-            public QueryTextSubmitEventArgs(string query) { Query = query; }
-            public string Query { get; }
             public bool Handled { get; set; }
         }
     }

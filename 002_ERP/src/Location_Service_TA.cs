@@ -67,6 +67,19 @@ namespace ERP
             return true;
         }
 
+        /// <summary>
+        /// Sends the fixes as one upload for the user; true when the server took them.
+        /// </summary>
+        private async Task<bool> Send(List<LT_Location_BO> fixes, string _uid, string data_mode)
+        {
+            LT_Location_BO _bo = new GoogleMap_Utility().Get_Location_Object_For_WebService(fixes);
+            _bo._user_id = _uid;
+            _bo._Proc_Option = 1;
+            _bo._data_mode = data_mode;
+            Result_BO _rbo = await new LT_WebService_Access().Set_LT_Location_Tracking_Ins_Upd_Del(_bo);
+            return _rbo._Result;
+        }
+
         private async Task Track()
         {
             if (Interlocked.Exchange(ref _busy, 1) == 1)
@@ -95,7 +108,6 @@ namespace ERP
                 }
                 _lbo._user_id = _uid;
                 _lbo._Proc_Option = 1;
-                _lbo._data_mode = "2";
                 db.LT_Location_BO_CreateTable();
                 if (!new MyCommon_BLL().isInternetAviable())
                 {
@@ -104,28 +116,14 @@ namespace ERP
                 }
 
                 List<LT_Location_BO> _queued = db.LT_Location_BO_Select() ?? new List<LT_Location_BO>();
-                if (_queued.Count > 0)
+                if (_queued.Count > 0 && await Send(_queued, _uid, "2"))
                 {
-                    LT_Location_BO _batch = new GoogleMap_Utility().Get_Location_Object_For_WebService(_queued);
-                    _batch._user_id = _uid;
-                    _batch._Proc_Option = 1;
-                    _batch._data_mode = "2";
-                    Result_BO _rbo = await new LT_WebService_Access().Set_LT_Location_Tracking_Ins_Upd_Del(_batch);
-                    if (_rbo._Result == true)
+                    foreach (LT_Location_BO _sent in _queued)
                     {
-                        foreach (LT_Location_BO _sent in _queued)
-                        {
-                            db.LT_Location_BO_Delete(_sent);
-                        }
+                        db.LT_Location_BO_Delete(_sent);
                     }
                 }
-
-                LT_Location_BO _now = new GoogleMap_Utility().Get_Location_Object_For_WebService(new List<LT_Location_BO> { _lbo });
-                _now._user_id = _uid;
-                _now._Proc_Option = 1;
-                _now._data_mode = "1";
-                Result_BO _rbo1 = await new LT_WebService_Access().Set_LT_Location_Tracking_Ins_Upd_Del(_now);
-                if (_rbo1._Result == false)
+                if (!await Send(new List<LT_Location_BO> { _lbo }, _uid, "1"))
                 {
                     db.LT_Location_BO_Insert(_lbo);
                 }

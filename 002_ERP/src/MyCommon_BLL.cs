@@ -269,17 +269,12 @@ namespace ERP
 
         public List<Master_BO> Get_Customer_Under_Location_Active(string locationCode)
         {
-            return Get_Master_List(MyEnum.MasterType._customer).Where(x => x._Parent_Code == locationCode && x._Status_Desc == "A").ToList();
+            return new TempDatabase_Update().Get_List(MyEnum.MasterType._customer).Where(x => x._Parent_Code == locationCode && x._Status_Desc == "A").ToList();
         }
 
         public List<Master_BO> LT_Get_Location(string departmentCode)
         {
-            return Get_Master_List(MyEnum.MasterType._location).Where(x => x._Parent_Code == departmentCode).ToList();
-        }
-
-        private List<Master_BO> Get_Master_List(MyEnum.MasterType type)
-        {
-            return new DataBase().Main_Master_BO_Select((int)type) ?? new List<Master_BO>();
+            return new TempDatabase_Update().Get_List(MyEnum.MasterType._location).Where(x => x._Parent_Code == departmentCode).ToList();
         }
     }
 }

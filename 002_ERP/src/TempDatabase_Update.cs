@@ -122,7 +122,7 @@ namespace ERP
         public List<Master_BO> Get_Customer_Breed_List() { return Get_List(MyEnum.MasterType._breed); }
         public List<Master_BO> Get_Customer_FeedType_List() { return Get_List(MyEnum.MasterType._feed_type); }
 
-        private List<Master_BO> Get_List(MyEnum.MasterType type)
+        internal List<Master_BO> Get_List(MyEnum.MasterType type)
         {
             return new DataBase().Main_Master_BO_Select((int)type) ?? new List<Master_BO>();
         }

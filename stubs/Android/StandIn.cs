@@ -235,8 +235,6 @@ namespace StandIn
             }
         }
 
-        public static string LayoutName(int layoutId) { Load(); return layoutNames.TryGetValue(layoutId, out var n) ? n : null; }
-
         public static void Clear() { ids = null; }
     }
 

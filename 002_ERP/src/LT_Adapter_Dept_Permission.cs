@@ -6,7 +6,6 @@ using Android.App;
 using BO;
 using System;
 using Plugin.CurrentActivity;
-using BLL;
 using System.Collections.Generic;
 
 namespace ERP

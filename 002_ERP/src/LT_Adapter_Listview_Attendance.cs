@@ -5,7 +5,6 @@ using Android.Widget;
 using Android.App;
 using BO;
 using Plugin.CurrentActivity;
-using BLL;
 using Android.Graphics;
 
 namespace ERP

@@ -6,7 +6,6 @@ using System;
 using Android.App;
 using BO;
 using Plugin.CurrentActivity;
-using BLL;
 
 namespace ERP
 {

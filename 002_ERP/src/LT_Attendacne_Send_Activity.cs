@@ -11,8 +11,6 @@ using Android.Widget;
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using AppUpdate;
-using StringConstant;
 
 namespace ERP
 {

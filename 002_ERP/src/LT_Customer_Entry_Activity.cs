@@ -8,7 +8,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using System.Threading;
-using ERP.Component;
 using Android.Content.PM;
 
 namespace ERP

@@ -252,7 +252,7 @@ namespace ERP
                     prodialog.Show();
                     // The fetch runs on a plain background thread. All view updates are marshalled
                     // back through RunOnUiThread.
-                    new Thread(async delegate
+                    new Thread(async delegate ()
                     {
                         try
                         {

@@ -7,13 +7,10 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using Xamarin.Android;
-using DataGrid;
 using BO;
 using Newtonsoft.Json;
 using System.Threading;
 using static Android.App.DatePickerDialog;
-using NetBL;
 
 namespace ERP
 {

@@ -125,6 +125,21 @@ namespace ERP
             return Call("Set_Permission_Delivery", bo, Failed);
         }
 
+        public Result_BO Set_Permission_Department(LT_User_Location_BO bo)
+        {
+            return Call("Set_Permission_Department", bo, Failed);
+        }
+
+        public Result_BO Set_Permission_Location(LT_User_Location_BO bo)
+        {
+            return Call("Set_Permission_Location", bo, Failed);
+        }
+
+        public Result_BO Set_Permission_User(LT_User_Location_BO bo)
+        {
+            return Call("Set_Permission_User", bo, Failed);
+        }
+
         public Result_BO Set_Product_Type(Master_BO bo)
         {
             return Call("Set_Product_Type", bo, Failed);
@@ -215,6 +230,21 @@ namespace ERP
             return Post("Get_Permission_Delivery", bo, _ => new List<LT_User_Basic_BO>());
         }
 
+        public Task<List<LT_User_Location_BO>> Get_Permission_Department(LT_User_BO bo)
+        {
+            return Post("Get_Permission_Department", bo, _ => new List<LT_User_Location_BO>());
+        }
+
+        public Task<List<LT_User_Location_BO>> Get_Permission_Location(LT_User_BO bo)
+        {
+            return Post("Get_Permission_Location", bo, _ => new List<LT_User_Location_BO>());
+        }
+
+        public Task<List<LT_User_Location_BO>> Get_Permission_User(LT_User_BO bo)
+        {
+            return Post("Get_Permission_User", bo, _ => new List<LT_User_Location_BO>());
+        }
+
         public Task<List<LT_Customer_BO>> Get_Lt_Customer_Info_New(LT_Customer_BO bo)
         {
             return Post("Get_Lt_Customer_Info_New", bo, _ => new List<LT_Customer_BO>());
@@ -240,9 +270,24 @@ namespace ERP
             return Post("Set_LT_Customer_Visit_SHF_Ins_Upd_Del", bo, Failed);
         }
 
+        public Task<List<LT_Visit_BO>> Get_Lt_Customer_Visit_Info(LT_Visit_BO bo)
+        {
+            return Post("Get_Lt_Customer_Visit_Info", bo, _ => new List<LT_Visit_BO>());
+        }
+
+        public Task<List<LT_SHF_Visit_BO>> Get_Lt_Customer_Visit_SHF_Info(LT_Visit_BO bo)
+        {
+            return Post("Get_Lt_Customer_Visit_SHF_Info", bo, _ => new List<LT_SHF_Visit_BO>());
+        }
+
         public Task<Result_BO> Set_LT_Bill_Ins_Upd_Del(LT_Bill_BO bo)
         {
             return Post("Set_LT_Bill_Ins_Upd_Del", bo, Failed);
+        }
+
+        public Task<List<LT_Bill_BO>> Get_Lt_Bill_Info(LT_Bill_BO bo)
+        {
+            return Post("Get_Lt_Bill_Info", bo, _ => new List<LT_Bill_BO>());
         }
 
         public Task<Result_BO> Set_LT_Vehicle_Ins_Upd_Del(LT_Vehicle_BO bo)
@@ -308,6 +353,11 @@ namespace ERP
         public Task<List<Master_BO>> Get_Warehouse()
         {
             return Post("Get_Warehouse", Company_Request(), _ => new List<Master_BO>());
+        }
+
+        public Task<List<Collection_View_BO>> Get_Collection_Customer_List(Collection_BO bo)
+        {
+            return Post("Get_Collection_Customer_List", bo, _ => new List<Collection_View_BO>());
         }
 
         public Task<List<OR_Dashboard_Detail_BO>> Get_OR_Dashboard_All_Detail(LT_Dashboard_Single_BO bo)

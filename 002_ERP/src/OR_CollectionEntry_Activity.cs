@@ -11,7 +11,6 @@ using Android.Views;
 using Android.Widget;
 using Android.OS;
 using Android.Text;
-using BusinessObject;
 
 namespace ERP
 {

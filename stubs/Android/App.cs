@@ -296,6 +296,23 @@ namespace Android.App
     public class FragmentManager
     {
         internal readonly Activity Owner;
+        readonly List<Tuple<int, Fragment>> added = new List<Tuple<int, Fragment>>();
         internal FragmentManager(Activity owner) { Owner = owner; }
+
+        /// <summary>The fragments added to the activity's containers, oldest first.</summary>
+        public IReadOnlyList<Fragment> Fragments => added.Select(a => a.Item2).ToList();
+
+        public FragmentTransaction BeginTransaction() { return new FragmentTransaction(this); }
+        public T FindFragmentById<T>(int id) where T : Fragment { return added.LastOrDefault(a => a.Item1 == id)?.Item2 as T; }
+        internal void Add(int containerViewId, Fragment fragment) { fragment.Activity = Owner; added.Add(Tuple.Create(containerViewId, fragment)); }
+    }
+
+    public class FragmentTransaction : Java.Lang.Object
+    {
+        readonly FragmentManager manager;
+        readonly List<Tuple<int, Fragment>> pending = new List<Tuple<int, Fragment>>();
+        internal FragmentTransaction(FragmentManager manager) { this.manager = manager; }
+        public FragmentTransaction Add(int containerViewId, Fragment fragment, string tag) { pending.Add(Tuple.Create(containerViewId, fragment)); return this; }
+        public int Commit() { foreach (var p in pending) manager.Add(p.Item1, p.Item2); return 0; }
     }
 }

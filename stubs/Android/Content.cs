@@ -53,7 +53,7 @@ namespace Android.Runtime
 namespace Android.Content
 {
     [Flags]
-    public enum ActivityFlags { NewTask = 0x10000000 }
+    public enum ActivityFlags { GrantReadUriPermission = 1, NewDocument = 0x80000, NewTask = 0x10000000 }
 
     public class ActivityNotFoundException : System.Exception { public ActivityNotFoundException(string message) : base(message) { } }
 
@@ -131,6 +131,9 @@ namespace Android.Content
         public const string ActionCall = "android.intent.action.CALL";
         public const string ActionSendto = "android.intent.action.SENDTO";
         public const string ActionSend = "android.intent.action.SEND";
+        public const string ActionPick = "android.intent.action.PICK";
+        public const string ActionChooser = "android.intent.action.CHOOSER";
+        public const string ExtraIntent = "android.intent.extra.INTENT";
 
         readonly Dictionary<string, object> extras = new Dictionary<string, object>();
 
@@ -144,11 +147,22 @@ namespace Android.Content
         public string Action { get; set; }
         public Android.Net.Uri Data { get; set; }
         public ActivityFlags Flags { get; private set; }
+        public string Type { get; private set; }
 
         public Intent PutExtra(string name, string value) { extras[name] = value; return this; }
         public Intent PutExtra(string name, int value) { extras[name] = value; return this; }
+        public Intent PutExtra(string name, bool value) { extras[name] = value; return this; }
+        public Intent PutExtra(string name, Java.Lang.Object value) { extras[name] = value; return this; }
         public string GetStringExtra(string name) { return extras.TryGetValue(name, out var v) ? v as string : null; }
         public int GetIntExtra(string name, int defaultValue) { return extras.TryGetValue(name, out var v) && v is int i ? i : defaultValue; }
+        public Java.Lang.Object GetParcelableExtra(string name) { return extras.TryGetValue(name, out var v) ? v as Java.Lang.Object : null; }
+        public Intent SetData(Android.Net.Uri data) { Data = data; Type = null; return this; }
+        public Intent SetDataAndType(Android.Net.Uri data, string type) { Data = data; Type = type; return this; }
+
+        public static Intent CreateChooser(Intent target, string title)
+        {
+            return new Intent(ActionChooser).PutExtra(ExtraIntent, target).PutExtra("android.intent.extra.TITLE", title);
+        }
 
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
         public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
@@ -213,6 +227,9 @@ namespace Android.Net
         readonly string text;
         Uri(string text) { this.text = text; }
         public static Uri Parse(string uriString) { return new Uri(uriString); }
+        public static Uri FromFile(Java.IO.File file) { return new Uri("file://" + file.AbsolutePath); }
+        /// <summary>The path part: the file's path for a file:// URI.</summary>
+        public string Path => text.StartsWith("file://") ? text.Substring(7) : new System.Uri(text).AbsolutePath;
         public override string ToString() { return text; }
     }
 
@@ -241,8 +258,15 @@ namespace Android.OS
         public bool PostDelayed(Action action, long delayMillis) { Ui.PostDelayed(action, delayMillis); return true; }
     }
 
+    public enum BuildVersionCodes { Lollipop = 21, N = 24, P = 28 }
+
     public static class Build
     {
+        public static class VERSION
+        {
+            public static BuildVersionCodes SdkInt => BuildVersionCodes.P;
+        }
+
         public static string Model => "SalesPro Phone";
         public static string Manufacturer => "StandIn";
         public static string Serial => "STANDIN0001";
@@ -262,8 +286,10 @@ namespace Java.IO
     public class File : Java.Lang.Object
     {
         public File(string path) { AbsolutePath = path; }
+        public File(File parent, string child) { AbsolutePath = System.IO.Path.Combine(parent.AbsolutePath, child); }
         public string AbsolutePath { get; }
         public string Path => AbsolutePath;
+        public bool SetReadable(bool readable) { return System.IO.File.Exists(AbsolutePath); }
     }
 }
 

@@ -70,7 +70,34 @@ namespace Android.Graphics
     }
 }
 
+namespace Android.Graphics
+{
+    public struct Color
+    {
+        public Color(int argb) { ToArgb = argb; }
+        public int ToArgb { get; }
+        public static Color Blue => new Color(unchecked((int)0xFF0000FF));
+        public static Color DarkRed => new Color(unchecked((int)0xFF8B0000));
+        public static Color OrangeRed => new Color(unchecked((int)0xFFFF4500));
+        public static explicit operator int(Color c) { return c.ToArgb; }
+        /// <summary>"#RRGGBB" or "#AARRGGBB".</summary>
+        public static Color ParseColor(string colorString)
+        {
+            var hex = colorString.TrimStart('#');
+            uint v = System.Convert.ToUInt32(hex, 16);
+            if (hex.Length == 6) v |= 0xFF000000;
+            return new Color(unchecked((int)v));
+        }
+    }
+}
+
 namespace Android.Graphics.Drawables
 {
     public class Drawable : Java.Lang.Object { }
+
+    public class BitmapDrawable : Drawable
+    {
+        public BitmapDrawable(Bitmap bitmap) { Bitmap = bitmap; }
+        public Bitmap Bitmap { get; }
+    }
 }

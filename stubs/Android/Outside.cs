@@ -17,6 +17,20 @@ namespace Android.Provider
     {
         public const string ActionLocationSourceSettings = "android.settings.LOCATION_SOURCE_SETTINGS";
     }
+
+    public static class MediaStore
+    {
+        public const string ActionImageCapture = "android.media.action.IMAGE_CAPTURE";
+        public const string ExtraOutput = "output";
+
+        public static class Images
+        {
+            public static class Media
+            {
+                public static Android.Net.Uri ExternalContentUri { get; } = Android.Net.Uri.Parse("content://media/external/images/media");
+            }
+        }
+    }
 }
 
 namespace Android.Locations
@@ -65,14 +79,33 @@ namespace Android.Support.V7.Widget
     public class CardView : Android.Widget.FrameLayout { public CardView(Context c) : base(c) { } }
 }
 
+namespace Android.Support.V4.View { class Imported { } }
+namespace Android.Support.V4.Widget { class Imported { } }
+namespace Android.Support.V7.App { class Imported { } }
+
 namespace Android.Support.V4.App
 {
-    public static class ActivityCompat { }
+    public static class ActivityCompat
+    {
+        public static void RequestPermissions(Activity activity, string[] permissions, int requestCode) { activity.RequestPermissions(permissions, requestCode); }
+    }
 }
 
 namespace Android.Support.V4.Content
 {
-    public static class ContextCompat { }
+    /// <summary>Every permission the app asks for is granted on the phone.</summary>
+    public static class ContextCompat
+    {
+        public static Android.Content.PM.Permission CheckSelfPermission(Context context, string permission) { return Android.Content.PM.Permission.Granted; }
+    }
+
+    public class FileProvider : Java.Lang.Object
+    {
+        public static Android.Net.Uri GetUriForFile(Context context, string authority, Java.IO.File file)
+        {
+            return Android.Net.Uri.Parse("content://" + authority + "/root" + file.AbsolutePath);
+        }
+    }
 }
 
 namespace Android.Gms.Ads
@@ -100,9 +133,85 @@ namespace Android.Gms.Ads
     }
 }
 
+// The app imports these namespaces and uses nothing from them.
+namespace Android.Gms.Ads.Identifier { class Imported { } }
+namespace Android.Gms.Common { class Imported { } }
+
 namespace Android.Gms.Maps
 {
-    public class MapFragment : Fragment { }
+    using Android.Gms.Maps.Model;
+
+    public interface IOnMapReadyCallback { void OnMapReady(GoogleMap googleMap); }
+
+    public class GoogleMapOptions : Java.Lang.Object
+    {
+        public int MapType { get; private set; } = GoogleMap.MapTypeNormal;
+        public GoogleMapOptions InvokeMapType(int mapType) { MapType = mapType; return this; }
+        public GoogleMapOptions InvokeZoomControlsEnabled(bool enabled) { return this; }
+        public GoogleMapOptions InvokeCompassEnabled(bool enabled) { return this; }
+        public GoogleMapOptions InvokeMapToolbarEnabled(bool enabled) { return this; }
+    }
+
+    /// <summary>A map that draws nothing: it keeps its type, markers, polylines and camera; a tap is a phone command.</summary>
+    public class GoogleMap : Java.Lang.Object
+    {
+        public const int MapTypeNormal = 1, MapTypeSatellite = 2, MapTypeTerrain = 3, MapTypeHybrid = 4;
+        readonly List<Marker> markers = new List<Marker>();
+        readonly List<Polyline> polylines = new List<Polyline>();
+        internal GoogleMap(int mapType) { MapType = mapType; }
+
+        public int MapType { get; set; }
+        public IReadOnlyList<Marker> Markers => markers;
+        public IReadOnlyList<Polyline> Polylines => polylines;
+        public LatLng CameraTarget { get; private set; }
+        public float CameraZoom { get; private set; }
+
+        public Marker AddMarker(MarkerOptions options) { var m = new Marker(options); markers.Add(m); return m; }
+        public Polyline AddPolyline(PolylineOptions options) { var p = new Polyline(options.Points); polylines.Add(p); return p; }
+        public void Clear() { markers.Clear(); polylines.Clear(); }
+        public void MoveCamera(CameraUpdate update) { CameraTarget = update.Target; CameraZoom = update.Zoom; }
+        public void AnimateCamera(CameraUpdate update) { MoveCamera(update); }
+
+        public event EventHandler<MapClickEventArgs> MapClick;
+        /// <summary>The user taps the map at point.</summary>
+        public void Tap(LatLng point) { MapClick?.Invoke(this, new MapClickEventArgs(point)); }
+
+        public class MapClickEventArgs : EventArgs
+        {
+            public MapClickEventArgs(LatLng point) { Point = point; }
+            public LatLng Point { get; }
+        }
+    }
+
+    /// <summary>Hands its activity a map, on the UI thread, after GetMapAsync.</summary>
+    public class MapFragment : Fragment
+    {
+        GoogleMapOptions options = new GoogleMapOptions();
+        public GoogleMap Map { get; private set; }
+
+        public static MapFragment NewInstance(GoogleMapOptions options) { return new MapFragment { options = options }; }
+
+        public void GetMapAsync(IOnMapReadyCallback callback)
+        {
+            Ui.Post(() =>
+            {
+                if (Map == null) Map = new GoogleMap(options.MapType);
+                callback.OnMapReady(Map);
+            });
+        }
+    }
+
+    public class CameraUpdate : Java.Lang.Object
+    {
+        internal CameraUpdate(LatLng target, float zoom) { Target = target; Zoom = zoom; }
+        public LatLng Target { get; }
+        public float Zoom { get; }
+    }
+
+    public static class CameraUpdateFactory
+    {
+        public static CameraUpdate NewLatLngZoom(LatLng latLng, float zoom) { return new CameraUpdate(latLng, zoom); }
+    }
 }
 
 namespace Android.Gms.Maps.Model
@@ -113,9 +222,63 @@ namespace Android.Gms.Maps.Model
         public double Latitude { get; }
         public double Longitude { get; }
     }
+
+    public class BitmapDescriptor : Java.Lang.Object
+    {
+        internal BitmapDescriptor(string name) { Name = name; }
+        public string Name { get; }
+    }
+
+    public static class BitmapDescriptorFactory
+    {
+        public static BitmapDescriptor FromResource(int resourceId) { return new BitmapDescriptor(Res.DrawableName(resourceId)); }
+    }
+
+    public class MarkerOptions : Java.Lang.Object
+    {
+        public LatLng Position { get; private set; }
+        public string Title { get; private set; }
+        public BitmapDescriptor Icon { get; private set; }
+        public MarkerOptions SetPosition(LatLng position) { Position = position; return this; }
+        public MarkerOptions SetTitle(string title) { Title = title; return this; }
+        public MarkerOptions SetIcon(BitmapDescriptor icon) { Icon = icon; return this; }
+    }
+
+    public class Marker : Java.Lang.Object
+    {
+        internal Marker(MarkerOptions o) { Position = o.Position; Title = o.Title; Icon = o.Icon?.Name; }
+        public LatLng Position { get; }
+        public string Title { get; }
+        public string Icon { get; }
+    }
+
+    public class PolylineOptions : Java.Lang.Object
+    {
+        internal readonly List<LatLng> Points = new List<LatLng>();
+        public PolylineOptions Add(LatLng point) { Points.Add(point); return this; }
+        public PolylineOptions InvokeWidth(float width) { return this; }
+        public PolylineOptions InvokeColor(int color) { return this; }
+        public PolylineOptions Geodesic(bool geodesic) { return this; }
+    }
+
+    public class Polyline : Java.Lang.Object
+    {
+        internal Polyline(IEnumerable<LatLng> points) { Points = new List<LatLng>(points); }
+        public IReadOnlyList<LatLng> Points { get; }
+    }
 }
 
 namespace Android.Media { public class ExifInterface : Java.Lang.Object { } }
+namespace Android.Webkit { class Imported { } }
+namespace Android.Printing { class Imported { } }
+namespace Android.Print.Pdf { class Imported { } }
+namespace Android.Preferences { class Imported { } }
+namespace Android.Speech { class Imported { } }
+namespace Java.Text { class Imported { } }
+namespace FFImageLoading.Cache
+{
+    [System.Flags] public enum CacheType { Memory = 1, Disk = 2, All = 3 }
+}
 namespace Android.Hardware { public class SensorManager : Java.Lang.Object { } }
 namespace Android.Database { public interface ICursor { } }
 namespace Android.Animation { public class ValueAnimator : Java.Lang.Object { } }
@@ -140,6 +303,53 @@ namespace Plugin.CurrentActivity
     public class CrossCurrentActivity
     {
         public static CrossCurrentActivity Current { get; } = new CrossCurrentActivity();
+    }
+}
+
+namespace Plugin.Media.Abstractions
+{
+    public enum PhotoSize { Small, Medium, Large, Full, MaxWidthHeight, Custom }
+
+    public class StoreCameraMediaOptions
+    {
+        public PhotoSize PhotoSize { get; set; }
+        public int CompressionQuality { get; set; } = 100;
+        public string Name { get; set; }
+        public string Directory { get; set; }
+    }
+
+    public class MediaFile : IDisposable
+    {
+        public MediaFile(string path) { Path = path; }
+        public string Path { get; }
+        public void Dispose() { }
+    }
+
+    public interface IMedia
+    {
+        Task<bool> Initialize();
+        Task<MediaFile> TakePhotoAsync(StoreCameraMediaOptions options);
+    }
+}
+
+namespace Plugin.Media
+{
+    using Plugin.Media.Abstractions;
+
+    public static class CrossMedia
+    {
+        public static IMedia Current { get; } = new PhoneCamera();
+    }
+
+    /// <summary>The camera gives the photo the phone's user took (the phone's "photo" command); none means cancelled.</summary>
+    class PhoneCamera : IMedia
+    {
+        public Task<bool> Initialize() { return Task.FromResult(true); }
+        public Task<MediaFile> TakePhotoAsync(StoreCameraMediaOptions options)
+        {
+            var path = Interlocked.Exchange(ref Phone.NextPhoto, null);
+            return Task.FromResult(path == null ? null : new MediaFile(path));
+        }
     }
 }
 
@@ -291,6 +501,8 @@ namespace FFImageLoading
     {
         public static ImageService Instance { get; } = new ImageService();
         public Work.TaskParameter LoadUrl(string url, TimeSpan? cacheDuration = null) { return new Work.TaskParameter(url); }
+        /// <summary>Nothing is cached: each load fetches the URL again.</summary>
+        public Task InvalidateCacheAsync(Cache.CacheType cacheType) { return Task.CompletedTask; }
     }
 }
 

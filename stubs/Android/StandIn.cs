@@ -111,6 +111,12 @@ namespace StandIn
             if (intent.ComponentType == null)
             {
                 OutsideIntents.Enqueue(intent);
+                if (caller != null && requestCode >= 0)
+                    Ui.Post(() =>
+                    {
+                        var answer = OutsideApps.Answer(intent);
+                        if (!caller.IsFinishing) caller.DeliverResult(requestCode, answer.Item1, answer.Item2);
+                    });
                 return;
             }
             if (!typeof(Activity).IsAssignableFrom(intent.ComponentType))
@@ -183,6 +189,45 @@ namespace StandIn
         }
     }
 
+    /// <summary>
+    /// What an outside app started for a result gives back: the camera the phone's next photo
+    /// (written where the app asked), the gallery picker that photo, the crop tool the picture
+    /// scaled to the size asked for. Any other app, or no photo, comes back Canceled.
+    /// </summary>
+    static class OutsideApps
+    {
+        public static Tuple<Result, Intent> Answer(Intent intent)
+        {
+            var cancel = Tuple.Create(Result.Canceled, (Intent)null);
+            switch (intent.Action)
+            {
+                case Android.Provider.MediaStore.ActionImageCapture:
+                {
+                    var photo = Interlocked.Exchange(ref Phone.NextPhoto, null);
+                    if (photo == null) return cancel;
+                    var output = intent.GetParcelableExtra(Android.Provider.MediaStore.ExtraOutput) as Android.Net.Uri;
+                    if (output != null) System.IO.File.Copy(photo, output.Path, true);
+                    return Tuple.Create(Result.Ok, new Intent());
+                }
+                case Intent.ActionChooser:
+                {
+                    var photo = Interlocked.Exchange(ref Phone.NextPhoto, null);
+                    if (photo == null || (intent.GetParcelableExtra(Intent.ExtraIntent) as Intent)?.Action != Intent.ActionPick) return cancel;
+                    return Tuple.Create(Result.Ok, new Intent().SetData(Android.Net.Uri.FromFile(new Java.IO.File(photo))));
+                }
+                case "com.android.camera.action.CROP":
+                {
+                    var picture = intent.Data == null ? null : Android.Graphics.BitmapFactory.DecodeFile(intent.Data.Path);
+                    if (picture == null) return cancel;
+                    int w = intent.GetIntExtra("outputX", picture.Width), h = intent.GetIntExtra("outputY", picture.Height);
+                    return Tuple.Create(Result.Ok, new Intent().PutExtra("data", Android.Graphics.Bitmap.CreateScaledBitmap(picture, w, h, true)));
+                }
+                default:
+                    return cancel;
+            }
+        }
+    }
+
     /// <summary>The app's resources: ids and layouts found by reflection on its Resource class and in its assembly.</summary>
     public static class Res
     {
@@ -232,6 +277,18 @@ namespace StandIn
             {
                 if (stream == null) throw new Android.Content.Res.Resources.NotFoundException("layout/" + name + ".axml is missing");
                 using (var reader = new System.IO.StreamReader(stream)) return reader.ReadToEnd();
+            }
+        }
+
+        /// <summary>The drawable's picture, embedded in the app assembly as drawable/NAME.png.</summary>
+        public static Android.Graphics.Bitmap DrawableBitmap(string name)
+        {
+            using (var stream = Apps.AppAssembly.GetManifestResourceStream("drawable/" + name + ".png"))
+            {
+                if (stream == null) throw new Android.Content.Res.Resources.NotFoundException("drawable/" + name + ".png is missing");
+                var bytes = new System.IO.MemoryStream();
+                stream.CopyTo(bytes);
+                return Android.Graphics.BitmapFactory.DecodeByteArray(bytes.ToArray(), 0, (int)bytes.Length);
             }
         }
 

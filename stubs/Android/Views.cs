@@ -37,7 +37,12 @@ namespace Android.Views
         public int Height => MeasuredHeight;
         public int Width => MeasuredWidth;
 
+        readonly Dictionary<int, Java.Lang.Object> keyedTags = new Dictionary<int, Java.Lang.Object>();
+
         public event EventHandler Click;
+
+        public void SetTag(int key, Java.Lang.Object tag) { keyedTags[key] = tag; }
+        public Java.Lang.Object GetTag(int key) { return keyedTags.TryGetValue(key, out var t) ? t : null; }
 
         public virtual bool PerformClick() { Click?.Invoke(this, EventArgs.Empty); return Click != null; }
         public bool RequestFocus() { return true; }
@@ -157,6 +162,11 @@ namespace Android.Views
     }
 }
 
+namespace Android.Util
+{
+    public enum ComplexUnitType { Px = 0, Dip = 1, Sp = 2 }
+}
+
 namespace Android.Views.InputMethods
 {
     public class InputMethodManager : Java.Lang.Object { }
@@ -208,10 +218,19 @@ namespace Android.Widget
         }
         public string Hint { get; set; }
         public InputTypes InputType { get; set; } = InputTypes.ClassText;
+        public Color TextColor { get; private set; }
+        public float TextSize { get; private set; } = 14;
+        public void SetTextColor(Color color) { TextColor = color; }
+        public void SetTextSize(Android.Util.ComplexUnitType unit, float size) { TextSize = size; }
         public event EventHandler<TextChangedEventArgs> TextChanged;
     }
 
-    public class EditText : TextView { public EditText(Context c) : base(c) { } }
+    public class EditText : TextView
+    {
+        public EditText(Context c) : base(c) { }
+        public int SelectionStart { get; private set; }
+        public void SetSelection(int index) { SelectionStart = index; }
+    }
     public class Button : TextView { public Button(Context c) : base(c) { } }
 
     public class CompoundButton : Button
@@ -257,6 +276,24 @@ namespace Android.Widget
         public Bitmap Bitmap { get; private set; }
         public void SetImageResource(int resId) { Image = "@drawable/" + Res.DrawableName(resId); Bitmap = null; }
         public void SetImageBitmap(Bitmap bm) { Bitmap = bm; Image = bm == null ? null : "bitmap " + bm.Width + "x" + bm.Height; }
+        public void SetImageDrawable(Android.Graphics.Drawables.Drawable drawable)
+        {
+            if (drawable is Android.Graphics.Drawables.BitmapDrawable bd) SetImageBitmap(bd.Bitmap);
+            else { Bitmap = null; Image = null; }
+        }
+        /// <summary>Shows the image file the URI names (file:// or a plain path).</summary>
+        public void SetImageURI(Android.Net.Uri uri) { SetImageBitmap(uri == null ? null : BitmapFactory.DecodeFile(uri.Path)); }
+        /// <summary>What the view shows as a drawable: its bitmap, or the drawable resource decoded.</summary>
+        public Android.Graphics.Drawables.Drawable Drawable
+        {
+            get
+            {
+                if (Bitmap != null) return new Android.Graphics.Drawables.BitmapDrawable(Bitmap);
+                if (Image != null && Image.StartsWith("@drawable/")) return new Android.Graphics.Drawables.BitmapDrawable(Res.DrawableBitmap(Image.Substring(10)));
+                return null;
+            }
+        }
+        public void DestroyDrawingCache() { }
     }
 
     public class ImageButton : ImageView { public ImageButton(Context c) : base(c) { } }
@@ -343,17 +380,24 @@ namespace Android.Widget
             }
         }
 
+        /// <summary>Views shown after the adapter's rows (a list's footers).</summary>
+        protected readonly List<View> Footers = new List<View>();
+
         internal virtual void Rebuild()
         {
             rows.Clear();
-            if (adapter == null) return;
-            for (int i = 0; i < adapter.Count; i++)
-            {
-                var row = adapter.GetView(i, null, this);
-                row.Parent = this;
-                rows.Add(row);
-            }
+            if (adapter != null)
+                for (int i = 0; i < adapter.Count; i++)
+                {
+                    var row = adapter.GetView(i, null, this);
+                    row.Parent = this;
+                    rows.Add(row);
+                }
+            foreach (var f in Footers) { f.Parent = this; rows.Add(f); }
         }
+
+        /// <summary>True for a footer row, which takes its own taps.</summary>
+        public bool IsFooter(View row) { return Footers.Contains(row); }
 
         public override View FindViewById(int id) { return Id == id ? this : null; }
 
@@ -389,6 +433,8 @@ namespace Android.Widget
         public ListView(Context c) : base(c) { }
         public IListAdapter Adapter { get { return (IListAdapter)AdapterCore; } set { AdapterCore = (BaseAdapter)value; } }
         public int DividerHeight { get; set; } = 3;
+        public bool TextFilterEnabled { get; set; }
+        public void AddFooterView(View v) { Footers.Add(v); Rebuild(); }
     }
 
     public class Spinner : AdapterView

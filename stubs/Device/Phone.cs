@@ -162,7 +162,13 @@ namespace Device
                 case "date": OnUi(() => Date(arg1)); break;
                 case "dialog": OnUi(() => PressDialog(arg1)); break;
                 case "back": OnUi(Back); break;
-                case "map": throw new PhoneException("there is no map on the screen");
+                case "map":
+                    OnUi(() =>
+                    {
+                        var map = Map ?? throw new PhoneException("there is no map on the screen");
+                        map.Tap(new Android.Gms.Maps.Model.LatLng(double.Parse(arg1, CultureInfo.InvariantCulture), double.Parse(rest, CultureInfo.InvariantCulture)));
+                    });
+                    break;
                 case "gps":
                     if (arg1 == "off") StandIn.Phone.LocationOn = false;
                     else
@@ -187,6 +193,9 @@ namespace Device
             try { Ui.Invoke(action); }
             catch (TargetInvocationException ex) when (ex.InnerException is PhoneException) { throw ex.InnerException; }
         }
+
+        /// <summary>The map the top screen shows: the newest map fragment's, once the map is ready.</summary>
+        public Android.Gms.Maps.GoogleMap Map => Top?.FragmentManager.Fragments.OfType<Android.Gms.Maps.MapFragment>().LastOrDefault()?.Map;
 
         /// <summary>The views the user can reach: the newest open dialog if there is one, else the screen.</summary>
         View Window => (View)TopDialog?.ContentView ?? Top.ContentView;
@@ -244,6 +253,7 @@ namespace Device
                 if (inner == null) throw new PhoneException("row " + n + " has no view " + args[1]);
                 Tap(inner);
             }
+            else if (list.IsFooter(row)) Tap(row);
             else list.PerformItemClick(row, n, n);
         }
 
@@ -307,6 +317,8 @@ namespace Device
                         Print(sb, d.ContentView, "  ");
                         foreach (var b in d.Buttons) sb.AppendLine("  button " + Quote(b.Text));
                     }
+                    foreach (var m in Map?.Markers ?? new List<Android.Gms.Maps.Model.Marker>())
+                        sb.AppendLine("marker: " + Quote(m.Title) + " " + m.Position.Latitude.ToString(CultureInfo.InvariantCulture) + "," + m.Position.Longitude.ToString(CultureInfo.InvariantCulture));
                 }
                 while (Apps.Toasts.TryDequeue(out var t)) sb.AppendLine("toast: " + Quote(t));
                 while (Apps.OutsideIntents.TryDequeue(out var i)) sb.AppendLine("intent: " + i.Action + " " + i.Data);

@@ -12,7 +12,7 @@ using SQLite;
 
 namespace WebService
 {
-    sealed class Service
+    sealed partial class Service
     {
         // The licence of a new company: fixed here, nothing else changes it.
         const int TrialDays = 30, TrialUsers = 5;
@@ -47,6 +47,46 @@ namespace WebService
                 ["Get_Master_Data"] = Arg<Master_BO>(MasterData),
                 ["Get_FTP_Server"] = Arg<FTP_Server_BO>(a => new FTP_Server_BO { _id = "1", _name = ftpUrl(), _option = a._option ?? "" }),
             };
+            AddMasterMethods();
+            AddAccessMethods();
+            AddUserMethods();
+            AddCustomerMethods();
+            AddVisitMethods();
+            AddTaskMethods();
+            AddBillMethods();
+            AddOrderingMethods();
+            AddCollectionMethods();
+        }
+
+        // Each area of the service registers its methods and creates its tables in its own file.
+        partial void AddMasterMethods();
+        partial void AddAccessMethods();
+        partial void AddUserMethods();
+        partial void AddCustomerMethods();
+        partial void AddVisitMethods();
+        partial void AddTaskMethods();
+        partial void AddBillMethods();
+        partial void AddOrderingMethods();
+        partial void AddCollectionMethods();
+        static partial void CreateAccessTables(SQLiteConnection db);
+        static partial void CreateUserTables(SQLiteConnection db);
+        static partial void CreateCustomerTables(SQLiteConnection db);
+        static partial void CreateVisitTables(SQLiteConnection db);
+        static partial void CreateTaskTables(SQLiteConnection db);
+        static partial void CreateBillTables(SQLiteConnection db);
+        static partial void CreateOrderingTables(SQLiteConnection db);
+        static partial void CreateCollectionTables(SQLiteConnection db);
+
+        public static void CreateTables(SQLiteConnection db)
+        {
+            CreateAccessTables(db);
+            CreateUserTables(db);
+            CreateCustomerTables(db);
+            CreateVisitTables(db);
+            CreateTaskTables(db);
+            CreateBillTables(db);
+            CreateOrderingTables(db);
+            CreateCollectionTables(db);
         }
 
         /// <summary>Runs method <paramref name="name"/> on the JSON body; false when there is no such method.</summary>

@@ -36,6 +36,7 @@ namespace WebService
             db.CreateTable<Product>();
             db.CreateTable<Purchase>();
             db.CreateTable<Tutorial>();
+            Service.CreateTables(db);
             if (!isNew) return db;
             try
             {

@@ -13,7 +13,7 @@ namespace ERP
     [Activity(Label = "Tracker", ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize)]
     public class LT_MainMenu_Tracker_Activity : Activity
     {
-        Button btn_settings;
+        Button btn_settings, btn_ordering_settings;
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
@@ -29,11 +29,13 @@ namespace ERP
             FindViewById<TextView>(Resource.Id.toptitle).Text = "MAIN MENU";
             new MyCommon_BLL().Set_Login_User_Image(FindViewById<ImageView>(Resource.Id.iv_user));
             btn_settings = FindViewById<Button>(Resource.Id.btn_menu_settings);
+            btn_ordering_settings = FindViewById<Button>(Resource.Id.btn_menu_ordering_settings);
         }
 
         private void HandleEvents()
         {
             btn_settings.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_MainMenu_Sub_Settings_Activity)));
+            btn_ordering_settings.Click += (s, e) => StartActivity(new Intent(this, typeof(OR_SubMenu_Settings_Activity)));
         }
     }
 }

@@ -93,7 +93,7 @@ namespace ERP
             {
                 _me = new DataBase().LT_User_Own_Info_Select();
 
-                FindViewById<TextView>(Resource.Id.textView_index_toolbar_head_title).Text = "Product Type Setyp";
+                FindViewById<TextView>(Resource.Id.textView_index_toolbar_head_title).Text = "Product Type Setup";
                 new MyCommon_BLL().Set_Login_User_Image(FindViewById<ImageView>(Resource.Id.img_login_user));
 
                 tv_unique_code = FindViewById<TextView>(Resource.Id.tv_unique_code1);

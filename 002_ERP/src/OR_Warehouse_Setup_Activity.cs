@@ -61,7 +61,7 @@ namespace ERP
         {
             try {             
                 _me = new DataBase().LT_User_Own_Info_Select();
-                FindViewById<TextView>(Resource.Id.tv_header).Text = "Warehouse Setyp";
+                FindViewById<TextView>(Resource.Id.tv_header).Text = "Warehouse Setup";
                 new MyCommon_BLL().Set_Login_User_Image(FindViewById<ImageView>(Resource.Id.ImageView_menu1));
                 tv_unique_code = FindViewById<TextView>(Resource.Id.tv_code);
                 et_name = FindViewById<EditText>(Resource.Id.et_name);

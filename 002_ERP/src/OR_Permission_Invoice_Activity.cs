@@ -110,8 +110,8 @@ namespace ERP
 			try
 			{
 
-				// A null result leaves the list without an adapter; select-all then does nothing and
-				// save sends no user list.
+				// A null result leaves the list without an adapter, and the select-all box and
+				// save then work on a null list.
 				if (list_user != null)
 				{
 					adapter_listview = new LT_Adapter_User_Permission(this, Resource.Layout.row_user_permission, list_user, 3);
@@ -130,7 +130,6 @@ namespace ERP
 		}
 		void Chk_box_all_CheckedChange(object sender, CompoundButton.CheckedChangeEventArgs e)
 		{
-			if (list_user == null) { return; }
 			bool is_check = chk_box_all.Checked;
 			// Select-all overwrites every user's flag, discarding individual ticks, and rebuilds
 			// the adapter so the rows redraw with the new state.

@@ -13,7 +13,7 @@ namespace ERP
     [Activity(Label = "Tracker", ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize)]
     public class LT_MainMenu_Tracker_Activity : Activity
     {
-        Button btn_settings;
+        Button btn_settings, btn_bill_entry, btn_vehicle_entry;
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
@@ -29,11 +29,15 @@ namespace ERP
             FindViewById<TextView>(Resource.Id.toptitle).Text = "MAIN MENU";
             new MyCommon_BLL().Set_Login_User_Image(FindViewById<ImageView>(Resource.Id.iv_user));
             btn_settings = FindViewById<Button>(Resource.Id.btn_menu_settings);
+            btn_bill_entry = FindViewById<Button>(Resource.Id.btn_menu_bill_entry);
+            btn_vehicle_entry = FindViewById<Button>(Resource.Id.btn_menu_vehicle_entry);
         }
 
         private void HandleEvents()
         {
             btn_settings.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_MainMenu_Sub_Settings_Activity)));
+            btn_bill_entry.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Bill_Entry_Activity)));
+            btn_vehicle_entry.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Vehicle_Entry_Activity)));
         }
     }
 }

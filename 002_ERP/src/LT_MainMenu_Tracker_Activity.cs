@@ -13,7 +13,7 @@ namespace ERP
     [Activity(Label = "Tracker", ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize)]
     public class LT_MainMenu_Tracker_Activity : Activity
     {
-        Button btn_settings;
+        Button btn_settings, btn_customer_entry, btn_customer_list;
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
@@ -29,11 +29,21 @@ namespace ERP
             FindViewById<TextView>(Resource.Id.toptitle).Text = "MAIN MENU";
             new MyCommon_BLL().Set_Login_User_Image(FindViewById<ImageView>(Resource.Id.iv_user));
             btn_settings = FindViewById<Button>(Resource.Id.btn_menu_settings);
+            btn_customer_entry = FindViewById<Button>(Resource.Id.btn_menu_customer_entry);
+            btn_customer_list = FindViewById<Button>(Resource.Id.btn_menu_customer_list);
         }
 
         private void HandleEvents()
         {
             btn_settings.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_MainMenu_Sub_Settings_Activity)));
+            btn_customer_entry.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Customer_Entry_Activity)));
+            btn_customer_list.Click += (s, e) =>
+            {
+                // Option 2: a tap on a customer opens its detail screen.
+                Intent intent = new Intent(this, typeof(LT_Customer_Search_Activity));
+                intent.PutExtra("option", 2);
+                StartActivity(intent);
+            };
         }
     }
 }

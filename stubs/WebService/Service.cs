@@ -410,6 +410,8 @@ namespace WebService
             if (cc != "")
                 foreach (var u in db.Table<User>().Where(x => x.CompanyCode == cc && x.Status == "A").OrderBy(x => x.FullName).ToList())
                     rows.Add((5, Master(5, u.Id, u.FullName, u.Status, "")));
+            if (cc != "" && a._op != 1)
+                rows.AddRange(CustomerMasters(cc).Select(m => (CustomerList, m)));
             return rows.OrderBy(r => r.type).Select(r => r.bo).ToList();
         }
 

@@ -13,7 +13,9 @@ namespace ERP
     [Activity(Label = "Tracker", ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize)]
     public class LT_MainMenu_Tracker_Activity : Activity
     {
-        Button btn_settings, btn_ordering_settings, btn_bill_entry, btn_vehicle_entry;
+        Button btn_settings, btn_ordering_settings;
+        Button btn_customer_entry, btn_customer_list;
+        Button btn_bill_entry, btn_vehicle_entry;
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
@@ -32,6 +34,8 @@ namespace ERP
             btn_ordering_settings = FindViewById<Button>(Resource.Id.btn_menu_ordering_settings);
             btn_bill_entry = FindViewById<Button>(Resource.Id.btn_menu_bill_entry);
             btn_vehicle_entry = FindViewById<Button>(Resource.Id.btn_menu_vehicle_entry);
+            btn_customer_entry = FindViewById<Button>(Resource.Id.btn_menu_customer_entry);
+            btn_customer_list = FindViewById<Button>(Resource.Id.btn_menu_customer_list);
         }
 
         private void HandleEvents()
@@ -40,6 +44,14 @@ namespace ERP
             btn_ordering_settings.Click += (s, e) => StartActivity(new Intent(this, typeof(OR_SubMenu_Settings_Activity)));
             btn_bill_entry.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Bill_Entry_Activity)));
             btn_vehicle_entry.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Vehicle_Entry_Activity)));
+            btn_customer_entry.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Customer_Entry_Activity)));
+            btn_customer_list.Click += (s, e) =>
+            {
+                // Option 2: a tap on a customer opens its detail screen.
+                Intent intent = new Intent(this, typeof(LT_Customer_Search_Activity));
+                intent.PutExtra("option", 2);
+                StartActivity(intent);
+            };
         }
     }
 }

@@ -16,6 +16,8 @@ namespace ERP
         Button btn_settings, btn_ordering_settings;
         Button btn_customer_entry, btn_customer_list;
         Button btn_bill_entry, btn_vehicle_entry;
+        Button btn_collection_entry, btn_collection_verify, btn_sales_order;
+        Button btn_dashboard_collection, btn_dashboard_product, btn_dashboard_customer;
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
@@ -36,6 +38,12 @@ namespace ERP
             btn_vehicle_entry = FindViewById<Button>(Resource.Id.btn_menu_vehicle_entry);
             btn_customer_entry = FindViewById<Button>(Resource.Id.btn_menu_customer_entry);
             btn_customer_list = FindViewById<Button>(Resource.Id.btn_menu_customer_list);
+            btn_collection_entry = FindViewById<Button>(Resource.Id.btn_menu_collection_entry);
+            btn_collection_verify = FindViewById<Button>(Resource.Id.btn_menu_collection_verify);
+            btn_sales_order = FindViewById<Button>(Resource.Id.btn_menu_sales_order);
+            btn_dashboard_collection = FindViewById<Button>(Resource.Id.btn_menu_dashboard_collection);
+            btn_dashboard_product = FindViewById<Button>(Resource.Id.btn_menu_dashboard_product);
+            btn_dashboard_customer = FindViewById<Button>(Resource.Id.btn_menu_dashboard_customer);
         }
 
         private void HandleEvents()
@@ -52,6 +60,38 @@ namespace ERP
                 intent.PutExtra("option", 2);
                 StartActivity(intent);
             };
+            btn_collection_entry.Click += (s, e) => StartActivity(new Intent(this, typeof(OR_CollectionEntry_Activity)));
+            btn_collection_verify.Click += (s, e) => StartActivity(new Intent(this, typeof(OR_Collection_Verify_Activity)));
+            btn_sales_order.Click += (s, e) => StartActivity(new Intent(this, typeof(OR_Sales_Order_Activity)));
+            // Dashboard figures: the officers of a figure, or a breakdown by product or customer.
+            btn_dashboard_collection.Click += (s, e) => Open_Dashboard(typeof(OR_Dashboard_All_Detail_Activity), "Today's Collection", ((int)MyEnum.Dashboard_OR.collection).ToString());
+            btn_dashboard_product.Click += (s, e) => Open_Dashboard(typeof(OR_Dashboard_All_Detail_Gen_Activity), "Product Wise Order", ((int)MyStatic_Class._dashboard_order_group._order_detail_element_wise).ToString());
+            btn_dashboard_customer.Click += (s, e) => Open_Dashboard(typeof(OR_Dashboard_All_Detail_Gen_Activity), "Top Customers", ((int)MyEnum.Dashboard_OR.mon_top_customer).ToString());
+        }
+
+        /// <summary>
+        /// Opens a dashboard detail screen for one figure over today (the login date), for the whole
+        /// company ("0" filters).
+        /// </summary>
+        private void Open_Dashboard(Type screen, string title, string op)
+        {
+            BO.LT_User_Access_BO _me = new DataBase().LT_User_Own_Info_Select();
+            BO.LT_Dashboard_Single_BO dbo = new BO.LT_Dashboard_Single_BO();
+            dbo._title = title;
+            dbo._op = op;
+            dbo._cc = _me._cc;
+            dbo._uid = _me._uid;
+            dbo._eby = _me._uid;
+            dbo._frd = _me._login_date;
+            dbo._tod = _me._login_date;
+            dbo._dept = "0";
+            dbo._loc = "0";
+            dbo._suid = "0";
+            dbo._op1 = "";
+            dbo._op2 = "";
+            Intent intent = new Intent(this, screen);
+            intent.PutExtra("LT_Dashboard_Single_BO", Newtonsoft.Json.JsonConvert.SerializeObject(dbo));
+            StartActivity(intent);
         }
     }
 }

@@ -68,6 +68,15 @@ namespace ERP
         public static readonly int _notfication_id = 100;
         public static readonly int _list_view_row = 100;
 
+        /// <summary>
+        /// Dashboard figures (the _op of LT_Dashboard_Single_BO) beyond MyEnum.Dashboard_OR (1-19):
+        /// the order detail by element (product), shown by OR_Dashboard_All_Detail_Gen_Activity.
+        /// </summary>
+        public enum _dashboard_order_group
+        {
+            _order_detail_element_wise = 20
+        }
+
       
         
     }

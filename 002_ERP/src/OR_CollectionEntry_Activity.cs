@@ -119,9 +119,9 @@ namespace ERP
             _spinner.LT_Load_Sales_Location(this, spinner_branch);
             // The spinner is filled from LT_Load_Sales_Location, but the code is looked up in
             // list_branch from TempDatabase_Update. The two must list locations in the same order,
-            // or the first customer load will use the wrong branch. An empty branch list throws
-            // here.
-            Load_Customer(list_branch[spinner_branch.SelectedItemPosition]._Code);
+            // or the first customer load will use the wrong branch. Without a branch no customer
+            // is loaded.
+            Load_Customer(list_branch.Count == 0 ? "" : list_branch[spinner_branch.SelectedItemPosition]._Code);
             _spinner.LT_Load_Collection_Mode(this, spinner_paymode);
         }
 
@@ -691,8 +691,8 @@ namespace ERP
             // and do not catch it.
             info._date = DateTime.Parse(tv_fr_date.Text).ToString("yyyy-MM-dd");
             // Indexes the lists by spinner position, so each list must be in the same order as its
-            // adapter. An empty customer list throws here.
-            info._cid =list_customer[spinner_dealer.SelectedItemPosition]._Code;
+            // adapter. An empty customer list gives no customer code, which the callers refuse.
+            info._cid = spinner_dealer.SelectedItemPosition < 0 ? "" : list_customer[spinner_dealer.SelectedItemPosition]._Code;
             info._cm_id = list_collection_mode[spinner_paymode.SelectedItemPosition]._Code;
             info._amt = new MyCommon_BLL().Convert_Decimal_Value(et_amount.Text.ToString());
             info._rmk = et_remark.Text.ToString().Trim();

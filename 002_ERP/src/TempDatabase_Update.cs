@@ -83,6 +83,7 @@ namespace ERP
                 db.Main_Master_BO_CreateTable();
                 db.Main_Master_BO_Delete_All();
                 db.Main_Master_BO_Insert(list);
+                MyStatic_Class._list_product_pbo = Get_Product_List();
 
                 Database_Update_BO _ubo = new Database_Update_BO();
                 _ubo._update_date = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
@@ -121,6 +122,23 @@ namespace ERP
         public List<Master_BO> Get_Customer_Breed_Type_List() { return Get_List(MyEnum.MasterType._breed_type); }
         public List<Master_BO> Get_Customer_Breed_List() { return Get_List(MyEnum.MasterType._breed); }
         public List<Master_BO> Get_Customer_FeedType_List() { return Get_List(MyEnum.MasterType._feed_type); }
+
+        /// <summary>
+        /// The product catalogue from the master rows of type product: _Code id, _Name name,
+        /// _Parent_Code type code, _Name_One type name, _Name_Two unit, _Parent_Parent_Code rate
+        /// (invariant number).
+        /// </summary>
+        public List<OR_Product_BO> Get_Product_List()
+        {
+            List<OR_Product_BO> list = new List<OR_Product_BO>();
+            foreach (Master_BO m in Get_List(MyEnum.MasterType._product))
+            {
+                decimal rate;
+                decimal.TryParse(m._Parent_Parent_Code, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out rate);
+                list.Add(new OR_Product_BO { _pid = m._Code, _pnm = m._Name, _tid = m._Parent_Code, _tnm = m._Name_One, _unm = m._Name_Two, _rate = rate, _st = m._Status_Desc });
+            }
+            return list;
+        }
 
         internal List<Master_BO> Get_List(MyEnum.MasterType type)
         {

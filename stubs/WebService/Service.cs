@@ -412,6 +412,8 @@ namespace WebService
                     rows.Add((5, Master(5, u.Id, u.FullName, u.Status, "")));
             if (cc != "" && a._op != 1)
                 rows.AddRange(CustomerMasters(cc).Select(m => (CustomerList, m)));
+            if (cc != "")
+                rows.AddRange(ProductMasters(cc).Select(m => (ProductList, m)));
             return rows.OrderBy(r => r.type).Select(r => r.bo).ToList();
         }
 

@@ -18,6 +18,7 @@ namespace WebService
             public List<MasterItem> Masters = new List<MasterItem>();
             public List<Tutorial> Tutorials = new List<Tutorial>();
             public List<Product> Products = new List<Product>();
+            public List<CatalogueItem> Catalogue = new List<CatalogueItem>();
         }
 
         public static SQLiteConnection Open(string dataDir)
@@ -72,6 +73,7 @@ namespace WebService
                 db.InsertAll(seed.Masters, false);
                 db.InsertAll(seed.Tutorials, false);
                 db.InsertAll(seed.Products, false);
+                db.InsertAll(seed.Catalogue, false);
             });
         }
     }

@@ -13,7 +13,7 @@ namespace ERP
     [Activity(Label = "Tracker", ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize)]
     public class LT_MainMenu_Sub_Setup_Activity : Activity
     {
-        Button btn_company_setup, btn_customer_view_setup;
+        Button btn_officer_setup, btn_company_setup, btn_customer_view_setup;
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
@@ -28,12 +28,14 @@ namespace ERP
         {
             FindViewById<TextView>(Resource.Id.toptitle).Text = "SETUP";
             new MyCommon_BLL().Set_Login_User_Image(FindViewById<ImageView>(Resource.Id.iv_user));
+            btn_officer_setup = FindViewById<Button>(Resource.Id.btn_officer_setup);
             btn_company_setup = FindViewById<Button>(Resource.Id.btn_company_setup);
             btn_customer_view_setup = FindViewById<Button>(Resource.Id.btn_customer_view_setup);
         }
 
         private void HandleEvents()
         {
+            btn_officer_setup.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_User_Setup_Activity)));
             btn_company_setup.Click += (s, e) =>
             {
                 Intent intent = new Intent(this, typeof(LT_Company_Setup_Activity));

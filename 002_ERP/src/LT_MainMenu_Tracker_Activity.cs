@@ -4,6 +4,8 @@ using Android.Content;
 using Android.Content.PM;
 using Android.OS;
 using Android.Widget;
+using BO;
+using Newtonsoft.Json;
 
 namespace ERP
 {
@@ -13,7 +15,7 @@ namespace ERP
     [Activity(Label = "Tracker", ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize)]
     public class LT_MainMenu_Tracker_Activity : Activity
     {
-        Button btn_settings;
+        Button btn_settings, btn_profile, btn_call_officer, btn_attendance, btn_location_history;
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
@@ -29,11 +31,26 @@ namespace ERP
             FindViewById<TextView>(Resource.Id.toptitle).Text = "MAIN MENU";
             new MyCommon_BLL().Set_Login_User_Image(FindViewById<ImageView>(Resource.Id.iv_user));
             btn_settings = FindViewById<Button>(Resource.Id.btn_menu_settings);
+            btn_profile = FindViewById<Button>(Resource.Id.btn_menu_profile);
+            btn_call_officer = FindViewById<Button>(Resource.Id.btn_menu_call_officer);
+            btn_attendance = FindViewById<Button>(Resource.Id.btn_menu_attendance);
+            btn_location_history = FindViewById<Button>(Resource.Id.btn_menu_location_history);
         }
 
         private void HandleEvents()
         {
             btn_settings.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_MainMenu_Sub_Settings_Activity)));
+            btn_profile.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_User_Setup_Own_Activity)));
+            btn_call_officer.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Call_Officer_Activity)));
+            btn_attendance.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Attendacne_Send_Activity)));
+            btn_location_history.Click += (s, e) =>
+            {
+                // The map shows the trail of the signed-in user.
+                LT_User_Access_BO _me = new DataBase().LT_User_Own_Info_Select();
+                Intent intent = new Intent(this, typeof(LT_Location_PinHistory_On_Map_Activity));
+                intent.PutExtra("LT_User_BO", JsonConvert.SerializeObject(new LT_User_BO { _id = _me._uid, _fn = _me._fn }));
+                StartActivity(intent);
+            };
         }
     }
 }

@@ -198,6 +198,8 @@ namespace ERP
             try
             {
                 string _department = list_department[spinner_department.SelectedItemPosition]._Code;
+                // The department's locations are shown already (an edited officer's, with his location selected).
+                if (list_location != null && list_location.Count > 0 && list_location[0]._Parent_Code == _department) return;
                 new LT_Load_Spinner().LT_Load_Location(this, spinner_location, _department);
                 list_location = new MyCommon_BLL().LT_Get_Location(_department);
             }
@@ -317,11 +319,12 @@ namespace ERP
                                 {
                                     _is_modified = true;
                                     new MyMessageForm().Succesfull_Message(this, "Information Saved Successfully.");
+                                    Bitmap _photo = (_user_image.Drawable as BitmapDrawable)?.Bitmap;
                                     new Thread(async () =>
                                     {
                                         try
                                         {
-                                            await upload_Photo_To_FTP(rbo._Message);
+                                            await upload_Photo_To_FTP(rbo._Message, _photo);
 
                                         }
                                         catch (Exception ex) { }
@@ -669,12 +672,10 @@ namespace ERP
             { }
         }
 
-        public async System.Threading.Tasks.Task upload_Photo_To_FTP(string _userid)
+        public async System.Threading.Tasks.Task upload_Photo_To_FTP(string _userid, Bitmap bitmap)
         {
             try
             {
-                var drawable = (BitmapDrawable)_user_image.Drawable;
-                var bitmap = drawable.Bitmap;
                 if (bitmap.Height == 321)
                 {
                     return;

@@ -42,6 +42,7 @@ namespace ERP
             FindViewById<Button>(Resource.Id.btn_help_video).Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Video_Tutorial_Activity)));
             FindViewById<Button>(Resource.Id.btn_help_agreement).Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Agrement_Activity)));
             FindViewById<Button>(Resource.Id.btn_help_welcome).Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Welcome_Activity)));
+            FindViewById<Button>(Resource.Id.btn_help_compatibility).Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Compability_Check_Activity)));
         }
     }
 }

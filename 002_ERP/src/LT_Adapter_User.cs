@@ -1,0 +1,82 @@
+using Android.Content;
+using Android.Views;
+using System.Collections.Generic;
+using Android.Widget;
+using Android.App;
+using BO;
+
+namespace ERP
+{
+    /// <summary>
+    /// Adapter for officer rows of the user search. Each row shows the full name with the user id,
+    /// the designation, department and location; mode 3 (the officer picker of officer setup) also
+    /// shows the mobile number and the status.
+    /// </summary>
+    public class LT_Adapter_User : ArrayAdapter
+    {
+        Context _context;
+        List<LT_User_BO> _list;
+        int resource;
+        LayoutInflater inflater;
+        int Option;
+
+        public LT_Adapter_User(Context _context, int resource, List<LT_User_BO> _list, int Option) : base(_context, resource, _list)
+        {
+            this._context = _context;
+            this.resource = resource;
+            this._list = _list;
+            this.Option = Option;
+        }
+
+        /// <summary>
+        /// The row position is used as the item id.
+        /// </summary>
+        public override long GetItemId(int position)
+        {
+            return position;
+        }
+
+        public override int Count
+        {
+            get { return _list.Count; }
+        }
+
+        public override View GetView(int position, View convertView, ViewGroup parent)
+        {
+            var _data = _list[position];
+
+            if (inflater == null)
+            {
+                inflater = (LayoutInflater)_context.GetSystemService(Context.LayoutInflaterService);
+            }
+
+            if (convertView == null)
+            {
+                convertView = inflater.Inflate(resource, parent, false);
+            }
+
+            convertView.FindViewById<TextView>(Resource.Id.tv_user_name).Text = _data._fn + " | " + _data._id;
+            convertView.FindViewById<TextView>(Resource.Id.tv_designation).Text = "Designation : " + _data._dgn;
+            convertView.FindViewById<TextView>(Resource.Id.tv_department).Text = "Department : " + _data._dtn;
+            convertView.FindViewById<TextView>(Resource.Id.tv_location).Text = "Location : " + _data._ln;
+
+            TextView tv_mobile = convertView.FindViewById<TextView>(Resource.Id.tv_mobile);
+            TextView tv_status = convertView.FindViewById<TextView>(Resource.Id.tv_status);
+            if (Option == 3)
+            {
+                tv_mobile.Text = "Mobile : " + _data._mob;
+                tv_status.Text = "Status : " + (_data._st == "A" ? "Active" : "Inactive");
+                tv_mobile.Visibility = ViewStates.Visible;
+                tv_status.Visibility = ViewStates.Visible;
+            }
+            else
+            {
+                tv_mobile.Visibility = ViewStates.Gone;
+                tv_status.Visibility = ViewStates.Gone;
+            }
+
+            return convertView;
+        }
+
+    }
+}

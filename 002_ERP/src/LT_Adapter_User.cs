@@ -8,9 +8,9 @@ using BO;
 namespace ERP
 {
     /// <summary>
-    /// Adapter for officer rows of the user search. Each row shows the full name with the user id,
-    /// the designation, department and location; mode 3 (the officer picker of officer setup) also
-    /// shows the mobile number and the status.
+    /// Adapter for officer rows of the user search (mode 1 for the permission pickers, 3 for the
+    /// officer picker of officer setup; both show the same). Each row shows the full name with the
+    /// user id, the designation, department, location, mobile number and status.
     /// </summary>
     public class LT_Adapter_User : ArrayAdapter
     {
@@ -59,21 +59,8 @@ namespace ERP
             convertView.FindViewById<TextView>(Resource.Id.tv_designation).Text = "Designation : " + _data._dgn;
             convertView.FindViewById<TextView>(Resource.Id.tv_department).Text = "Department : " + _data._dtn;
             convertView.FindViewById<TextView>(Resource.Id.tv_location).Text = "Location : " + _data._ln;
-
-            TextView tv_mobile = convertView.FindViewById<TextView>(Resource.Id.tv_mobile);
-            TextView tv_status = convertView.FindViewById<TextView>(Resource.Id.tv_status);
-            if (Option == 3)
-            {
-                tv_mobile.Text = "Mobile : " + _data._mob;
-                tv_status.Text = "Status : " + (_data._st == "A" ? "Active" : "Inactive");
-                tv_mobile.Visibility = ViewStates.Visible;
-                tv_status.Visibility = ViewStates.Visible;
-            }
-            else
-            {
-                tv_mobile.Visibility = ViewStates.Gone;
-                tv_status.Visibility = ViewStates.Gone;
-            }
+            convertView.FindViewById<TextView>(Resource.Id.tv_mobile).Text = "Mobile : " + _data._mob;
+            convertView.FindViewById<TextView>(Resource.Id.tv_status).Text = "Status : " + (_data._st == "A" ? "Active" : "Inactive");
 
             return convertView;
         }

@@ -4,6 +4,8 @@ using Android.Content;
 using Android.Content.PM;
 using Android.OS;
 using Android.Widget;
+using BO;
+using Newtonsoft.Json;
 
 namespace ERP
 {
@@ -16,6 +18,7 @@ namespace ERP
         Button btn_settings, btn_ordering_settings;
         Button btn_customer_entry, btn_customer_list;
         Button btn_bill_entry, btn_vehicle_entry;
+        Button btn_profile, btn_call_officer, btn_attendance, btn_location_history;
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
@@ -36,6 +39,10 @@ namespace ERP
             btn_vehicle_entry = FindViewById<Button>(Resource.Id.btn_menu_vehicle_entry);
             btn_customer_entry = FindViewById<Button>(Resource.Id.btn_menu_customer_entry);
             btn_customer_list = FindViewById<Button>(Resource.Id.btn_menu_customer_list);
+            btn_profile = FindViewById<Button>(Resource.Id.btn_menu_profile);
+            btn_call_officer = FindViewById<Button>(Resource.Id.btn_menu_call_officer);
+            btn_attendance = FindViewById<Button>(Resource.Id.btn_menu_attendance);
+            btn_location_history = FindViewById<Button>(Resource.Id.btn_menu_location_history);
         }
 
         private void HandleEvents()
@@ -50,6 +57,17 @@ namespace ERP
                 // Option 2: a tap on a customer opens its detail screen.
                 Intent intent = new Intent(this, typeof(LT_Customer_Search_Activity));
                 intent.PutExtra("option", 2);
+                StartActivity(intent);
+            };
+            btn_profile.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_User_Setup_Own_Activity)));
+            btn_call_officer.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Call_Officer_Activity)));
+            btn_attendance.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Attendacne_Send_Activity)));
+            btn_location_history.Click += (s, e) =>
+            {
+                // The map shows the trail of the signed-in user.
+                LT_User_Access_BO _me = new DataBase().LT_User_Own_Info_Select();
+                Intent intent = new Intent(this, typeof(LT_Location_PinHistory_On_Map_Activity));
+                intent.PutExtra("LT_User_BO", JsonConvert.SerializeObject(new LT_User_BO { _id = _me._uid, _fn = _me._fn }));
                 StartActivity(intent);
             };
         }

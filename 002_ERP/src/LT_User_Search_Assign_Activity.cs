@@ -145,7 +145,7 @@ namespace ERP
                     adapter_listview = new LT_Adapter_User_Search_Assign(this, Resource.Layout.LT_Task_Assign_Row_User, list_user_current.Take(MyStatic_Class._list_view_row).ToList(), 1);
                     lv_user.Adapter = adapter_listview;
                 }
-                tv_total.Text = "Total Customer : " + list_user_current.Count.ToString();
+                tv_total.Text = "Total officers : " + list_user_current.Count.ToString();
                 if (list_user_current.Count > MyStatic_Class._list_view_row)
                 {
                     _btn_load_more.Visibility = Android.Views.ViewStates.Visible;
@@ -233,7 +233,7 @@ namespace ERP
                     {
                         Toast.MakeText(this, "No Record Found.", ToastLength.Long).Show();
                     }
-                    // The paging and the total count use list_user, meaning all users, while the
+                    // The paging uses list_user, meaning all users, while the
                     // list shows only unassigned ones. Load More can therefore appear even when
                     // every unassigned row already fits.
                     if (list_user.Count <= MyStatic_Class._list_view_row)
@@ -244,7 +244,7 @@ namespace ERP
                     {
                         _btn_load_more.Visibility = Android.Views.ViewStates.Visible;
                     }
-                    tv_total.Text = "Total officers : " + list_user.Count.ToString();
+                    tv_total.Text = "Total officers : " + _user_un_assigned.Count.ToString();
                     new MyCommon_BLL().setListViewHeightBasedOnChildren(lv_user, (int)(this.Resources.DisplayMetrics.HeightPixels / this.Resources.DisplayMetrics.Density));
                     lv_user.NestedScrollingEnabled = true;
                 }

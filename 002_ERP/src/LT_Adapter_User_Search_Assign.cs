@@ -5,6 +5,7 @@ using Android.App;
 using BO;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace ERP
 {
@@ -53,7 +54,7 @@ namespace ERP
             }
 
             _view.FindViewById<TextView>(Resource.Id.tv_user_id).Text = "ID : " + _list._id;
-            _view.FindViewById<TextView>(Resource.Id.tv_user_info).Text = _list._dgn + ", " + _list._dtn + ", " + _list._ln;
+            _view.FindViewById<TextView>(Resource.Id.tv_user_info).Text = string.Join(", ", new string[] { _list._dgn, _list._dtn, _list._ln }.Where(x => !string.IsNullOrEmpty(x)));
 
             // The handler is detached while the row is bound, so setting Checked does not write
             // into the officer the recycled row showed before.

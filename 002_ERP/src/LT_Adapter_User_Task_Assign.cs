@@ -5,6 +5,7 @@ using Android.App;
 using BO;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace ERP
 {
@@ -56,7 +57,7 @@ namespace ERP
 
             _view.FindViewById<TextView>(Resource.Id.tv_user_name).Text = _list._nm;
             _view.FindViewById<TextView>(Resource.Id.tv_user_id).Text = "ID : " + _list._id;
-            _view.FindViewById<TextView>(Resource.Id.tv_user_info).Text = _list._dgn + ", " + _list._dtn + ", " + _list._ln;
+            _view.FindViewById<TextView>(Resource.Id.tv_user_info).Text = string.Join(", ", new string[] { _list._dgn, _list._dtn, _list._ln }.Where(x => !string.IsNullOrEmpty(x)));
 
             Button btn_remove = _view.FindViewById<Button>(Resource.Id.btn_remove);
             btn_remove.Tag = _list._id;

@@ -19,6 +19,7 @@ namespace ERP
         Button btn_customer_entry, btn_customer_list;
         Button btn_bill_entry, btn_vehicle_entry;
         Button btn_profile, btn_call_officer, btn_attendance, btn_location_history;
+        Button btn_task_assign, btn_task_own, btn_task_status, btn_task_feedback, btn_support, btn_notification;
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
@@ -43,6 +44,12 @@ namespace ERP
             btn_call_officer = FindViewById<Button>(Resource.Id.btn_menu_call_officer);
             btn_attendance = FindViewById<Button>(Resource.Id.btn_menu_attendance);
             btn_location_history = FindViewById<Button>(Resource.Id.btn_menu_location_history);
+            btn_task_assign = FindViewById<Button>(Resource.Id.btn_menu_task_assign);
+            btn_task_own = FindViewById<Button>(Resource.Id.btn_menu_task_own);
+            btn_task_status = FindViewById<Button>(Resource.Id.btn_menu_task_status);
+            btn_task_feedback = FindViewById<Button>(Resource.Id.btn_menu_task_feedback);
+            btn_support = FindViewById<Button>(Resource.Id.btn_menu_support);
+            btn_notification = FindViewById<Button>(Resource.Id.btn_menu_notification);
         }
 
         private void HandleEvents()
@@ -70,6 +77,13 @@ namespace ERP
                 intent.PutExtra("LT_User_BO", JsonConvert.SerializeObject(new LT_User_BO { _id = _me._uid, _fn = _me._fn }));
                 StartActivity(intent);
             };
+            btn_task_assign.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Task_Assign_Activity)));
+            btn_task_own.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Task_Own_Activity)));
+            // Task status is the task search in mode 2: the user's assigned tasks, a tap opens the status.
+            btn_task_status.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Task_Assign_Search_Activity)).PutExtra("option", 2));
+            btn_task_feedback.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Task_Feedback_Search_Activity)));
+            btn_support.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Support_Send_Activity)));
+            btn_notification.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Notification_Activity)));
         }
     }
 }

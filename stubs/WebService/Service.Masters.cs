@@ -23,13 +23,13 @@ namespace WebService
             methods["Set_Warehouse"] = Arg<Master_BO>(a => MasterSave(WarehouseList, a, "warehouse"));
         }
 
-        /// <summary>The name of a master code of the company (or a global one); "" when unknown.</summary>
+        /// <summary>The name of a master code of the company, else the global one; "" when unknown.</summary>
         string MasterName(int type, string code, string cc)
         {
             code = T(code);
             if (code == "") return "";
-            return db.Table<MasterItem>().Where(m => m.Type == type && m.Code == code && (m.CompanyCode == cc || m.CompanyCode == ""))
-                .FirstOrDefault()?.Name ?? "";
+            var rows = db.Table<MasterItem>().Where(m => m.Type == type && m.Code == code && (m.CompanyCode == cc || m.CompanyCode == "")).ToList();
+            return (rows.FirstOrDefault(m => m.CompanyCode == cc) ?? rows.FirstOrDefault())?.Name ?? "";
         }
 
         object MasterList(int type, Master_BO a)

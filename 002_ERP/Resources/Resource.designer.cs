@@ -159,807 +159,811 @@ namespace ERP
 			// aapt resource value: 0x7F0D002B
 			public const int btn_menu_customer_list = 2131558443;
 			// aapt resource value: 0x7F0D002C
-			public const int btn_menu_ordering_settings = 2131558444;
+			public const int btn_menu_customer_visit = 2131558444;
 			// aapt resource value: 0x7F0D002D
-			public const int btn_menu_settings = 2131558445;
+			public const int btn_menu_ordering_settings = 2131558445;
 			// aapt resource value: 0x7F0D002E
-			public const int btn_menu_vehicle_entry = 2131558446;
+			public const int btn_menu_settings = 2131558446;
 			// aapt resource value: 0x7F0D002F
-			public const int btn_new = 2131558447;
+			public const int btn_menu_shf_visit = 2131558447;
 			// aapt resource value: 0x7F0D0030
-			public const int btn_no = 2131558448;
+			public const int btn_menu_vehicle_entry = 2131558448;
 			// aapt resource value: 0x7F0D0031
-			public const int btn_nothing = 2131558449;
+			public const int btn_new = 2131558449;
 			// aapt resource value: 0x7F0D0032
-			public const int btn_ok = 2131558450;
+			public const int btn_no = 2131558450;
 			// aapt resource value: 0x7F0D0033
-			public const int btn_op_addtoList = 2131558451;
+			public const int btn_nothing = 2131558451;
+			// aapt resource value: 0x7F0D0034
+			public const int btn_ok = 2131558452;
+			// aapt resource value: 0x7F0D0035
+			public const int btn_op_addtoList = 2131558453;
 			// aapt resource value: 0x7F0D0265
 			public const int btn_op_cancel = 2131559013;
-			// aapt resource value: 0x7F0D0034
-			public const int btn_product_type_setup = 2131558452;
-			// aapt resource value: 0x7F0D0035
-			public const int btn_pwd_change = 2131558453;
 			// aapt resource value: 0x7F0D0036
-			public const int btn_py_edit = 2131558454;
+			public const int btn_product_type_setup = 2131558454;
 			// aapt resource value: 0x7F0D0037
-			public const int btn_sales_location_setup = 2131558455;
+			public const int btn_pwd_change = 2131558455;
 			// aapt resource value: 0x7F0D0038
-			public const int btn_save = 2131558456;
+			public const int btn_py_edit = 2131558456;
 			// aapt resource value: 0x7F0D0039
-			public const int btn_search = 2131558457;
+			public const int btn_sales_location_setup = 2131558457;
 			// aapt resource value: 0x7F0D003A
-			public const int btn_send = 2131558458;
+			public const int btn_save = 2131558458;
 			// aapt resource value: 0x7F0D003B
-			public const int btn_send_ordering_officer = 2131558459;
+			public const int btn_search = 2131558459;
 			// aapt resource value: 0x7F0D003C
-			public const int btn_sent = 2131558460;
+			public const int btn_send = 2131558460;
 			// aapt resource value: 0x7F0D003D
-			public const int btn_skip = 2131558461;
+			public const int btn_send_ordering_officer = 2131558461;
 			// aapt resource value: 0x7F0D003E
-			public const int btn_so_paid_advance = 2131558462;
+			public const int btn_sent = 2131558462;
 			// aapt resource value: 0x7F0D003F
-			public const int btn_take_photo = 2131558463;
+			public const int btn_skip = 2131558463;
 			// aapt resource value: 0x7F0D0040
-			public const int btn_undo = 2131558464;
+			public const int btn_so_paid_advance = 2131558464;
 			// aapt resource value: 0x7F0D0041
-			public const int btn_warehouse_setup = 2131558465;
+			public const int btn_take_photo = 2131558465;
 			// aapt resource value: 0x7F0D0042
-			public const int btn_yes = 2131558466;
+			public const int btn_undo = 2131558466;
 			// aapt resource value: 0x7F0D0043
-			public const int btnforgotpassword = 2131558467;
+			public const int btn_warehouse_setup = 2131558467;
 			// aapt resource value: 0x7F0D0044
-			public const int btnGetDetails = 2131558468;
+			public const int btn_yes = 2131558468;
 			// aapt resource value: 0x7F0D0045
-			public const int btnNext = 2131558469;
+			public const int btnforgotpassword = 2131558469;
 			// aapt resource value: 0x7F0D0046
-			public const int btnNo = 2131558470;
+			public const int btnGetDetails = 2131558470;
 			// aapt resource value: 0x7F0D0047
-			public const int btnpaswwordChange = 2131558471;
+			public const int btnNext = 2131558471;
 			// aapt resource value: 0x7F0D0048
-			public const int btnPayment = 2131558472;
+			public const int btnNo = 2131558472;
 			// aapt resource value: 0x7F0D0049
-			public const int btnpurchase = 2131558473;
+			public const int btnpaswwordChange = 2131558473;
 			// aapt resource value: 0x7F0D004A
-			public const int btnServicebook = 2131558474;
+			public const int btnPayment = 2131558474;
 			// aapt resource value: 0x7F0D004B
-			public const int btnYes = 2131558475;
+			public const int btnpurchase = 2131558475;
 			// aapt resource value: 0x7F0D004C
-			public const int button_add = 2131558476;
+			public const int btnServicebook = 2131558476;
 			// aapt resource value: 0x7F0D004D
-			public const int button_BLE_clear_photo = 2131558477;
+			public const int btnYes = 2131558477;
 			// aapt resource value: 0x7F0D004E
-			public const int button_BLE_delete = 2131558478;
+			public const int button_add = 2131558478;
 			// aapt resource value: 0x7F0D004F
-			public const int button_BLE_edit = 2131558479;
+			public const int button_BLE_clear_photo = 2131558479;
 			// aapt resource value: 0x7F0D0050
-			public const int button_BLE_send = 2131558480;
+			public const int button_BLE_delete = 2131558480;
 			// aapt resource value: 0x7F0D0051
-			public const int button_BLE_take_photo = 2131558481;
+			public const int button_BLE_edit = 2131558481;
 			// aapt resource value: 0x7F0D0052
-			public const int button_BLE_undo = 2131558482;
+			public const int button_BLE_send = 2131558482;
 			// aapt resource value: 0x7F0D0053
-			public const int button_clear_photo = 2131558483;
+			public const int button_BLE_take_photo = 2131558483;
 			// aapt resource value: 0x7F0D0054
-			public const int button_delete = 2131558484;
+			public const int button_BLE_undo = 2131558484;
 			// aapt resource value: 0x7F0D0055
-			public const int button_edit = 2131558485;
+			public const int button_clear_photo = 2131558485;
 			// aapt resource value: 0x7F0D0056
-			public const int button_loc = 2131558486;
+			public const int button_delete = 2131558486;
 			// aapt resource value: 0x7F0D0057
-			public const int button_new = 2131558487;
+			public const int button_edit = 2131558487;
 			// aapt resource value: 0x7F0D0058
-			public const int button_no = 2131558488;
+			public const int button_loc = 2131558488;
 			// aapt resource value: 0x7F0D0059
-			public const int button_photo = 2131558489;
+			public const int button_new = 2131558489;
 			// aapt resource value: 0x7F0D005A
-			public const int button_send = 2131558490;
+			public const int button_no = 2131558490;
 			// aapt resource value: 0x7F0D005B
-			public const int button_undo = 2131558491;
+			public const int button_photo = 2131558491;
 			// aapt resource value: 0x7F0D005C
-			public const int button_yes = 2131558492;
+			public const int button_send = 2131558492;
 			// aapt resource value: 0x7F0D005D
-			public const int button_YND_No = 2131558493;
+			public const int button_undo = 2131558493;
 			// aapt resource value: 0x7F0D005E
-			public const int button_YND_Yes = 2131558494;
+			public const int button_yes = 2131558494;
 			// aapt resource value: 0x7F0D005F
-			public const int CancelButton = 2131558495;
+			public const int button_YND_No = 2131558495;
 			// aapt resource value: 0x7F0D0060
-			public const int checkbox = 2131558496;
+			public const int button_YND_Yes = 2131558496;
 			// aapt resource value: 0x7F0D0061
-			public const int chk_box_all = 2131558497;
+			public const int CancelButton = 2131558497;
 			// aapt resource value: 0x7F0D0062
-			public const int chk_selectall_ordering_officer_user_detail = 2131558498;
+			public const int checkbox = 2131558498;
 			// aapt resource value: 0x7F0D0063
-			public const int current_user_view = 2131558499;
+			public const int chk_box_all = 2131558499;
 			// aapt resource value: 0x7F0D0064
-			public const int cv_permission = 2131558500;
+			public const int chk_selectall_ordering_officer_user_detail = 2131558500;
 			// aapt resource value: 0x7F0D0065
-			public const int cv_setup = 2131558501;
+			public const int current_user_view = 2131558501;
 			// aapt resource value: 0x7F0D0066
-			public const int dlg_no_button = 2131558502;
+			public const int cv_permission = 2131558502;
 			// aapt resource value: 0x7F0D0067
-			public const int dlg_yes_button = 2131558503;
+			public const int cv_setup = 2131558503;
 			// aapt resource value: 0x7F0D0068
-			public const int edittext_BLE_amount = 2131558504;
+			public const int dlg_no_button = 2131558504;
 			// aapt resource value: 0x7F0D0069
-			public const int edittext_BLE_description = 2131558505;
+			public const int dlg_yes_button = 2131558505;
 			// aapt resource value: 0x7F0D006A
-			public const int editText_desc = 2131558506;
+			public const int edittext_BLE_amount = 2131558506;
 			// aapt resource value: 0x7F0D006B
-			public const int editText_distance = 2131558507;
+			public const int edittext_BLE_description = 2131558507;
 			// aapt resource value: 0x7F0D006C
-			public const int edittext_feedback = 2131558508;
+			public const int editText_desc = 2131558508;
 			// aapt resource value: 0x7F0D006D
-			public const int edittext_flock_age = 2131558509;
+			public const int editText_distance = 2131558509;
 			// aapt resource value: 0x7F0D006E
-			public const int edittext_latitude = 2131558510;
+			public const int edittext_feedback = 2131558510;
 			// aapt resource value: 0x7F0D006F
-			public const int editText_location = 2131558511;
+			public const int edittext_flock_age = 2131558511;
 			// aapt resource value: 0x7F0D0070
-			public const int edittext_longitude = 2131558512;
+			public const int edittext_latitude = 2131558512;
 			// aapt resource value: 0x7F0D0071
-			public const int edittext_mortality = 2131558513;
+			public const int editText_location = 2131558513;
 			// aapt resource value: 0x7F0D0072
-			public const int edittext_mortality_current = 2131558514;
+			public const int edittext_longitude = 2131558514;
 			// aapt resource value: 0x7F0D0073
-			public const int editText_name = 2131558515;
+			public const int edittext_mortality = 2131558515;
 			// aapt resource value: 0x7F0D0074
-			public const int edittext_weight = 2131558516;
+			public const int edittext_mortality_current = 2131558516;
 			// aapt resource value: 0x7F0D0075
-			public const int et_breed = 2131558517;
+			public const int editText_name = 2131558517;
 			// aapt resource value: 0x7F0D0076
-			public const int et_broiler = 2131558518;
+			public const int edittext_weight = 2131558518;
 			// aapt resource value: 0x7F0D0077
-			public const int et_business = 2131558519;
+			public const int et_breed = 2131558519;
 			// aapt resource value: 0x7F0D0078
-			public const int et_caddress = 2131558520;
+			public const int et_broiler = 2131558520;
 			// aapt resource value: 0x7F0D0079
-			public const int et_chk_con_week = 2131558521;
+			public const int et_business = 2131558521;
 			// aapt resource value: 0x7F0D007A
-			public const int et_chk_price = 2131558522;
+			public const int et_caddress = 2131558522;
 			// aapt resource value: 0x7F0D007B
-			public const int et_chk_sales_week = 2131558523;
+			public const int et_chk_con_week = 2131558523;
 			// aapt resource value: 0x7F0D007C
-			public const int et_cname = 2131558524;
+			public const int et_chk_price = 2131558524;
 			// aapt resource value: 0x7F0D007D
-			public const int et_customer_address = 2131558525;
+			public const int et_chk_sales_week = 2131558525;
 			// aapt resource value: 0x7F0D007E
-			public const int et_customer_email = 2131558526;
+			public const int et_cname = 2131558526;
 			// aapt resource value: 0x7F0D007F
-			public const int et_customer_mobile = 2131558527;
+			public const int et_customer_address = 2131558527;
 			// aapt resource value: 0x7F0D0080
-			public const int et_customer_name = 2131558528;
+			public const int et_customer_email = 2131558528;
 			// aapt resource value: 0x7F0D0081
-			public const int et_distance = 2131558529;
+			public const int et_customer_mobile = 2131558529;
 			// aapt resource value: 0x7F0D0082
-			public const int et_doj = 2131558530;
+			public const int et_customer_name = 2131558530;
 			// aapt resource value: 0x7F0D0083
-			public const int et_egg_coll_day = 2131558531;
+			public const int et_distance = 2131558531;
 			// aapt resource value: 0x7F0D0084
-			public const int et_egg_con_week = 2131558532;
+			public const int et_doj = 2131558532;
 			// aapt resource value: 0x7F0D0085
-			public const int et_egg_price = 2131558533;
+			public const int et_egg_coll_day = 2131558533;
 			// aapt resource value: 0x7F0D0086
-			public const int et_egg_sales_week = 2131558534;
+			public const int et_egg_con_week = 2131558534;
 			// aapt resource value: 0x7F0D0087
-			public const int et_email = 2131558535;
+			public const int et_egg_price = 2131558535;
 			// aapt resource value: 0x7F0D0088
-			public const int et_end = 2131558536;
+			public const int et_egg_sales_week = 2131558536;
 			// aapt resource value: 0x7F0D0089
-			public const int et_ep_email = 2131558537;
+			public const int et_email = 2131558537;
 			// aapt resource value: 0x7F0D008A
-			public const int et_ep_fname = 2131558538;
+			public const int et_end = 2131558538;
 			// aapt resource value: 0x7F0D008B
-			public const int et_ep_mobile = 2131558539;
+			public const int et_ep_email = 2131558539;
 			// aapt resource value: 0x7F0D008C
-			public const int et_f_name = 2131558540;
+			public const int et_ep_fname = 2131558540;
 			// aapt resource value: 0x7F0D008D
-			public const int et_gps_latitude = 2131558541;
+			public const int et_ep_mobile = 2131558541;
 			// aapt resource value: 0x7F0D008E
-			public const int et_gps_longitude = 2131558542;
+			public const int et_f_name = 2131558542;
 			// aapt resource value: 0x7F0D008F
-			public const int et_house_size = 2131558543;
+			public const int et_gps_latitude = 2131558543;
 			// aapt resource value: 0x7F0D0090
-			public const int et_kienyeji = 2131558544;
+			public const int et_gps_longitude = 2131558544;
 			// aapt resource value: 0x7F0D0091
-			public const int et_lat = 2131558545;
+			public const int et_house_size = 2131558545;
 			// aapt resource value: 0x7F0D0092
-			public const int et_layer = 2131558546;
+			public const int et_kienyeji = 2131558546;
 			// aapt resource value: 0x7F0D0093
-			public const int et_lng = 2131558547;
+			public const int et_lat = 2131558547;
 			// aapt resource value: 0x7F0D0094
-			public const int et_location = 2131558548;
+			public const int et_layer = 2131558548;
 			// aapt resource value: 0x7F0D0095
-			public const int et_mobile = 2131558549;
+			public const int et_lng = 2131558549;
 			// aapt resource value: 0x7F0D0096
-			public const int et_name = 2131558550;
+			public const int et_location = 2131558550;
 			// aapt resource value: 0x7F0D0097
-			public const int et_op_bns = 2131558551;
+			public const int et_mobile = 2131558551;
 			// aapt resource value: 0x7F0D0098
-			public const int et_op_dis = 2131558552;
+			public const int et_name = 2131558552;
 			// aapt resource value: 0x7F0D0099
-			public const int et_op_qty = 2131558553;
+			public const int et_op_bns = 2131558553;
 			// aapt resource value: 0x7F0D009A
-			public const int et_op_rate = 2131558554;
+			public const int et_op_dis = 2131558554;
 			// aapt resource value: 0x7F0D009B
-			public const int et_op_vat = 2131558555;
+			public const int et_op_qty = 2131558555;
 			// aapt resource value: 0x7F0D009C
-			public const int et_ordering_officer_for_notification = 2131558556;
+			public const int et_op_rate = 2131558556;
 			// aapt resource value: 0x7F0D009D
-			public const int et_other = 2131558557;
+			public const int et_op_vat = 2131558557;
 			// aapt resource value: 0x7F0D009E
-			public const int et_password = 2131558558;
+			public const int et_ordering_officer_for_notification = 2131558558;
 			// aapt resource value: 0x7F0D009F
-			public const int et_remark = 2131558559;
+			public const int et_other = 2131558559;
 			// aapt resource value: 0x7F0D00A0
-			public const int et_sasso = 2131558560;
+			public const int et_password = 2131558560;
 			// aapt resource value: 0x7F0D00A1
-			public const int et_start = 2131558561;
+			public const int et_remark = 2131558561;
 			// aapt resource value: 0x7F0D00A2
-			public const int et_task = 2131558562;
+			public const int et_sasso = 2131558562;
 			// aapt resource value: 0x7F0D00A3
-			public const int et_task_id = 2131558563;
+			public const int et_start = 2131558563;
 			// aapt resource value: 0x7F0D00A4
-			public const int et_uname = 2131558564;
+			public const int et_task = 2131558564;
 			// aapt resource value: 0x7F0D00A5
-			public const int et_user_name = 2131558565;
+			public const int et_task_id = 2131558565;
 			// aapt resource value: 0x7F0D00A6
-			public const int etConfPassword = 2131558566;
+			public const int et_uname = 2131558566;
 			// aapt resource value: 0x7F0D00A7
-			public const int etcurPassword = 2131558567;
+			public const int et_user_name = 2131558567;
 			// aapt resource value: 0x7F0D00A8
-			public const int etnewPassword = 2131558568;
+			public const int etConfPassword = 2131558568;
 			// aapt resource value: 0x7F0D00A9
-			public const int etpassword = 2131558569;
+			public const int etcurPassword = 2131558569;
 			// aapt resource value: 0x7F0D00AA
-			public const int etuserName = 2131558570;
+			public const int etnewPassword = 2131558570;
 			// aapt resource value: 0x7F0D00AB
-			public const int general_settings_title = 2131558571;
+			public const int etpassword = 2131558571;
 			// aapt resource value: 0x7F0D00AC
-			public const int gv_desc = 2131558572;
+			public const int etuserName = 2131558572;
 			// aapt resource value: 0x7F0D00AD
-			public const int gv_Number = 2131558573;
+			public const int general_settings_title = 2131558573;
 			// aapt resource value: 0x7F0D00AE
-			public const int gv_title = 2131558574;
+			public const int gv_desc = 2131558574;
 			// aapt resource value: 0x7F0D00AF
-			public const int header_imageview_user = 2131558575;
+			public const int gv_Number = 2131558575;
 			// aapt resource value: 0x7F0D00B0
-			public const int header_textview = 2131558576;
+			public const int gv_title = 2131558576;
 			// aapt resource value: 0x7F0D00B1
-			public const int HeaderLayout = 2131558577;
+			public const int header_imageview_user = 2131558577;
 			// aapt resource value: 0x7F0D00B2
-			public const int headertext = 2131558578;
+			public const int header_textview = 2131558578;
 			// aapt resource value: 0x7F0D00B3
-			public const int imageView = 2131558579;
+			public const int HeaderLayout = 2131558579;
 			// aapt resource value: 0x7F0D00B4
-			public const int imageview_BLE = 2131558580;
+			public const int headertext = 2131558580;
 			// aapt resource value: 0x7F0D00B5
-			public const int imageview_login_user = 2131558581;
+			public const int imageView = 2131558581;
 			// aapt resource value: 0x7F0D00B6
-			public const int ImageView_menu1 = 2131558582;
+			public const int imageview_BLE = 2131558582;
 			// aapt resource value: 0x7F0D00B7
-			public const int ImageView_My_Title_User = 2131558583;
+			public const int imageview_login_user = 2131558583;
 			// aapt resource value: 0x7F0D00B8
-			public const int img_customer = 2131558584;
+			public const int ImageView_menu1 = 2131558584;
 			// aapt resource value: 0x7F0D00B9
-			public const int img_detail = 2131558585;
+			public const int ImageView_My_Title_User = 2131558585;
 			// aapt resource value: 0x7F0D00BA
-			public const int img_login_user = 2131558586;
+			public const int img_customer = 2131558586;
 			// aapt resource value: 0x7F0D00BB
-			public const int img_logo = 2131558587;
+			public const int img_detail = 2131558587;
 			// aapt resource value: 0x7F0D00BC
-			public const int img_map = 2131558588;
+			public const int img_login_user = 2131558588;
 			// aapt resource value: 0x7F0D00BD
-			public const int img_user = 2131558589;
+			public const int img_logo = 2131558589;
 			// aapt resource value: 0x7F0D00BE
-			public const int img_usr_img = 2131558590;
+			public const int img_map = 2131558590;
 			// aapt resource value: 0x7F0D00BF
-			public const int img_view = 2131558591;
+			public const int img_user = 2131558591;
 			// aapt resource value: 0x7F0D00C0
-			public const int imgbuttoneye = 2131558592;
+			public const int img_usr_img = 2131558592;
 			// aapt resource value: 0x7F0D00C1
-			public const int imgcomlogo = 2131558593;
+			public const int img_view = 2131558593;
 			// aapt resource value: 0x7F0D00C2
-			public const int imgUser = 2131558594;
+			public const int imgbuttoneye = 2131558594;
 			// aapt resource value: 0x7F0D00C3
-			public const int imgv_com_info = 2131558595;
+			public const int imgcomlogo = 2131558595;
 			// aapt resource value: 0x7F0D00C4
-			public const int imgv_location_update = 2131558596;
+			public const int imgUser = 2131558596;
 			// aapt resource value: 0x7F0D00C5
-			public const int imgv_onoff = 2131558597;
+			public const int imgv_com_info = 2131558597;
 			// aapt resource value: 0x7F0D00C6
-			public const int imgv_rating = 2131558598;
+			public const int imgv_location_update = 2131558598;
 			// aapt resource value: 0x7F0D00C7
-			public const int item_but = 2131558599;
+			public const int imgv_onoff = 2131558599;
 			// aapt resource value: 0x7F0D00C8
-			public const int iv_action_bar_login_person_image = 2131558600;
+			public const int imgv_rating = 2131558600;
 			// aapt resource value: 0x7F0D00C9
-			public const int iv_ep_image = 2131558601;
+			public const int item_but = 2131558601;
 			// aapt resource value: 0x7F0D00CA
-			public const int iv_product = 2131558602;
+			public const int iv_action_bar_login_person_image = 2131558602;
 			// aapt resource value: 0x7F0D00CB
-			public const int iv_user = 2131558603;
+			public const int iv_ep_image = 2131558603;
 			// aapt resource value: 0x7F0D00CC
-			public const int label_date_followup = 2131558604;
+			public const int iv_product = 2131558604;
 			// aapt resource value: 0x7F0D00CD
-			public const int layout_main = 2131558605;
+			public const int iv_user = 2131558605;
 			// aapt resource value: 0x7F0D00CE
-			public const int lbl_message = 2131558606;
+			public const int label_date_followup = 2131558606;
 			// aapt resource value: 0x7F0D00CF
-			public const int lbl_title = 2131558607;
+			public const int layout_main = 2131558607;
 			// aapt resource value: 0x7F0D00D0
-			public const int lin_layout = 2131558608;
+			public const int lbl_message = 2131558608;
 			// aapt resource value: 0x7F0D00D1
-			public const int linearlay_action = 2131558609;
+			public const int lbl_title = 2131558609;
 			// aapt resource value: 0x7F0D00D2
-			public const int listview = 2131558610;
+			public const int lin_layout = 2131558610;
 			// aapt resource value: 0x7F0D00D3
-			public const int listView1 = 2131558611;
+			public const int linearlay_action = 2131558611;
 			// aapt resource value: 0x7F0D00D4
-			public const int ListView_Main = 2131558612;
+			public const int listview = 2131558612;
 			// aapt resource value: 0x7F0D00D5
-			public const int listview_notification = 2131558613;
+			public const int listView1 = 2131558613;
 			// aapt resource value: 0x7F0D00D6
-			public const int ll_main = 2131558614;
+			public const int ListView_Main = 2131558614;
 			// aapt resource value: 0x7F0D00D7
-			public const int ln_notification = 2131558615;
+			public const int listview_notification = 2131558615;
 			// aapt resource value: 0x7F0D00D8
-			public const int login_user_img = 2131558616;
+			public const int ll_main = 2131558616;
 			// aapt resource value: 0x7F0D00D9
-			public const int lout_location = 2131558617;
+			public const int ln_notification = 2131558617;
 			// aapt resource value: 0x7F0D00DA
-			public const int lt_hd_blank = 2131558618;
+			public const int login_user_img = 2131558618;
 			// aapt resource value: 0x7F0D00DB
-			public const int LT_Task_Assign_Search_Activity_btn_edit = 2131558619;
+			public const int lout_location = 2131558619;
 			// aapt resource value: 0x7F0D00DC
-			public const int LT_Task_Assign_Search_Activity_lout_user = 2131558620;
+			public const int lt_hd_blank = 2131558620;
 			// aapt resource value: 0x7F0D00DD
-			public const int LT_Task_Assign_Search_Activity_lv_info = 2131558621;
+			public const int LT_Task_Assign_Search_Activity_btn_edit = 2131558621;
 			// aapt resource value: 0x7F0D00DE
-			public const int LT_Task_Assign_Search_Activity_rout_main = 2131558622;
+			public const int LT_Task_Assign_Search_Activity_lout_user = 2131558622;
 			// aapt resource value: 0x7F0D00DF
-			public const int LT_Task_Assign_Search_Activity_tv_date_fr = 2131558623;
+			public const int LT_Task_Assign_Search_Activity_lv_info = 2131558623;
 			// aapt resource value: 0x7F0D00E0
-			public const int LT_Task_Assign_Search_Activity_tv_date_to = 2131558624;
+			public const int LT_Task_Assign_Search_Activity_rout_main = 2131558624;
 			// aapt resource value: 0x7F0D00E1
-			public const int LT_Task_Assign_Search_Activity_tv_dept = 2131558625;
+			public const int LT_Task_Assign_Search_Activity_tv_date_fr = 2131558625;
 			// aapt resource value: 0x7F0D00E2
-			public const int LT_Task_Assign_Search_Activity_tv_desig = 2131558626;
+			public const int LT_Task_Assign_Search_Activity_tv_date_to = 2131558626;
 			// aapt resource value: 0x7F0D00E3
-			public const int LT_Task_Assign_Search_Activity_tv_loc = 2131558627;
+			public const int LT_Task_Assign_Search_Activity_tv_dept = 2131558627;
 			// aapt resource value: 0x7F0D00E4
-			public const int LT_Task_Assign_Search_Activity_tv_name = 2131558628;
+			public const int LT_Task_Assign_Search_Activity_tv_desig = 2131558628;
 			// aapt resource value: 0x7F0D00E5
-			public const int LT_Task_Feedback_Activity_btn_send = 2131558629;
+			public const int LT_Task_Assign_Search_Activity_tv_loc = 2131558629;
 			// aapt resource value: 0x7F0D00E6
-			public const int LT_Task_Feedback_Activity_et_feedback = 2131558630;
+			public const int LT_Task_Assign_Search_Activity_tv_name = 2131558630;
 			// aapt resource value: 0x7F0D00E7
-			public const int LT_Task_Feedback_Activity_rout_main = 2131558631;
+			public const int LT_Task_Feedback_Activity_btn_send = 2131558631;
 			// aapt resource value: 0x7F0D00E8
-			public const int LT_Task_Feedback_Activity_tv_date = 2131558632;
+			public const int LT_Task_Feedback_Activity_et_feedback = 2131558632;
 			// aapt resource value: 0x7F0D00E9
-			public const int LT_Task_Feedback_Activity_tv_task = 2131558633;
+			public const int LT_Task_Feedback_Activity_rout_main = 2131558633;
 			// aapt resource value: 0x7F0D00EA
-			public const int LT_Task_Feedback_Activity_tv_unique_id = 2131558634;
+			public const int LT_Task_Feedback_Activity_tv_date = 2131558634;
 			// aapt resource value: 0x7F0D00EC
-			public const int LT_Task_Feedback_Search_Activity_btn_edit = 2131558636;
+			public const int LT_Task_Feedback_Activity_tv_task = 2131558636;
 			// aapt resource value: 0x7F0D00ED
-			public const int LT_Task_Feedback_Search_Activity_lout_user = 2131558637;
+			public const int LT_Task_Feedback_Activity_tv_unique_id = 2131558637;
 			// aapt resource value: 0x7F0D00EE
-			public const int LT_Task_Feedback_Search_Activity_lv_info = 2131558638;
+			public const int LT_Task_Feedback_Search_Activity_btn_edit = 2131558638;
 			// aapt resource value: 0x7F0D00EF
-			public const int LT_Task_Feedback_Search_Activity_rout_main = 2131558639;
+			public const int LT_Task_Feedback_Search_Activity_lout_user = 2131558639;
 			// aapt resource value: 0x7F0D00F0
-			public const int LT_Task_Feedback_Search_Activity_tv_date_fr = 2131558640;
+			public const int LT_Task_Feedback_Search_Activity_lv_info = 2131558640;
 			// aapt resource value: 0x7F0D00F1
-			public const int LT_Task_Feedback_Search_Activity_tv_date_to = 2131558641;
+			public const int LT_Task_Feedback_Search_Activity_rout_main = 2131558641;
 			// aapt resource value: 0x7F0D00F2
-			public const int LT_Task_Feedback_Search_Activity_tv_dept = 2131558642;
+			public const int LT_Task_Feedback_Search_Activity_tv_date_fr = 2131558642;
 			// aapt resource value: 0x7F0D00F3
-			public const int LT_Task_Feedback_Search_Activity_tv_desig = 2131558643;
+			public const int LT_Task_Feedback_Search_Activity_tv_date_to = 2131558643;
 			// aapt resource value: 0x7F0D00F4
-			public const int LT_Task_Feedback_Search_Activity_tv_loc = 2131558644;
+			public const int LT_Task_Feedback_Search_Activity_tv_dept = 2131558644;
 			// aapt resource value: 0x7F0D00F5
-			public const int LT_Task_Feedback_Search_Activity_tv_name = 2131558645;
+			public const int LT_Task_Feedback_Search_Activity_tv_desig = 2131558645;
 			// aapt resource value: 0x7F0D00F6
-			public const int ltTitle = 2131558646;
+			public const int LT_Task_Feedback_Search_Activity_tv_loc = 2131558646;
 			// aapt resource value: 0x7F0D00F7
-			public const int lv_attendee = 2131558647;
+			public const int LT_Task_Feedback_Search_Activity_tv_name = 2131558647;
 			// aapt resource value: 0x7F0D00F8
-			public const int lv_bill = 2131558648;
+			public const int ltTitle = 2131558648;
 			// aapt resource value: 0x7F0D00F9
-			public const int lv_customer = 2131558649;
+			public const int lv_attendee = 2131558649;
 			// aapt resource value: 0x7F0D00FA
-			public const int lv_dashboard_user_detail = 2131558650;
+			public const int lv_bill = 2131558650;
 			// aapt resource value: 0x7F0D00FB
-			public const int lv_dts = 2131558651;
+			public const int lv_customer = 2131558651;
 			// aapt resource value: 0x7F0D00FC
-			public const int lv_info = 2131558652;
+			public const int lv_dashboard_user_detail = 2131558652;
 			// aapt resource value: 0x7F0D00FD
-			public const int lv_task = 2131558653;
+			public const int lv_dts = 2131558653;
 			// aapt resource value: 0x7F0D00FE
-			public const int lv_user = 2131558654;
+			public const int lv_info = 2131558654;
 			// aapt resource value: 0x7F0D00FF
-			public const int lv_user_location = 2131558655;
+			public const int lv_task = 2131558655;
 			// aapt resource value: 0x7F0D0100
-			public const int lv_vehicle_name = 2131558656;
+			public const int lv_user = 2131558656;
 			// aapt resource value: 0x7F0D0101
-			public const int lv_visit = 2131558657;
+			public const int lv_user_location = 2131558657;
 			// aapt resource value: 0x7F0D0102
-			public const int lvlist = 2131558658;
+			public const int lv_vehicle_name = 2131558658;
 			// aapt resource value: 0x7F0D0103
-			public const int LY_tv_user_photo = 2131558659;
+			public const int lv_visit = 2131558659;
 			// aapt resource value: 0x7F0D0104
-			public const int main_container = 2131558660;
+			public const int lvlist = 2131558660;
 			// aapt resource value: 0x7F0D0105
-			public const int main_lay = 2131558661;
+			public const int LY_tv_user_photo = 2131558661;
 			// aapt resource value: 0x7F0D0106
-			public const int main_layout = 2131558662;
+			public const int main_container = 2131558662;
 			// aapt resource value: 0x7F0D0107
-			public const int mainlayout = 2131558663;
+			public const int main_lay = 2131558663;
 			// aapt resource value: 0x7F0D0108
-			public const int MainLayout_tv_header_title = 2131558664;
+			public const int main_layout = 2131558664;
 			// aapt resource value: 0x7F0D0109
-			public const int map = 2131558665;
+			public const int mainlayout = 2131558665;
 			// aapt resource value: 0x7F0D010A
-			public const int no = 2131558666;
+			public const int MainLayout_tv_header_title = 2131558666;
 			// aapt resource value: 0x7F0D010B
-			public const int noButton = 2131558667;
+			public const int map = 2131558667;
 			// aapt resource value: 0x7F0D010C
-			public const int OkButton = 2131558668;
+			public const int no = 2131558668;
 			// aapt resource value: 0x7F0D010D
-			public const int radio_close = 2131558669;
+			public const int noButton = 2131558669;
 			// aapt resource value: 0x7F0D010E
-			public const int radio_open = 2131558670;
+			public const int OkButton = 2131558670;
 			// aapt resource value: 0x7F0D010F
-			public const int regDialog_btn_No = 2131558671;
+			public const int radio_close = 2131558671;
 			// aapt resource value: 0x7F0D0110
-			public const int regDialog_btn_yes = 2131558672;
+			public const int radio_open = 2131558672;
 			// aapt resource value: 0x7F0D0111
-			public const int regDialog_tv_header = 2131558673;
+			public const int regDialog_btn_No = 2131558673;
 			// aapt resource value: 0x7F0D0112
-			public const int regDialog_tv_Message = 2131558674;
+			public const int regDialog_btn_yes = 2131558674;
 			// aapt resource value: 0x7F0D0113
-			public const int rel_layout_main = 2131558675;
+			public const int regDialog_tv_header = 2131558675;
 			// aapt resource value: 0x7F0D0114
-			public const int reletiv01 = 2131558676;
+			public const int regDialog_tv_Message = 2131558676;
 			// aapt resource value: 0x7F0D0115
-			public const int rgt = 2131558677;
+			public const int rel_layout_main = 2131558677;
 			// aapt resource value: 0x7F0D0116
-			public const int rlMainPage = 2131558678;
+			public const int reletiv01 = 2131558678;
 			// aapt resource value: 0x7F0D0117
-			public const int rrt = 2131558679;
+			public const int rgt = 2131558679;
 			// aapt resource value: 0x7F0D0118
-			public const int searchView1 = 2131558680;
+			public const int rlMainPage = 2131558680;
 			// aapt resource value: 0x7F0D0119
-			public const int SearchView_Main = 2131558681;
+			public const int rrt = 2131558681;
 			// aapt resource value: 0x7F0D011A
-			public const int spinner_BLE_bill_type = 2131558682;
+			public const int searchView1 = 2131558682;
 			// aapt resource value: 0x7F0D011B
-			public const int spinner_branch_list = 2131558683;
+			public const int SearchView_Main = 2131558683;
 			// aapt resource value: 0x7F0D011C
-			public const int spinner_breed = 2131558684;
+			public const int spinner_BLE_bill_type = 2131558684;
 			// aapt resource value: 0x7F0D011D
-			public const int spinner_breed_category = 2131558685;
+			public const int spinner_branch_list = 2131558685;
 			// aapt resource value: 0x7F0D011E
-			public const int spinner_country = 2131558686;
+			public const int spinner_breed = 2131558686;
 			// aapt resource value: 0x7F0D011F
-			public const int spinner_cust_type = 2131558687;
+			public const int spinner_breed_category = 2131558687;
 			// aapt resource value: 0x7F0D0120
-			public const int spinner_customer_location = 2131558688;
+			public const int spinner_country = 2131558688;
 			// aapt resource value: 0x7F0D0121
-			public const int spinner_dealer_list = 2131558689;
+			public const int spinner_cust_type = 2131558689;
 			// aapt resource value: 0x7F0D0122
-			public const int spinner_department = 2131558690;
+			public const int spinner_customer_location = 2131558690;
 			// aapt resource value: 0x7F0D0123
-			public const int spinner_designation = 2131558691;
+			public const int spinner_dealer_list = 2131558691;
 			// aapt resource value: 0x7F0D0124
-			public const int spinner_feed_type = 2131558692;
+			public const int spinner_department = 2131558692;
 			// aapt resource value: 0x7F0D0125
-			public const int spinner_flock = 2131558693;
+			public const int spinner_designation = 2131558693;
 			// aapt resource value: 0x7F0D0126
-			public const int spinner_flock_size = 2131558694;
+			public const int spinner_feed_type = 2131558694;
 			// aapt resource value: 0x7F0D0127
-			public const int spinner_follow_up = 2131558695;
+			public const int spinner_flock = 2131558695;
 			// aapt resource value: 0x7F0D0128
-			public const int spinner_location = 2131558696;
+			public const int spinner_flock_size = 2131558696;
 			// aapt resource value: 0x7F0D0129
-			public const int spinner_officer = 2131558697;
+			public const int spinner_follow_up = 2131558697;
 			// aapt resource value: 0x7F0D012A
-			public const int spinner_paymode = 2131558698;
+			public const int spinner_location = 2131558698;
 			// aapt resource value: 0x7F0D012B
-			public const int spinner_status = 2131558699;
+			public const int spinner_officer = 2131558699;
 			// aapt resource value: 0x7F0D012C
-			public const int spinner_tpec = 2131558700;
+			public const int spinner_paymode = 2131558700;
 			// aapt resource value: 0x7F0D012D
-			public const int sv_customer = 2131558701;
+			public const int spinner_status = 2131558701;
 			// aapt resource value: 0x7F0D012E
-			public const int sv_dashboard_user_detail = 2131558702;
+			public const int spinner_tpec = 2131558702;
 			// aapt resource value: 0x7F0D012F
-			public const int sv_order = 2131558703;
+			public const int sv_customer = 2131558703;
 			// aapt resource value: 0x7F0D0130
-			public const int tb_header = 2131558704;
+			public const int sv_dashboard_user_detail = 2131558704;
 			// aapt resource value: 0x7F0D0131
-			public const int textview_BLE_date = 2131558705;
+			public const int sv_order = 2131558705;
 			// aapt resource value: 0x7F0D0132
-			public const int textview_BLE_reference = 2131558706;
+			public const int tb_header = 2131558706;
 			// aapt resource value: 0x7F0D0133
-			public const int textView_content = 2131558707;
+			public const int textview_BLE_date = 2131558707;
 			// aapt resource value: 0x7F0D0134
-			public const int textview_date_followup = 2131558708;
+			public const int textview_BLE_reference = 2131558708;
 			// aapt resource value: 0x7F0D0135
-			public const int textView_index_toolbar_head_title = 2131558709;
+			public const int textView_content = 2131558709;
 			// aapt resource value: 0x7F0D0136
-			public const int textView_one = 2131558710;
+			public const int textview_date_followup = 2131558710;
 			// aapt resource value: 0x7F0D0137
-			public const int textview_ref = 2131558711;
+			public const int textView_index_toolbar_head_title = 2131558711;
 			// aapt resource value: 0x7F0D0138
-			public const int textView_title = 2131558712;
+			public const int textView_one = 2131558712;
 			// aapt resource value: 0x7F0D0139
-			public const int textview_title = 2131558713;
+			public const int textview_ref = 2131558713;
 			// aapt resource value: 0x7F0D013A
-			public const int textView_two = 2131558714;
+			public const int textView_title = 2131558714;
 			// aapt resource value: 0x7F0D013B
-			public const int textview_YND_text = 2131558715;
+			public const int textview_title = 2131558715;
 			// aapt resource value: 0x7F0D013C
-			public const int title_text = 2131558716;
+			public const int textView_two = 2131558716;
 			// aapt resource value: 0x7F0D013D
-			public const int toolbar = 2131558717;
+			public const int textview_YND_text = 2131558717;
 			// aapt resource value: 0x7F0D013E
-			public const int toolbar_title = 2131558718;
+			public const int title_text = 2131558718;
 			// aapt resource value: 0x7F0D013F
-			public const int toptitle = 2131558719;
+			public const int toolbar = 2131558719;
 			// aapt resource value: 0x7F0D0140
-			public const int total_count = 2131558720;
+			public const int toolbar_title = 2131558720;
 			// aapt resource value: 0x7F0D0141
-			public const int tr_header_footer = 2131558721;
+			public const int toptitle = 2131558721;
 			// aapt resource value: 0x7F0D0142
-			public const int tv_01 = 2131558722;
+			public const int total_count = 2131558722;
 			// aapt resource value: 0x7F0D0143
-			public const int tv_action_bar_title = 2131558723;
+			public const int tr_header_footer = 2131558723;
 			// aapt resource value: 0x7F0D0144
-			public const int tv_address = 2131558724;
+			public const int tv_01 = 2131558724;
 			// aapt resource value: 0x7F0D0145
-			public const int tv_amount = 2131558725;
+			public const int tv_action_bar_title = 2131558725;
 			// aapt resource value: 0x7F0D0146
-			public const int tv_battery = 2131558726;
+			public const int tv_address = 2131558726;
 			// aapt resource value: 0x7F0D0147
-			public const int tv_breed = 2131558727;
+			public const int tv_amount = 2131558727;
 			// aapt resource value: 0x7F0D0148
-			public const int tv_c_name = 2131558728;
+			public const int tv_battery = 2131558728;
 			// aapt resource value: 0x7F0D0149
-			public const int tv_cf = 2131558729;
+			public const int tv_breed = 2131558729;
 			// aapt resource value: 0x7F0D014A
-			public const int tv_cid = 2131558730;
+			public const int tv_c_name = 2131558730;
 			// aapt resource value: 0x7F0D014B
-			public const int tv_code = 2131558731;
+			public const int tv_cf = 2131558731;
 			// aapt resource value: 0x7F0D014C
-			public const int tv_collection = 2131558732;
+			public const int tv_cid = 2131558732;
 			// aapt resource value: 0x7F0D014D
-			public const int tv_com_code = 2131558733;
+			public const int tv_code = 2131558733;
 			// aapt resource value: 0x7F0D014E
-			public const int tv_company = 2131558734;
+			public const int tv_collection = 2131558734;
 			// aapt resource value: 0x7F0D014F
-			public const int tv_content_ordering_officer = 2131558735;
+			public const int tv_com_code = 2131558735;
 			// aapt resource value: 0x7F0D0150
-			public const int tv_cust_id = 2131558736;
+			public const int tv_company = 2131558736;
 			// aapt resource value: 0x7F0D0151
-			public const int tv_cust_type = 2131558737;
+			public const int tv_content_ordering_officer = 2131558737;
 			// aapt resource value: 0x7F0D0152
-			public const int tv_customer_address = 2131558738;
+			public const int tv_cust_id = 2131558738;
 			// aapt resource value: 0x7F0D0153
-			public const int tv_customer_name = 2131558739;
+			public const int tv_cust_type = 2131558739;
 			// aapt resource value: 0x7F0D0154
-			public const int tv_dashboard_right = 2131558740;
+			public const int tv_customer_address = 2131558740;
 			// aapt resource value: 0x7F0D0155
-			public const int tv_data_type = 2131558741;
+			public const int tv_customer_name = 2131558741;
 			// aapt resource value: 0x7F0D0156
-			public const int tv_date = 2131558742;
+			public const int tv_dashboard_right = 2131558742;
 			// aapt resource value: 0x7F0D0157
-			public const int tv_day = 2131558743;
+			public const int tv_data_type = 2131558743;
 			// aapt resource value: 0x7F0D0158
-			public const int tv_defaultvalue_1 = 2131558744;
+			public const int tv_date = 2131558744;
 			// aapt resource value: 0x7F0D0159
-			public const int tv_department = 2131558745;
+			public const int tv_day = 2131558745;
 			// aapt resource value: 0x7F0D015A
-			public const int tv_dept = 2131558746;
+			public const int tv_defaultvalue_1 = 2131558746;
 			// aapt resource value: 0x7F0D015B
-			public const int tv_dept_name = 2131558747;
+			public const int tv_department = 2131558747;
 			// aapt resource value: 0x7F0D015C
-			public const int tv_desc = 2131558748;
+			public const int tv_dept = 2131558748;
 			// aapt resource value: 0x7F0D015D
-			public const int tv_description = 2131558749;
+			public const int tv_dept_name = 2131558749;
 			// aapt resource value: 0x7F0D015E
-			public const int tv_desig = 2131558750;
+			public const int tv_desc = 2131558750;
 			// aapt resource value: 0x7F0D015F
-			public const int tv_designation = 2131558751;
+			public const int tv_description = 2131558751;
 			// aapt resource value: 0x7F0D0160
-			public const int tv_distance = 2131558752;
+			public const int tv_desig = 2131558752;
 			// aapt resource value: 0x7F0D0161
-			public const int tv_duration = 2131558753;
+			public const int tv_designation = 2131558753;
 			// aapt resource value: 0x7F0D0162
-			public const int tv_email = 2131558754;
+			public const int tv_distance = 2131558754;
 			// aapt resource value: 0x7F0D0163
-			public const int tv_end_meter = 2131558755;
+			public const int tv_duration = 2131558755;
 			// aapt resource value: 0x7F0D0164
-			public const int tv_ep_user_id = 2131558756;
+			public const int tv_email = 2131558756;
 			// aapt resource value: 0x7F0D0165
-			public const int tv_feedback = 2131558757;
+			public const int tv_end_meter = 2131558757;
 			// aapt resource value: 0x7F0D0166
-			public const int tv_flock_size = 2131558758;
+			public const int tv_ep_user_id = 2131558758;
 			// aapt resource value: 0x7F0D0167
-			public const int tv_fr_date = 2131558759;
+			public const int tv_feedback = 2131558759;
 			// aapt resource value: 0x7F0D0168
-			public const int tv_gps_latitude = 2131558760;
+			public const int tv_flock_size = 2131558760;
 			// aapt resource value: 0x7F0D0169
-			public const int tv_gps_longitude = 2131558761;
+			public const int tv_fr_date = 2131558761;
 			// aapt resource value: 0x7F0D016A
-			public const int tv_h = 2131558762;
+			public const int tv_gps_latitude = 2131558762;
 			// aapt resource value: 0x7F0D016B
-			public const int tv_header = 2131558763;
+			public const int tv_gps_longitude = 2131558763;
 			// aapt resource value: 0x7F0D016C
-			public const int tv_header_text = 2131558764;
+			public const int tv_h = 2131558764;
 			// aapt resource value: 0x7F0D016D
-			public const int tv_in_address = 2131558765;
+			public const int tv_header = 2131558765;
 			// aapt resource value: 0x7F0D016E
-			public const int tv_in_time = 2131558766;
+			public const int tv_header_text = 2131558766;
 			// aapt resource value: 0x7F0D016F
-			public const int tv_interval = 2131558767;
+			public const int tv_in_address = 2131558767;
 			// aapt resource value: 0x7F0D0170
-			public const int tv_latitude = 2131558768;
+			public const int tv_in_time = 2131558768;
 			// aapt resource value: 0x7F0D0171
-			public const int tv_list = 2131558769;
+			public const int tv_interval = 2131558769;
 			// aapt resource value: 0x7F0D0172
-			public const int tv_loc = 2131558770;
+			public const int tv_latitude = 2131558770;
 			// aapt resource value: 0x7F0D0173
-			public const int tv_loc_name = 2131558771;
+			public const int tv_list = 2131558771;
 			// aapt resource value: 0x7F0D0174
-			public const int tv_location = 2131558772;
+			public const int tv_loc = 2131558772;
 			// aapt resource value: 0x7F0D0175
-			public const int tv_lock_status = 2131558773;
+			public const int tv_loc_name = 2131558773;
 			// aapt resource value: 0x7F0D0176
-			public const int tv_longitude = 2131558774;
+			public const int tv_location = 2131558774;
 			// aapt resource value: 0x7F0D0177
-			public const int tv_message = 2131558775;
+			public const int tv_lock_status = 2131558775;
 			// aapt resource value: 0x7F0D0178
-			public const int tv_mobile = 2131558776;
+			public const int tv_longitude = 2131558776;
 			// aapt resource value: 0x7F0D0179
-			public const int tv_msg = 2131558777;
+			public const int tv_message = 2131558777;
 			// aapt resource value: 0x7F0D017A
-			public const int tv_my_title = 2131558778;
+			public const int tv_mobile = 2131558778;
 			// aapt resource value: 0x7F0D017B
-			public const int tv_name = 2131558779;
+			public const int tv_msg = 2131558779;
 			// aapt resource value: 0x7F0D017C
-			public const int tv_new = 2131558780;
+			public const int tv_my_title = 2131558780;
 			// aapt resource value: 0x7F0D017D
-			public const int tv_no_officer = 2131558781;
+			public const int tv_name = 2131558781;
 			// aapt resource value: 0x7F0D017E
-			public const int tv_officer = 2131558782;
+			public const int tv_new = 2131558782;
 			// aapt resource value: 0x7F0D017F
-			public const int tv_op_gross = 2131558783;
+			public const int tv_no_officer = 2131558783;
 			// aapt resource value: 0x7F0D0180
-			public const int tv_op_net = 2131558784;
+			public const int tv_officer = 2131558784;
 			// aapt resource value: 0x7F0D0181
-			public const int tv_op_prd_name = 2131558785;
+			public const int tv_op_gross = 2131558785;
 			// aapt resource value: 0x7F0D0182
-			public const int tv_op_tdis = 2131558786;
+			public const int tv_op_net = 2131558786;
 			// aapt resource value: 0x7F0D0183
-			public const int tv_op_total = 2131558787;
+			public const int tv_op_prd_name = 2131558787;
 			// aapt resource value: 0x7F0D0184
-			public const int tv_op_tvat = 2131558788;
+			public const int tv_op_tdis = 2131558788;
 			// aapt resource value: 0x7F0D0185
-			public const int tv_op_type = 2131558789;
+			public const int tv_op_total = 2131558789;
 			// aapt resource value: 0x7F0D0186
-			public const int tv_op_unit = 2131558790;
+			public const int tv_op_tvat = 2131558790;
 			// aapt resource value: 0x7F0D0187
-			public const int tv_out_address = 2131558791;
+			public const int tv_op_type = 2131558791;
 			// aapt resource value: 0x7F0D0188
-			public const int tv_out_time = 2131558792;
+			public const int tv_op_unit = 2131558792;
 			// aapt resource value: 0x7F0D0189
-			public const int tv_person_mobile = 2131558793;
+			public const int tv_out_address = 2131558793;
 			// aapt resource value: 0x7F0D018A
-			public const int tv_person_name = 2131558794;
+			public const int tv_out_time = 2131558794;
 			// aapt resource value: 0x7F0D018B
-			public const int tv_ref_no = 2131558795;
+			public const int tv_person_mobile = 2131558795;
 			// aapt resource value: 0x7F0D018C
-			public const int tv_reference = 2131558796;
+			public const int tv_person_name = 2131558796;
 			// aapt resource value: 0x7F0D018D
-			public const int tv_save_info = 2131558797;
+			public const int tv_ref_no = 2131558797;
 			// aapt resource value: 0x7F0D018E
-			public const int tv_selectall_ordering_officer = 2131558798;
+			public const int tv_reference = 2131558798;
 			// aapt resource value: 0x7F0D018F
-			public const int tv_serial = 2131558799;
+			public const int tv_save_info = 2131558799;
 			// aapt resource value: 0x7F0D0190
-			public const int tv_sn = 2131558800;
+			public const int tv_selectall_ordering_officer = 2131558800;
 			// aapt resource value: 0x7F0D0191
-			public const int tv_speed = 2131558801;
+			public const int tv_serial = 2131558801;
 			// aapt resource value: 0x7F0D0192
-			public const int tv_ssl_msg = 2131558802;
+			public const int tv_sn = 2131558802;
 			// aapt resource value: 0x7F0D0193
-			public const int tv_start_meter = 2131558803;
+			public const int tv_speed = 2131558803;
 			// aapt resource value: 0x7F0D0194
-			public const int tv_status = 2131558804;
+			public const int tv_ssl_msg = 2131558804;
 			// aapt resource value: 0x7F0D0195
-			public const int tv_subject = 2131558805;
+			public const int tv_start_meter = 2131558805;
 			// aapt resource value: 0x7F0D0196
-			public const int tv_submitted_by = 2131558806;
+			public const int tv_status = 2131558806;
 			// aapt resource value: 0x7F0D0197
-			public const int tv_text = 2131558807;
+			public const int tv_subject = 2131558807;
 			// aapt resource value: 0x7F0D0198
-			public const int tv_time = 2131558808;
+			public const int tv_submitted_by = 2131558808;
 			// aapt resource value: 0x7F0D0199
-			public const int tv_title = 2131558809;
+			public const int tv_text = 2131558809;
 			// aapt resource value: 0x7F0D019A
-			public const int tv_to_date = 2131558810;
+			public const int tv_time = 2131558810;
 			// aapt resource value: 0x7F0D019B
-			public const int tv_tot_items = 2131558811;
+			public const int tv_title = 2131558811;
 			// aapt resource value: 0x7F0D019C
-			public const int tv_total = 2131558812;
+			public const int tv_to_date = 2131558812;
 			// aapt resource value: 0x7F0D019D
-			public const int tv_total_active_officer = 2131558813;
+			public const int tv_tot_items = 2131558813;
 			// aapt resource value: 0x7F0D019E
-			public const int tv_total_items = 2131558814;
+			public const int tv_total = 2131558814;
 			// aapt resource value: 0x7F0D019F
-			public const int tv_tour_date = 2131558815;
+			public const int tv_total_active_officer = 2131558815;
 			// aapt resource value: 0x7F0D01A0
-			public const int tv_tour_feedback = 2131558816;
+			public const int tv_total_items = 2131558816;
 			// aapt resource value: 0x7F0D01A1
-			public const int tv_tour_purpose = 2131558817;
+			public const int tv_tour_date = 2131558817;
 			// aapt resource value: 0x7F0D01A2
-			public const int tv_tourby = 2131558818;
+			public const int tv_tour_feedback = 2131558818;
 			// aapt resource value: 0x7F0D01A3
-			public const int tv_tpec = 2131558819;
+			public const int tv_tour_purpose = 2131558819;
 			// aapt resource value: 0x7F0D01A4
-			public const int tv_tracking_time = 2131558820;
+			public const int tv_tourby = 2131558820;
 			// aapt resource value: 0x7F0D01A5
-			public const int tv_type = 2131558821;
+			public const int tv_tpec = 2131558821;
 			// aapt resource value: 0x7F0D01A6
-			public const int tv_uni_id = 2131558822;
+			public const int tv_tracking_time = 2131558822;
 			// aapt resource value: 0x7F0D01A7
-			public const int tv_unique_code1 = 2131558823;
+			public const int tv_type = 2131558823;
 			// aapt resource value: 0x7F0D01A8
-			public const int tv_unique_id = 2131558824;
+			public const int tv_uni_id = 2131558824;
 			// aapt resource value: 0x7F0D01A9
-			public const int tv_user_id = 2131558825;
+			public const int tv_unique_code1 = 2131558825;
 			// aapt resource value: 0x7F0D01AA
-			public const int tv_visit_date = 2131558826;
+			public const int tv_unique_id = 2131558826;
 			// aapt resource value: 0x7F0D01AB
-			public const int tv_visit_desc = 2131558827;
+			public const int tv_user_id = 2131558827;
 			// aapt resource value: 0x7F0D01AC
-			public const int tv_visitby = 2131558828;
+			public const int tv_visit_date = 2131558828;
 			// aapt resource value: 0x7F0D01AD
-			public const int tvAction = 2131558829;
+			public const int tv_visit_desc = 2131558829;
 			// aapt resource value: 0x7F0D01AE
-			public const int tvHeaderName = 2131558830;
+			public const int tv_visitby = 2131558830;
 			// aapt resource value: 0x7F0D01AF
-			public const int tvmes = 2131558831;
+			public const int tvAction = 2131558831;
 			// aapt resource value: 0x7F0D01B0
-			public const int tvMessage = 2131558832;
+			public const int tvHeaderName = 2131558832;
 			// aapt resource value: 0x7F0D01B1
-			public const int tvmessage = 2131558833;
+			public const int tvmes = 2131558833;
 			// aapt resource value: 0x7F0D01B2
-			public const int tvtext = 2131558834;
+			public const int tvMessage = 2131558834;
 			// aapt resource value: 0x7F0D01B3
-			public const int txt_fr_date = 2131558835;
+			public const int tvmessage = 2131558835;
 			// aapt resource value: 0x7F0D01B4
-			public const int txt_module_name = 2131558836;
+			public const int tvtext = 2131558836;
 			// aapt resource value: 0x7F0D01B5
-			public const int txt_name = 2131558837;
+			public const int txt_fr_date = 2131558837;
 			// aapt resource value: 0x7F0D01B6
-			public const int txt_prod_desc = 2131558838;
+			public const int txt_module_name = 2131558838;
 			// aapt resource value: 0x7F0D01B7
-			public const int txt_prod_name = 2131558839;
+			public const int txt_name = 2131558839;
 			// aapt resource value: 0x7F0D01B8
-			public const int txt_receive = 2131558840;
+			public const int txt_prod_desc = 2131558840;
 			// aapt resource value: 0x7F0D01B9
-			public const int txt_remark = 2131558841;
+			public const int txt_prod_name = 2131558841;
 			// aapt resource value: 0x7F0D01BA
-			public const int userlogo = 2131558842;
+			public const int txt_receive = 2131558842;
 			// aapt resource value: 0x7F0D01BB
-			public const int yes = 2131558843;
+			public const int txt_remark = 2131558843;
 			// aapt resource value: 0x7F0D01BC
-			public const int yesButton = 2131558844;
+			public const int userlogo = 2131558844;
+			// aapt resource value: 0x7F0D01BD
+			public const int yes = 2131558845;
+			// aapt resource value: 0x7F0D01BE
+			public const int yesButton = 2131558846;
 			
 			static Id()
 			{
@@ -1048,123 +1052,127 @@ namespace ERP
 			// aapt resource value: 0x7F040024
 			public const int LT_Customer_Visit_Row = 2130968612;
 			// aapt resource value: 0x7F040025
-			public const int LT_Customer_Visit_SHF = 2130968613;
+			public const int LT_Customer_Visit_Search = 2130968613;
 			// aapt resource value: 0x7F040026
-			public const int lt_dashboard_ordering_officer_gen_layout = 2130968614;
+			public const int LT_Customer_Visit_SHF = 2130968614;
 			// aapt resource value: 0x7F040027
-			public const int LT_Dept_Permission_Row = 2130968615;
+			public const int LT_Customer_Visit_SHF_Search = 2130968615;
 			// aapt resource value: 0x7F040028
-			public const int LT_Dialog_YesNo = 2130968616;
+			public const int lt_dashboard_ordering_officer_gen_layout = 2130968616;
 			// aapt resource value: 0x7F040029
-			public const int LT_Get_Location_Layout = 2130968617;
+			public const int LT_Dept_Permission_Row = 2130968617;
 			// aapt resource value: 0x7F04002A
-			public const int Lt_Location_Single_Location_Activity = 2130968618;
+			public const int LT_Dialog_YesNo = 2130968618;
 			// aapt resource value: 0x7F04002B
-			public const int LT_MainMenu_Sub_Permission_Layout = 2130968619;
+			public const int LT_Get_Location_Layout = 2130968619;
 			// aapt resource value: 0x7F04002C
-			public const int LT_MainMenu_Sub_Settings_Activity_Layout = 2130968620;
+			public const int Lt_Location_Single_Location_Activity = 2130968620;
 			// aapt resource value: 0x7F04002D
-			public const int LT_MainMenu_Sub_Setup_Layout = 2130968621;
+			public const int LT_MainMenu_Sub_Permission_Layout = 2130968621;
 			// aapt resource value: 0x7F04002E
-			public const int LT_MainMenu_Tracker_Layout = 2130968622;
+			public const int LT_MainMenu_Sub_Settings_Activity_Layout = 2130968622;
 			// aapt resource value: 0x7F04002F
-			public const int LT_Notification_Activity = 2130968623;
+			public const int LT_MainMenu_Sub_Setup_Layout = 2130968623;
 			// aapt resource value: 0x7F040030
-			public const int Lt_Purchase = 2130968624;
+			public const int LT_MainMenu_Tracker_Layout = 2130968624;
 			// aapt resource value: 0x7F040031
-			public const int Lt_Purchase_ListView = 2130968625;
+			public const int LT_Notification_Activity = 2130968625;
 			// aapt resource value: 0x7F040032
-			public const int LT_Row_Layout_Company_List = 2130968626;
+			public const int Lt_Purchase = 2130968626;
 			// aapt resource value: 0x7F040033
-			public const int LT_Software_Company_Info = 2130968627;
+			public const int Lt_Purchase_ListView = 2130968627;
 			// aapt resource value: 0x7F040034
-			public const int LT_Support_Info = 2130968628;
+			public const int LT_Row_Layout_Company_List = 2130968628;
 			// aapt resource value: 0x7F040035
-			public const int LT_Support_Info_Search = 2130968629;
+			public const int LT_Software_Company_Info = 2130968629;
 			// aapt resource value: 0x7F040036
-			public const int LT_Task_Assign_Activity_User = 2130968630;
+			public const int LT_Support_Info = 2130968630;
 			// aapt resource value: 0x7F040037
-			public const int LT_Task_Assign_Search_Activity_Layout = 2130968631;
+			public const int LT_Support_Info_Search = 2130968631;
 			// aapt resource value: 0x7F040038
-			public const int LT_Task_Common_Clear_Location_ssl = 2130968632;
+			public const int LT_Task_Assign_Activity_User = 2130968632;
 			// aapt resource value: 0x7F040039
-			public const int LT_Task_Feedback_Activity_Layout = 2130968633;
+			public const int LT_Task_Assign_Search_Activity_Layout = 2130968633;
 			// aapt resource value: 0x7F04003A
-			public const int LT_Task_Feedback_Search_Activity_Layout = 2130968634;
+			public const int LT_Task_Common_Clear_Location_ssl = 2130968634;
 			// aapt resource value: 0x7F04003B
-			public const int LT_Tour_Row = 2130968635;
+			public const int LT_Task_Feedback_Activity_Layout = 2130968635;
 			// aapt resource value: 0x7F04003C
-			public const int LT_User_Location_Assign = 2130968636;
+			public const int LT_Task_Feedback_Search_Activity_Layout = 2130968636;
 			// aapt resource value: 0x7F04003D
-			public const int LT_User_Profile_Activity = 2130968637;
+			public const int LT_Tour_Row = 2130968637;
 			// aapt resource value: 0x7F04003E
-			public const int LT_User_Search_Layout = 2130968638;
+			public const int LT_User_Location_Assign = 2130968638;
 			// aapt resource value: 0x7F04003F
-			public const int lt_user_setup = 2130968639;
+			public const int LT_User_Profile_Activity = 2130968639;
 			// aapt resource value: 0x7F040040
-			public const int LT_Vehicle_Entry = 2130968640;
+			public const int LT_User_Search_Layout = 2130968640;
 			// aapt resource value: 0x7F040041
-			public const int LT_Vehicle_Search = 2130968641;
+			public const int lt_user_setup = 2130968641;
 			// aapt resource value: 0x7F040042
-			public const int LT_Video_Tutorial_Item = 2130968642;
+			public const int LT_Vehicle_Entry = 2130968642;
 			// aapt resource value: 0x7F040043
-			public const int LT_Video_Tutorial_Layout = 2130968643;
+			public const int LT_Vehicle_Search = 2130968643;
 			// aapt resource value: 0x7F040044
-			public const int lv_layout_4textview = 2130968644;
+			public const int LT_Video_Tutorial_Item = 2130968644;
 			// aapt resource value: 0x7F040045
-			public const int Message_failure = 2130968645;
+			public const int LT_Video_Tutorial_Layout = 2130968645;
 			// aapt resource value: 0x7F040046
-			public const int Message_Info = 2130968646;
+			public const int lv_layout_4textview = 2130968646;
 			// aapt resource value: 0x7F040047
-			public const int Message_Successful = 2130968647;
+			public const int Message_failure = 2130968647;
 			// aapt resource value: 0x7F040048
-			public const int msgboxlayout = 2130968648;
+			public const int Message_Info = 2130968648;
 			// aapt resource value: 0x7F040049
-			public const int MultiPurposeSaveOption = 2130968649;
+			public const int Message_Successful = 2130968649;
 			// aapt resource value: 0x7F04004A
-			public const int MyCommonMessageShow_Layout = 2130968650;
+			public const int msgboxlayout = 2130968650;
 			// aapt resource value: 0x7F04004B
-			public const int Offline_Location_Row = 2130968651;
+			public const int MultiPurposeSaveOption = 2130968651;
 			// aapt resource value: 0x7F04004C
-			public const int Op_ProductType_Setup_Activity = 2130968652;
+			public const int MyCommonMessageShow_Layout = 2130968652;
 			// aapt resource value: 0x7F04004D
-			public const int or_collection_entry = 2130968653;
+			public const int Offline_Location_Row = 2130968653;
 			// aapt resource value: 0x7F04004E
-			public const int or_dashboard_all_detail_layout = 2130968654;
+			public const int Op_ProductType_Setup_Activity = 2130968654;
 			// aapt resource value: 0x7F04004F
-			public const int OR_Help_Layout = 2130968655;
+			public const int or_collection_entry = 2130968655;
 			// aapt resource value: 0x7F040050
-			public const int OR_Listview_Color_Size_Layout = 2130968656;
+			public const int or_dashboard_all_detail_layout = 2130968656;
 			// aapt resource value: 0x7F040051
-			public const int OR_Permission_Delivery_Activity_Layout = 2130968657;
+			public const int OR_Help_Layout = 2130968657;
 			// aapt resource value: 0x7F040052
-			public const int OR_ProductOrder_Screen = 2130968658;
+			public const int OR_Listview_Color_Size_Layout = 2130968658;
 			// aapt resource value: 0x7F040053
-			public const int OR_Sales_Location_Field_User = 2130968659;
+			public const int OR_Permission_Delivery_Activity_Layout = 2130968659;
 			// aapt resource value: 0x7F040054
-			public const int OR_Sales_Location_Field_User_ListView = 2130968660;
+			public const int OR_ProductOrder_Screen = 2130968660;
 			// aapt resource value: 0x7F040055
-			public const int OR_SubMenu_Permission_Layout = 2130968661;
+			public const int OR_Sales_Location_Field_User = 2130968661;
 			// aapt resource value: 0x7F040056
-			public const int OR_SubMenu_Settings_Activity_Layout = 2130968662;
+			public const int OR_Sales_Location_Field_User_ListView = 2130968662;
 			// aapt resource value: 0x7F040057
-			public const int OR_SubMenu_Setup_Layout = 2130968663;
+			public const int OR_SubMenu_Permission_Layout = 2130968663;
 			// aapt resource value: 0x7F040058
-			public const int OR_Warehouse_Setup_Activity_Layout = 2130968664;
+			public const int OR_SubMenu_Settings_Activity_Layout = 2130968664;
 			// aapt resource value: 0x7F040059
-			public const int refresh = 2130968665;
+			public const int OR_SubMenu_Setup_Layout = 2130968665;
 			// aapt resource value: 0x7F04005A
-			public const int row_user_permission = 2130968666;
+			public const int OR_Warehouse_Setup_Activity_Layout = 2130968666;
 			// aapt resource value: 0x7F04005B
-			public const int task_assign = 2130968667;
+			public const int refresh = 2130968667;
 			// aapt resource value: 0x7F04005C
-			public const int Welcome_LT_Activity = 2130968668;
+			public const int row_user_permission = 2130968668;
 			// aapt resource value: 0x7F04005D
-			public const int yes_no_confirmation_message = 2130968669;
+			public const int task_assign = 2130968669;
 			// aapt resource value: 0x7F04005E
-			public const int yes_no_dialog = 2130968670;
+			public const int Welcome_LT_Activity = 2130968670;
 			// aapt resource value: 0x7F04005F
-			public const int yes_no_warn_layout = 2130968671;
+			public const int yes_no_confirmation_message = 2130968671;
+			// aapt resource value: 0x7F040060
+			public const int yes_no_dialog = 2130968672;
+			// aapt resource value: 0x7F040061
+			public const int yes_no_warn_layout = 2130968673;
 			
 			static Layout()
 			{

@@ -15,6 +15,7 @@ namespace ERP
     {
         Button btn_settings, btn_ordering_settings;
         Button btn_customer_entry, btn_customer_list;
+        Button btn_customer_visit, btn_shf_visit;
         Button btn_bill_entry, btn_vehicle_entry;
 
         protected override void OnCreate(Bundle savedInstanceState)
@@ -36,6 +37,8 @@ namespace ERP
             btn_vehicle_entry = FindViewById<Button>(Resource.Id.btn_menu_vehicle_entry);
             btn_customer_entry = FindViewById<Button>(Resource.Id.btn_menu_customer_entry);
             btn_customer_list = FindViewById<Button>(Resource.Id.btn_menu_customer_list);
+            btn_customer_visit = FindViewById<Button>(Resource.Id.btn_menu_customer_visit);
+            btn_shf_visit = FindViewById<Button>(Resource.Id.btn_menu_shf_visit);
         }
 
         private void HandleEvents()
@@ -52,6 +55,8 @@ namespace ERP
                 intent.PutExtra("option", 2);
                 StartActivity(intent);
             };
+            btn_customer_visit.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Customer_Visit_Activity)));
+            btn_shf_visit.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Small_Holder_Farmer_Visit_Activity)));
         }
     }
 }

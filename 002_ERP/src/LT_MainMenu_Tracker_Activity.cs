@@ -17,6 +17,7 @@ namespace ERP
     {
         Button btn_settings, btn_ordering_settings;
         Button btn_customer_entry, btn_customer_list;
+        Button btn_customer_visit, btn_shf_visit;
         Button btn_bill_entry, btn_vehicle_entry;
         Button btn_profile, btn_call_officer, btn_attendance, btn_location_history;
         Button btn_task_assign, btn_task_own, btn_task_status, btn_task_feedback, btn_support, btn_notification;
@@ -50,6 +51,8 @@ namespace ERP
             btn_task_feedback = FindViewById<Button>(Resource.Id.btn_menu_task_feedback);
             btn_support = FindViewById<Button>(Resource.Id.btn_menu_support);
             btn_notification = FindViewById<Button>(Resource.Id.btn_menu_notification);
+            btn_customer_visit = FindViewById<Button>(Resource.Id.btn_menu_customer_visit);
+            btn_shf_visit = FindViewById<Button>(Resource.Id.btn_menu_shf_visit);
         }
 
         private void HandleEvents()
@@ -84,6 +87,8 @@ namespace ERP
             btn_task_feedback.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Task_Feedback_Search_Activity)));
             btn_support.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Support_Send_Activity)));
             btn_notification.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Notification_Activity)));
+            btn_customer_visit.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Customer_Visit_Activity)));
+            btn_shf_visit.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Small_Holder_Farmer_Visit_Activity)));
         }
     }
 }

@@ -4,6 +4,8 @@ using Android.Content;
 using Android.Content.PM;
 using Android.OS;
 using Android.Widget;
+using BO;
+using Newtonsoft.Json;
 
 namespace ERP
 {
@@ -15,9 +17,12 @@ namespace ERP
     {
         Button btn_settings, btn_ordering_settings;
         Button btn_customer_entry, btn_customer_list;
+        Button btn_customer_visit, btn_shf_visit;
         Button btn_bill_entry, btn_vehicle_entry;
         Button btn_collection_entry, btn_collection_verify, btn_sales_order;
         Button btn_dashboard_collection, btn_dashboard_product, btn_dashboard_customer;
+        Button btn_profile, btn_call_officer, btn_attendance, btn_location_history;
+        Button btn_task_assign, btn_task_own, btn_task_status, btn_task_feedback, btn_support, btn_notification;
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
@@ -44,6 +49,18 @@ namespace ERP
             btn_dashboard_collection = FindViewById<Button>(Resource.Id.btn_menu_dashboard_collection);
             btn_dashboard_product = FindViewById<Button>(Resource.Id.btn_menu_dashboard_product);
             btn_dashboard_customer = FindViewById<Button>(Resource.Id.btn_menu_dashboard_customer);
+            btn_profile = FindViewById<Button>(Resource.Id.btn_menu_profile);
+            btn_call_officer = FindViewById<Button>(Resource.Id.btn_menu_call_officer);
+            btn_attendance = FindViewById<Button>(Resource.Id.btn_menu_attendance);
+            btn_location_history = FindViewById<Button>(Resource.Id.btn_menu_location_history);
+            btn_task_assign = FindViewById<Button>(Resource.Id.btn_menu_task_assign);
+            btn_task_own = FindViewById<Button>(Resource.Id.btn_menu_task_own);
+            btn_task_status = FindViewById<Button>(Resource.Id.btn_menu_task_status);
+            btn_task_feedback = FindViewById<Button>(Resource.Id.btn_menu_task_feedback);
+            btn_support = FindViewById<Button>(Resource.Id.btn_menu_support);
+            btn_notification = FindViewById<Button>(Resource.Id.btn_menu_notification);
+            btn_customer_visit = FindViewById<Button>(Resource.Id.btn_menu_customer_visit);
+            btn_shf_visit = FindViewById<Button>(Resource.Id.btn_menu_shf_visit);
         }
 
         private void HandleEvents()
@@ -67,6 +84,26 @@ namespace ERP
             btn_dashboard_collection.Click += (s, e) => Open_Dashboard(typeof(OR_Dashboard_All_Detail_Activity), "Today's Collection", ((int)MyEnum.Dashboard_OR.collection).ToString());
             btn_dashboard_product.Click += (s, e) => Open_Dashboard(typeof(OR_Dashboard_All_Detail_Gen_Activity), "Product Wise Order", ((int)MyStatic_Class._dashboard_order_group._order_detail_element_wise).ToString());
             btn_dashboard_customer.Click += (s, e) => Open_Dashboard(typeof(OR_Dashboard_All_Detail_Gen_Activity), "Top Customers", ((int)MyEnum.Dashboard_OR.mon_top_customer).ToString());
+            btn_profile.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_User_Setup_Own_Activity)));
+            btn_call_officer.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Call_Officer_Activity)));
+            btn_attendance.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Attendacne_Send_Activity)));
+            btn_location_history.Click += (s, e) =>
+            {
+                // The map shows the trail of the signed-in user.
+                LT_User_Access_BO _me = new DataBase().LT_User_Own_Info_Select();
+                Intent intent = new Intent(this, typeof(LT_Location_PinHistory_On_Map_Activity));
+                intent.PutExtra("LT_User_BO", JsonConvert.SerializeObject(new LT_User_BO { _id = _me._uid, _fn = _me._fn }));
+                StartActivity(intent);
+            };
+            btn_task_assign.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Task_Assign_Activity)));
+            btn_task_own.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Task_Own_Activity)));
+            // Task status is the task search in mode 2: the user's assigned tasks, a tap opens the status.
+            btn_task_status.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Task_Assign_Search_Activity)).PutExtra("option", 2));
+            btn_task_feedback.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Task_Feedback_Search_Activity)));
+            btn_support.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Support_Send_Activity)));
+            btn_notification.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Notification_Activity)));
+            btn_customer_visit.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Customer_Visit_Activity)));
+            btn_shf_visit.Click += (s, e) => StartActivity(new Intent(this, typeof(LT_Small_Holder_Farmer_Visit_Activity)));
         }
 
         /// <summary>
@@ -90,7 +127,7 @@ namespace ERP
             dbo._op1 = "";
             dbo._op2 = "";
             Intent intent = new Intent(this, screen);
-            intent.PutExtra("LT_Dashboard_Single_BO", Newtonsoft.Json.JsonConvert.SerializeObject(dbo));
+            intent.PutExtra("LT_Dashboard_Single_BO", JsonConvert.SerializeObject(dbo));
             StartActivity(intent);
         }
     }

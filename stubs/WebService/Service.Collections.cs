@@ -82,7 +82,7 @@ namespace WebService
         static string StatusText(string s) => s == Verified ? "Verified" : s == Declined ? "Declined" : "Pending";
 
         /// <summary>The active user who asks, when he belongs to company cc.</summary>
-        User CompanyUser(string id, string cc)
+        User CollectionUser(string id, string cc)
         {
             var u = FindUser(id);
             return u == null || u.Status != "A" || u.CompanyCode != T(cc) ? null : u;
@@ -104,7 +104,7 @@ namespace WebService
 
         object CollectionSave(Collection_BO a)
         {
-            var u = CompanyUser(a._entry_by, a._c_code);
+            var u = CollectionUser(a._entry_by, a._c_code);
             if (u == null) return Fail("Please sign in first: collection not saved.");
             var cc = u.CompanyCode;
             int op = a._op;
@@ -170,7 +170,7 @@ namespace WebService
         object CollectionSingle(Collection_BO a)
         {
             var none = new Collection_BO { _ref_no = "" };
-            var u = CompanyUser(a._entry_by, a._c_code);
+            var u = CollectionUser(a._entry_by, a._c_code);
             if (u == null) return none;
             var c = FindCollection(a._ref_no, u.CompanyCode);
             if (c == null) return none;
@@ -188,7 +188,7 @@ namespace WebService
         /// <summary>The company's collections, newest first; _cs_id picks one status ("" all), _fr_date/_to_date a range ("" open).</summary>
         object CollectionList(Collection_BO a)
         {
-            var u = CompanyUser(a._entry_by, a._c_code);
+            var u = CollectionUser(a._entry_by, a._c_code);
             if (u == null) return new List<Collection_View_BO>();
             var cc = u.CompanyCode;
             var rows = db.Table<Collection>().Where(c => c.CompanyCode == cc).ToList();
@@ -214,12 +214,12 @@ namespace WebService
         object DashboardDetail(LT_Dashboard_Single_BO a)
         {
             var rows = new List<OR_Dashboard_Detail_BO>();
-            var u = CompanyUser(a._uid, a._cc);
+            var u = CollectionUser(a._uid, a._cc);
             if (u == null) return rows;
             var cc = u.CompanyCode;
             int.TryParse(T(a._op), NumberStyles.None, Inv, out var figure);
             if (figure == ElementWiseFigure)
-                return Catalogue(cc).Select(p => new OR_Dashboard_Detail_BO
+                return ProductCatalogue(cc).Select(p => new OR_Dashboard_Detail_BO
                 {
                     _id = p.TypeName, _nm = p.Name, _dg = p.Unit, _loc = "", _mob = "", _sal = "0", _tar = "0", _col = p.Rate, _per = "0",
                 }).ToList();
@@ -252,7 +252,7 @@ namespace WebService
         // ---- the catalogue
 
         /// <summary>The company's catalogue; a company without one first receives the starting catalogue.</summary>
-        List<CatalogueItem> Catalogue(string cc)
+        List<CatalogueItem> ProductCatalogue(string cc)
         {
             var rows = db.Table<CatalogueItem>().Where(p => p.CompanyCode == cc).ToList();
             if (rows.Count == 0 && cc != "" && db.Find<Company>(cc) != null)
@@ -269,7 +269,7 @@ namespace WebService
         /// The company's active products as master rows (type 26): _Code id, _Name name, _Parent_Code
         /// product type code, _Name_One product type name, _Name_Two unit, _Parent_Parent_Code rate.
         /// </summary>
-        IEnumerable<Master_BO> ProductMasters(string cc) => Catalogue(cc).Select(p =>
+        IEnumerable<Master_BO> ProductMasters(string cc) => ProductCatalogue(cc).Select(p =>
         {
             var m = Master(ProductList, p.Code, p.Name, p.Status, p.TypeCode);
             m._Name_One = p.TypeName; m._Name_Two = p.Unit; m._Parent_Parent_Code = p.Rate;

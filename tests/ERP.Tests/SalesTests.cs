@@ -52,7 +52,14 @@ namespace ERP.Tests
                "type et_ordering_officer_for_notification Meeting at 5", "click btn_send_ordering_officer");
             Assert.Equal(("Send Info", "Do you want to send notification ?"), (View<TextView>("tv_h").Text, View<TextView>("tv_msg").Text));
             Do("click btn_yes");
-            // Set_Lt_Notification_Info (#34) and the notifications screen come with issue 9.
+            Assert.Equal("Notification sent to 2 officer(s).", Message());
+            foreach (var officer in new[] { "officer1", "officer2" })
+            {
+                Restart();
+                SignIn(officer, "secret1");
+                Do("click btn_menu_notification");
+                Assert.EndsWith("| Subject : Message from Sample Person | Meeting at 5", Row("listview_notification", 0));
+            }
         }
 
         [Fact]

@@ -38,7 +38,7 @@ namespace Android.App
     public class Application : ContextWrapper
     {
         static readonly Application instance = new Application();
-        public static new Context Context => instance;
+        public static Context Context => instance;
     }
 
     public class ActionBar

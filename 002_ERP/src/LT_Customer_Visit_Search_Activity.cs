@@ -1,216 +1,48 @@
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Android.App;
-using Android.Content;
-using Android.OS;
-using Android.Views;
 using Android.Widget;
-using Newtonsoft.Json;
-using System.Threading;
-using static Android.App.DatePickerDialog;
 
 namespace ERP
 {
     /// <summary>
     /// Lists the customer visits of a date range and returns the tapped one to the customer visit
-    /// screen as LT_Visit_BO JSON. Extras: LT_User_BO (JSON, its _id is the user searched when
-    /// option is 1, otherwise the signed-in user), option, fr_date and to_date (the first range
-    /// shown). The detail icon of a row opens the visit read-only.
+    /// screen as LT_Visit_BO JSON. The detail icon of a row opens the visit read-only.
     /// </summary>
     [Activity(Label = "", ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.ScreenSize)]
-    public class LT_Customer_Visit_Search_Activity : Activity, IOnDateSetListener
+    public class LT_Customer_Visit_Search_Activity : LT_Date_Range_Search_Activity<BO.LT_Visit_BO>
     {
-        private BO.LT_User_Access_BO _me = new BO.LT_User_Access_BO();
-        private LT_Adapter_Listview_Customer_Visit adapter_listview;
-        private ListView lv_visit;
-        private List<BO.LT_Visit_BO> _list_all = new List<BO.LT_Visit_BO>();
+        protected override int Layout_Id => Resource.Layout.LT_Customer_Visit_Search;
+        protected override string Header_Text => "CUSTOMER VISIT INFO";
+        protected override int List_Id => Resource.Id.lv_visit;
+        protected override Type Entry_Activity => typeof(LT_Customer_Visit_Activity);
+        protected override string Result_Extra => "LT_Visit_BO";
 
-        private TextView tv_fr_date, tv_to_date;
-        private Button btn_search;
-        private string fr_date, to_date;
-        private DatePickerFragment dialog;
-        private int Option;
-        BO.LT_User_BO _user = new BO.LT_User_BO();
-        private int _option = 1;
-
-        protected override void OnCreate(Bundle bundle)
+        protected override Task<List<BO.LT_Visit_BO>> Search(string frd, string tod, string suid)
         {
-            base.OnCreate(bundle);
-            ActionBar.Hide();
-            SetContentView(Resource.Layout.LT_Customer_Visit_Search);
-            FindViews();
-            _option = Intent.GetIntExtra("option", 1);
-            _user = JsonConvert.DeserializeObject<BO.LT_User_BO>(Intent.GetStringExtra("LT_User_BO"));
-            fr_date = Intent.GetStringExtra("fr_date");
-            to_date = Intent.GetStringExtra("to_date");
-            HandleEvents();
-            Initial_View();
-        }
-        private void FindViews()
-        {
-            _me = (new DataBase()).LT_User_Own_Info_Select();
-
-            FindViewById<TextView>(Resource.Id.tv_title).Text = "CUSTOMER VISIT INFO";
-            tv_fr_date = FindViewById<TextView>(Resource.Id.tv_fr_date);
-            tv_to_date = FindViewById<TextView>(Resource.Id.tv_to_date);
-            btn_search = FindViewById<Button>(Resource.Id.btn_search);
-            lv_visit = FindViewById<ListView>(Resource.Id.lv_visit);
-
-            this.FindViewById<RelativeLayout>(Resource.Id.main_layout).RequestFocus();
-        }
-        private void HandleEvents()
-        {
-            btn_search.Click += Btn_search_Click;
-            lv_visit.ItemClick += Lv_visit_ItemClick;
-            this.tv_fr_date.Click += (a, c) =>
-            {
-                ShowDatePickerDialog(tv_fr_date, 1);
-            };
-            this.tv_to_date.Click += (a, c) =>
-            {
-                ShowDatePickerDialog(tv_to_date, 2);
-            };
-        }
-        private void Btn_search_Click(object sender, EventArgs e)
-        {
-            Populate_ListView();
-        }
-        private void Initial_View()
-        {
-            try
-            {
-                // The range passed by the caller is shown first; the login date stands in for a
-                // missing one.
-                tv_fr_date.Text = string.IsNullOrEmpty(fr_date) ? _me._login_date : fr_date;
-                tv_to_date.Text = string.IsNullOrEmpty(to_date) ? _me._login_date : to_date;
-
-                Populate_ListView();
-            }
-            catch (Exception ex)
-            {
-
-            }
+            return new LT_WebService_Access().Get_Lt_Customer_Visit_Info(Visit_Filter(_me, frd, tod, suid));
         }
 
-        private void ShowDatePickerDialog(TextView tv_control, int local_option)
+        protected override IListAdapter Create_Adapter(List<BO.LT_Visit_BO> list)
         {
-            try
-            {
-                if (tv_control.Text == "")
-                {
-                    dialog = new DatePickerFragment(this, DateTime.Now, this);
-                }
-                else
-                {
-                    dialog = new DatePickerFragment(this, Convert.ToDateTime(tv_control.Text), this);
-                }
-
-                Option = local_option;
-                dialog.Show(FragmentManager, null);
-            }
-            catch (Exception ex)
-            {
-
-            }
-        }
-        public void OnDateSet(DatePicker view, int year, int monthOfYear, int dayOfMonth)
-        {
-            DateTime date = new DateTime(year, monthOfYear + 1, dayOfMonth);
-            UpdateDisplay(date);
-        }
-        private void UpdateDisplay(DateTime selectedDate)
-        {
-            if (Option == 1)
-            {
-                this.tv_fr_date.Text = selectedDate.ToString("yyyy-MM-dd");
-            }
-            else
-            {
-                this.tv_to_date.Text = selectedDate.ToString("yyyy-MM-dd");
-            }
-        }
-        private void Lv_visit_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
-        {
-            try
-            {
-                BO.LT_Visit_BO _vbo = _list_all[(int)e.Position];
-
-                var activity2 = new Intent(this, typeof(LT_Customer_Visit_Activity));
-                activity2.PutExtra("LT_Visit_BO", JsonConvert.SerializeObject(_vbo));
-                this.SetResult(Result.Ok, activity2);
-                this.Finish();
-            }
-            catch (Exception ex)
-            {
-
-            }
+            return new LT_Adapter_Listview_Customer_Visit(this, Resource.Layout.LT_Customer_Visit_Row, list, 1);
         }
 
-        private void Populate_ListView()
+        /// <summary>The visits of user suid from frd to tod, asked by the signed-in user me.</summary>
+        internal static BO.LT_Visit_BO Visit_Filter(BO.LT_User_Access_BO me, string frd, string tod, string suid)
         {
-            try
-            {
-                BO.LT_Visit_BO _vbo = new BO.LT_Visit_BO();
-                _vbo._frd = DateTime.Parse(tv_fr_date.Text.Trim()).ToString("yyyy-MM-dd");
-                _vbo._tod = DateTime.Parse(tv_to_date.Text.Trim()).ToString("yyyy-MM-dd");
-                if (DateTime.Parse(_vbo._frd) > DateTime.Parse(_vbo._tod))
-                {
-                    new MyMessageForm().Information_Message(this, "To date cannot less than from date. Please enter valid date.");
-                    return;
-                }
-
-                _vbo._dept = "0";
-                _vbo._loc = "0";
-                if (_option == 1)
-                {
-                    _vbo._suid = _user._id;
-                }
-                else
-                {
-                    _vbo._suid = _me._uid;
-                }
-                _vbo._uid = _me._uid;
-                _vbo._cc = _me._cc;
-                _vbo._ref = "0";
-                _vbo._op = "2";
-
-                var prodialog = new MyCommon_BLL().Get_ProgressDialog(this, "Loading...");
-                prodialog.Show();
-
-                new Thread(new ThreadStart(async () =>
-                {
-                    try
-                    {
-                        List<BO.LT_Visit_BO> _list = await new LT_WebService_Access().Get_Lt_Customer_Visit_Info(_vbo);
-                        RunOnUiThread(() =>
-                        {
-                            try
-                            {
-                                _list_all = _list;
-                                adapter_listview = new LT_Adapter_Listview_Customer_Visit(this, Resource.Layout.LT_Customer_Visit_Row, _list_all, 1);
-                                lv_visit.Adapter = adapter_listview;
-
-                                if (_list_all.Count == 0)
-                                {
-                                    Toast.MakeText(this, "No Record Found.", ToastLength.Long).Show();
-                                }
-                            }
-                            catch (Exception ex)
-                            {
-                            }
-                        });
-                    }
-                    catch (Exception ex)
-                    {
-
-                    }
-                    prodialog.Dismiss();
-                })).Start();
-            }
-            catch (Exception ex)
-            {
-                new MyMessageForm().Information_Message(this, "Please enter valid date.");
-            }
+            BO.LT_Visit_BO _vbo = new BO.LT_Visit_BO();
+            _vbo._frd = frd;
+            _vbo._tod = tod;
+            _vbo._dept = "0";
+            _vbo._loc = "0";
+            _vbo._suid = suid;
+            _vbo._uid = me._uid;
+            _vbo._cc = me._cc;
+            _vbo._ref = "0";
+            _vbo._op = "2";
+            return _vbo;
         }
     }
 }

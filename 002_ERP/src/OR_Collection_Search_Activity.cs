@@ -22,6 +22,10 @@ namespace ERP
         TextView tv_total;
         List<BO.Collection_View_BO> _list_all = new List<BO.Collection_View_BO>();
 
+        /// <summary>The header text, and the status of the collections listed ("" = every status).</summary>
+        protected virtual string Header_Text => "Collection Search";
+        protected virtual string Status_Filter => "";
+
         protected override void OnCreate(Bundle bundle)
         {
             base.OnCreate(bundle);
@@ -35,7 +39,7 @@ namespace ERP
         void FindViews()
         {
             _me = (new DataBase()).LT_User_Own_Info_Select();
-            FindViewById<TextView>(Resource.Id.tv_title).Text = "Collection Search";
+            FindViewById<TextView>(Resource.Id.tv_title).Text = Header_Text;
             tv_total = FindViewById<TextView>(Resource.Id.tv_total);
             lv_collection = FindViewById<ListView>(Resource.Id.lv_collection);
         }
@@ -49,25 +53,30 @@ namespace ERP
         {
             try
             {
-                Intent intent = new Intent(this, typeof(OR_CollectionEntry_Activity));
-                intent.PutExtra("ref_no", _list_all[e.Position]._ref);
-                SetResult(Result.Ok, intent);
-                Finish();
+                Open_Collection(_list_all[e.Position]._ref);
             }
             catch (Exception ex)
             {
             }
         }
 
-        void Populate_ListView()
+        /// <summary>The tapped collection goes back to Collection Entry as "ref_no".</summary>
+        protected virtual void Open_Collection(string ref_no)
+        {
+            Intent intent = new Intent(this, typeof(OR_CollectionEntry_Activity));
+            intent.PutExtra("ref_no", ref_no);
+            SetResult(Result.Ok, intent);
+            Finish();
+        }
+
+        protected void Populate_ListView()
         {
             try
             {
                 BO.Collection_BO cbo = new BO.Collection_BO();
                 cbo._c_code = _me._cc;
                 cbo._entry_by = _me._uid;
-                // Every status: pending, verified and declined collections.
-                cbo._cs_id = "";
+                cbo._cs_id = Status_Filter;
                 cbo._fr_date = "";
                 cbo._to_date = "";
                 cbo._op = 1;

@@ -30,10 +30,13 @@ namespace WebService
             methods["Get_LT_User_Info_List_BasedOnAccess"] = Arg<LT_User_Location_BO>(UsersBasedOnAccess);
         }
 
+        List<User> ActiveCompanyUsers(string cc) =>
+            db.Table<User>().Where(x => x.CompanyCode == cc && x.Status == "A").ToList();
+
         /// <summary>The active users of the company that user u may see.</summary>
         List<User> VisibleUsers(User u)
         {
-            var all = db.Table<User>().Where(x => x.CompanyCode == u.CompanyCode && x.Status == "A").ToList();
+            var all = ActiveCompanyUsers(u.CompanyCode);
             if (u.IsAdmin == "1") return all;
             var grants = db.Table<Grant>().Where(g => g.UserId == u.Id && g.CompanyCode == u.CompanyCode).ToList();
             bool Has(string kind, string target) => grants.Any(g => g.Kind == kind && g.Target == target);

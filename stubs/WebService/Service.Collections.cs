@@ -81,30 +81,17 @@ namespace WebService
 
         static string StatusText(string s) => s == Verified ? "Verified" : s == Declined ? "Declined" : "Pending";
 
-        /// <summary>The active user who asks, when he belongs to company cc.</summary>
-        User CollectionUser(string id, string cc)
-        {
-            var u = FindUser(id);
-            return u == null || u.Status != "A" || u.CompanyCode != T(cc) ? null : u;
-        }
-
         Collection FindCollection(string refNo, string cc)
         {
             refNo = T(refNo);
             return refNo == "" ? null : db.Table<Collection>().Where(c => c.Ref == refNo && c.CompanyCode == cc).FirstOrDefault();
         }
 
-        Customer FindCustomer(string id, string cc)
-        {
-            var c = int.TryParse(T(id), NumberStyles.None, Inv, out var n) ? db.Find<Customer>(n) : null;
-            return c == null || c.CompanyCode != cc ? null : c;
-        }
-
         // ---- #43
 
         object CollectionSave(Collection_BO a)
         {
-            var u = CollectionUser(a._entry_by, a._c_code);
+            var u = ActiveMember(a._entry_by, a._c_code);
             if (u == null) return Fail("Please sign in first: collection not saved.");
             var cc = u.CompanyCode;
             int op = a._op;
@@ -132,7 +119,7 @@ namespace WebService
             }
 
             if (!TryDate(a._date, out var date)) return Fail("Invalid collection date.");
-            var customer = FindCustomer(a._cid, cc);
+            var customer = CompanyCustomer(a._cid, cc);
             if (customer == null) return Fail("Customer not found: collection not saved.");
             var mode = MasterName(CollectionModeList, a._cm_id, cc);
             if (mode == "") return Fail("Unknown collection mode: collection not saved.");
@@ -170,7 +157,7 @@ namespace WebService
         object CollectionSingle(Collection_BO a)
         {
             var none = new Collection_BO { _ref_no = "" };
-            var u = CollectionUser(a._entry_by, a._c_code);
+            var u = ActiveMember(a._entry_by, a._c_code);
             if (u == null) return none;
             var c = FindCollection(a._ref_no, u.CompanyCode);
             if (c == null) return none;
@@ -178,7 +165,7 @@ namespace WebService
             return new Collection_BO
             {
                 _ref_no = c.Ref, _date = c.Date, _l_id = c.Branch, _l_nm = MasterName(SalesLocationList, c.Branch, cc),
-                _cs_id = c.Status, _cs_nm = StatusText(c.Status), _cid = c.CustomerId, _cnm = FindCustomer(c.CustomerId, cc)?.Name ?? "",
+                _cs_id = c.Status, _cs_nm = StatusText(c.Status), _cid = c.CustomerId, _cnm = CompanyCustomer(c.CustomerId, cc)?.Name ?? "",
                 _cm_id = c.ModeCode, _cm_nm = MasterName(CollectionModeList, c.ModeCode, cc), _amt = Money(c.Amount),
                 _receipt = c.Receipt, _rmk = c.Remark, _uid = c.EntryBy, _unm = FindUser(c.EntryBy)?.FullName ?? "",
                 _c_code = cc, _entry_by = a._entry_by, _op = a._op, _fr_date = "", _to_date = "", _c_type = "",
@@ -188,7 +175,7 @@ namespace WebService
         /// <summary>The company's collections, newest first; _cs_id picks one status ("" all), _fr_date/_to_date a range ("" open).</summary>
         object CollectionList(Collection_BO a)
         {
-            var u = CollectionUser(a._entry_by, a._c_code);
+            var u = ActiveMember(a._entry_by, a._c_code);
             if (u == null) return new List<Collection_View_BO>();
             var cc = u.CompanyCode;
             var rows = db.Table<Collection>().Where(c => c.CompanyCode == cc).ToList();
@@ -198,7 +185,7 @@ namespace WebService
             return rows.OrderByDescending(c => c.Date).ThenByDescending(c => c.Id).Select(c => new Collection_View_BO
             {
                 _ref = c.Ref, _dt = c.Date, _dtt = c.EntryTime, _loc = MasterName(SalesLocationList, c.Branch, cc),
-                _nm = FindCustomer(c.CustomerId, cc)?.Name ?? "", _pnm = MasterName(CollectionModeList, c.ModeCode, cc),
+                _nm = CompanyCustomer(c.CustomerId, cc)?.Name ?? "", _pnm = MasterName(CollectionModeList, c.ModeCode, cc),
                 _amt = Money(c.Amount).ToString("N2", Inv), _rpt = c.Receipt, _unm = FindUser(c.EntryBy)?.FullName ?? "",
                 _st = StatusText(c.Status),
             }).ToList();
@@ -214,7 +201,7 @@ namespace WebService
         object DashboardDetail(LT_Dashboard_Single_BO a)
         {
             var rows = new List<OR_Dashboard_Detail_BO>();
-            var u = CollectionUser(a._uid, a._cc);
+            var u = ActiveMember(a._uid, a._cc);
             if (u == null) return rows;
             var cc = u.CompanyCode;
             int.TryParse(T(a._op), NumberStyles.None, Inv, out var figure);

@@ -5,6 +5,7 @@
 // an admin sees to the customers he is the officer of.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using BO;
 using SQLite;
@@ -63,18 +64,18 @@ namespace WebService
             return rows.OrderBy(c => c.Name, StringComparer.OrdinalIgnoreCase).ThenBy(c => c.Id).ToList();
         }
 
-        /// <summary>The requesting user, when he belongs to the company asked for.</summary>
-        User CustomerUser(LT_Customer_BO a)
+        /// <summary>A customer of company cc by its id, or null.</summary>
+        Customer CompanyCustomer(string cid, string cc)
         {
-            var u = FindUser(a._uid);
-            return u == null || u.Status != "A" || u.CompanyCode != T(a._cc) ? null : u;
+            var c = int.TryParse(T(cid), NumberStyles.None, Inv, out var id) ? db.Find<Customer>(id) : null;
+            return c == null || c.CompanyCode != cc ? null : c;
         }
 
         static string StatusName(string code) => code == "A" ? "Active" : code == "I" ? "Inactive" : code;
 
         object CustomerInfo(LT_Customer_BO a)
         {
-            var u = CustomerUser(a);
+            var u = ActiveMember(a._uid, a._cc);
             if (u == null) return new List<LT_Customer_BO>();
             var cc = u.CompanyCode;
             return VisibleCustomers(u, a).Select(c => new LT_Customer_BO
@@ -93,7 +94,7 @@ namespace WebService
 
         object CustomerShortInfo(LT_Customer_BO a)
         {
-            var u = CustomerUser(a);
+            var u = ActiveMember(a._uid, a._cc);
             if (u == null) return new List<LT_Customer_View_BO>();
             return VisibleCustomers(u, a).Where(c => c.Status == "A").Select(c => new LT_Customer_View_BO
             {
@@ -104,7 +105,7 @@ namespace WebService
 
         object CustomerSave(LT_Customer_BO a)
         {
-            var u = CustomerUser(a);
+            var u = ActiveMember(a._uid, a._cc);
             if (u == null) return Fail("Please sign in first: customer not saved.");
             var cc = u.CompanyCode;
             bool admin = u.IsAdmin == "1";

@@ -19,9 +19,6 @@ namespace WebService
             methods["Set_Permission_Delivery"] = Arg<LT_User_Location_BO>(a => PermissionSave(a, (u, v) => u.DeliveryPermission = v));
         }
 
-        List<User> ActiveCompanyUsers(string cc) =>
-            db.Table<User>().Where(x => x.CompanyCode == cc && x.Status == "A").ToList();
-
         /// <summary>The company's active users, each ticked (_ha) when it holds the flag.</summary>
         object PermissionList(LT_User_BO a, Func<User, string> flag)
         {

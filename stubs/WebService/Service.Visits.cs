@@ -4,7 +4,6 @@
 // under its ref in {dataDir}/images/visit_image or images/shf_visit_image, where the host serves it.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using BO;
 using SQLite;
@@ -87,13 +86,6 @@ namespace WebService
             methods["Get_Lt_Customer_Visit_Info"] = Arg<LT_Visit_BO>(VisitList);
             methods["Set_LT_Customer_Visit_SHF_Ins_Upd_Del"] = Arg<LT_SHF_Visit_BO>(ShfVisitSave);
             methods["Get_Lt_Customer_Visit_SHF_Info"] = Arg<LT_Visit_BO>(ShfVisitList);
-        }
-
-        /// <summary>A customer of company cc by its id, or null.</summary>
-        Customer CompanyCustomer(string cid, string cc)
-        {
-            var c = int.TryParse(T(cid), NumberStyles.None, Inv, out var id) ? db.Find<Customer>(id) : null;
-            return c == null || c.CompanyCode != cc ? null : c;
         }
 
         /// <summary>A visit position: both coordinates in range, culture-neutral; false otherwise.</summary>

@@ -109,6 +109,13 @@ namespace WebService
 
         User FindUser(string id) => T(id) == "" ? null : db.Find<User>(T(id));
 
+        /// <summary>The active user id of company cc, or null.</summary>
+        User ActiveMember(string id, string cc)
+        {
+            var u = FindUser(id);
+            return u == null || u.Status != "A" || u.CompanyCode != T(cc) ? null : u;
+        }
+
         int ActiveUsers(string companyCode) => db.Table<User>().Where(u => u.CompanyCode == companyCode && u.Status == "A").Count();
 
         public static void StartTrial(Company c)

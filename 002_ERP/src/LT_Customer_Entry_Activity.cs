@@ -495,7 +495,8 @@ namespace ERP
                 }
                 for (int i = 0; i < list_status.Count; i++)
                 {
-                    if (_cbo._st.Equals(list_status[i]._Code))
+                    // A locked row carries "LOCK" in _st; its status is then read from _st_a, the status name.
+                    if (_cbo._st.ToUpper() == "LOCK" ? _cbo._st_a == list_status[i]._Name : _cbo._st.Equals(list_status[i]._Code))
                     {
                         spinner_status.SetSelection(i);
                         break;

@@ -99,6 +99,18 @@ namespace ERP.Tests
         }
 
         [Fact]
+        public void A_locked_inactive_customer_keeps_its_status_when_corrected()
+        {
+            string cc = CompanyWithLocations();
+            var c = AddCustomer(cc, "Farm B", status: "I", locked: "1");
+            SignIn("demo01", "secret1");
+            Do("click btn_menu_customer_entry", "click btn_1", "item lv_customer 0");
+            Assert.Contains("spinner_status Spinner \"Inactive\"", Screen());
+            Do("type et_customer_mobile 0799000222", "click btn_3", "click btn_alert_yes");
+            Assert.Equal(("Customer information updated.", "I"), (Message(), Service(db => db.Find<WebService.Customer>(c.Id).Status)));
+        }
+
+        [Fact]
         public void Customer_list_loads_more_filters_by_mobile_and_opens_the_detail()
         {
             string cc = CompanyWithLocations();

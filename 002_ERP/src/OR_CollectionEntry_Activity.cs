@@ -48,6 +48,8 @@ namespace ERP
         int option; 
         List<BO.Master_BO> list_branch;
         List<BO.Master_BO> list_customer;
+        /// <summary>The branch whose customers list_customer holds.</summary>
+        string _branch_id;
         List<BO.Master_BO> list_collection_mode;
 
         protected override void OnCreate(Bundle bundle)
@@ -589,9 +591,8 @@ namespace ERP
                 {
                     if (info_view._l_id.Equals(list_branch[i]._Code))
                     {
-                        // SetSelection raises ItemSelected, which reloads the customers for that
-                        // branch. The explicit Load_Customer below ensures list_customer matches
-                        // before the customer is matched.
+                        // SetSelection raises ItemSelected afterwards; it leaves the customers and
+                        // their pick alone, as the Load_Customer below has loaded that branch.
                         spinner_branch.SetSelection(i);
                         break;
                     }
@@ -708,7 +709,7 @@ namespace ERP
 
         private void spinner_branch_ItemSelected(object sender, Android.Widget.AdapterView.ItemSelectedEventArgs e)
         {
-            Load_Customer(list_branch[e.Position]._Code);
+            if (list_branch[e.Position]._Code != _branch_id) Load_Customer(list_branch[e.Position]._Code);
         }
 
         void Load_Customer(string branch_id)
@@ -719,6 +720,7 @@ namespace ERP
                 // customers while the spinner shows old data.
                 list_customer = (new MyCommon_BLL()).Get_Customer_Under_Location_Active(branch_id);
                 new LT_Load_Spinner().LT_Load_Common_Spinner(this, spinner_dealer, list_customer);
+                _branch_id = branch_id;
             }
             catch (Exception) { }
         }

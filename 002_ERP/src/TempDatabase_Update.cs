@@ -62,7 +62,8 @@ namespace ERP
         }
 
         /// <summary>
-        /// Mode 2 loads all master data of the company, mode 1 the static lists only (no customers).
+        /// Mode 2 loads the company's active master data, mode 1 the same with only the customers this
+        /// user works with.
         /// The cache is replaced only when the server answered with rows.
         /// </summary>
         public void Load_Initial_Static_Variable(int mode)

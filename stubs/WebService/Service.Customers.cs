@@ -157,9 +157,9 @@ namespace WebService
             return Ok("Customer information updated.", c.Id.ToString(Inv));
         }
 
-        /// <summary>The company's active customers as master rows (type 25) with their sales location as parent.</summary>
-        IEnumerable<Master_BO> CustomerMasters(string cc) =>
-            db.Table<Customer>().Where(c => c.CompanyCode == cc && c.Status == "A").ToList()
+        /// <summary>The active ones of the customers as master rows (type 25) with their sales location as parent.</summary>
+        IEnumerable<Master_BO> CustomerMasters(IEnumerable<Customer> customers) =>
+            customers.Where(c => c.Status == "A")
                 .OrderBy(c => c.Name, StringComparer.OrdinalIgnoreCase).ThenBy(c => c.Id)
                 .Select(c => Master(CustomerList, c.Id.ToString(Inv), c.Name, c.Status, c.SalesLocation));
     }

@@ -411,14 +411,20 @@ namespace WebService
         {
             var cc = T(a._c_code);
             var rows = new List<(int type, Master_BO bo)>();
-            foreach (var m in db.Query<MasterItem>("select * from MasterItem where CompanyCode = '' or CompanyCode = ? order by Type, Id", cc))
-                if (a._op != 1 || m.Type != 25)
-                    rows.Add((m.Type, Master(m.Type, m.Code, m.Name, m.Status, m.Parent)));
+            // Only active rows are offered; the setup screens read their own lists with the inactive ones.
+            foreach (var m in db.Query<MasterItem>("select * from MasterItem where (CompanyCode = '' or CompanyCode = ?) and Status = 'A' order by Type, Id", cc))
+                rows.Add((m.Type, Master(m.Type, m.Code, m.Name, m.Status, m.Parent)));
             if (cc != "")
                 foreach (var u in db.Table<User>().Where(x => x.CompanyCode == cc && x.Status == "A").OrderBy(x => x.FullName).ToList())
                     rows.Add((5, Master(5, u.Id, u.FullName, u.Status, "")));
-            if (cc != "" && a._op != 1)
-                rows.AddRange(CustomerMasters(cc).Select(m => (CustomerList, m)));
+            // Mode 2 carries the company's customers, mode 1 those the user sees in the customer list (#21).
+            if (cc != "")
+            {
+                var member = ActiveMember(a._entry_by, cc);
+                var customers = a._op != 1 ? db.Table<Customer>().Where(c => c.CompanyCode == cc).ToList()
+                    : member == null ? new List<Customer>() : VisibleCustomers(member, new LT_Customer_BO { _oid = "0", _cid = "0", _lid = "0" });
+                rows.AddRange(CustomerMasters(customers).Select(m => (CustomerList, m)));
+            }
             if (cc != "")
                 rows.AddRange(ProductMasters(cc).Select(m => (ProductList, m)));
             return rows.OrderBy(r => r.type).Select(r => r.bo).ToList();

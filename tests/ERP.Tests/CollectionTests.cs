@@ -8,13 +8,15 @@ namespace ERP.Tests
 {
     public class CollectionTests : PhoneTest
     {
-        /// <summary>A company with sales locations North (1) and South (2) and the customer Farm A under South.</summary>
+        /// <summary>A company with sales locations North (1) and South (2) and the customers Farm A and, listed before it, Dairy Hill under South.</summary>
         string CompanyWithCustomer(string admin = "demo01", string name = "Demo Traders")
         {
             string cc = CreateCompany(admin: admin, name: name);
             foreach (var location in new[] { "North", "South" })
                 Assert.True(new LT_WebService_Access().Set_Sales_Location(new BO.Master_BO { _Code = "", _Name = location, _Status_Desc = "A", _entry_by = admin, _c_code = cc, _op = 1 })._Result);
             Service(db => db.Insert(new WebService.Customer { CompanyCode = cc, Name = "Farm A", Mobile = "0711222333", Lat = "23.7", Lng = "90.3",
+                SalesLocation = "2", OfficerId = admin, Status = "A" }));
+            Service(db => db.Insert(new WebService.Customer { CompanyCode = cc, Name = "Dairy Hill", Mobile = "0711999888", Lat = "23.7", Lng = "90.3",
                 SalesLocation = "2", OfficerId = admin, Status = "A" }));
             return cc;
         }
@@ -61,6 +63,22 @@ namespace ERP.Tests
         }
 
         [Fact]
+        public void An_officer_collects_from_the_customers_he_sees_in_the_customer_list()
+        {
+            string cc = CompanyWithCustomer();
+            Service(db => db.Insert(new WebService.User { Id = "officer1", CompanyCode = cc, Password = "secret1", FullName = "Field Officer" }));
+            Service(db => db.Insert(new WebService.Customer { CompanyCode = cc, Name = "Officer Farm", Mobile = "0711000111", Lat = "23.7", Lng = "90.3",
+                SalesLocation = "2", OfficerId = "officer1", Status = "A" }));
+            Assert.True(new LT_WebService_Access().Set_Company_Setup(new BO.Company_Setup_BO { _c_code = cc, _user_id = "demo01", _option = "1", _value = "1" }).Result._Result);
+            SignIn("officer1", "secret1");
+            Do("click btn_menu_collection_entry", "select spinner_branch_list South");
+            Assert.Equal(1, View<Spinner>("spinner_dealer_list").Adapter.Count);
+            Do("select spinner_paymode Cash", "type txt_prod_desc 300", "click btn_so_paid_advance", "click OkButton");
+            Assert.Equal("Collection saved. Ref No : CL-1", Message());
+            Assert.Equal("smsto:0711000111", Apps.OutsideIntents.Last().Data.ToString());
+        }
+
+        [Fact]
         public void Send_without_an_amount_shows_a_toast_and_saves_nothing()
         {
             CompanyWithCustomer();
@@ -95,7 +113,9 @@ namespace ERP.Tests
             Assert.Contains("spinner_dealer_list Spinner \"Farm A\"", Screen());
             Do("type txt_prod_desc 500", "click btn_so_paid_advance", "click OkButton");
             Assert.Equal("Collection updated. Ref No : CL-1", Message());
-            Assert.Equal("500.00", Service(db => db.Table<WebService.Collection>().Single().Amount));
+            var saved = Service(db => db.Table<WebService.Collection>().Single());
+            Assert.Equal(("500.00", "Farm A", "smsto:0711222333"),
+                (saved.Amount, Service(db => db.Find<WebService.Customer>(int.Parse(saved.CustomerId)).Name), Apps.OutsideIntents.Last().Data.ToString()));
 
             Do("back", "click btnGetDetails", "item lv_collection 0", "click btnServicebook");
             Assert.Equal(("Delete Info", "Do you want to delete ?"), (View<TextView>("general_settings_title").Text, View<TextView>("tv_cf").Text));
@@ -145,6 +165,7 @@ namespace ERP.Tests
             Assert.Equal(second, View<TextView>("txt_prod_name").Text);
             var screen = Screen();
             Assert.Contains("txt_prod_desc EditText \"800\" [disabled]", screen);
+            Assert.Contains("spinner_dealer_list Spinner \"Farm A\" [disabled]", screen);
             Assert.Equal(new[] { "btn_confirm", "btn_decline" }, screen.Split('\n').Where(l => l.Contains(" Button ") && !l.Contains("[hidden]")).Select(l => l.Split(' ')[0]).OrderBy(x => x));
             Do("click btn_confirm");
             Assert.Equal(("Info", "Do you want to verify this collection ?"), (View<TextView>("general_settings_title").Text, View<TextView>("tv_cf").Text));

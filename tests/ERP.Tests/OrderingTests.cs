@@ -82,6 +82,10 @@ namespace ERP.Tests
             Do("back");
             Assert.IsType<OR_Sales_Location_Setup_Activity>(Top);
             Assert.Contains("Dhaka North", new TempDatabase_Update().Get_SalesLocation_List().Select(m => m._Name));
+            Do("item listview 0", "select spinner_status Inactive", "click btn_sent", "click btn_ok", "back");
+            Assert.Equal("List of Location, Total [1]", View<TextView>("total_count").Text);
+            Do("back");
+            Assert.Empty(new TempDatabase_Update().Get_SalesLocation_List());
             Do("back");
             Assert.IsType<OR_SubMenu_Setup_Activity>(Top);
         }

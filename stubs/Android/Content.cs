@@ -122,6 +122,15 @@ namespace Android.Content
         public static string Package => (string)Root.Attribute("package");
         public static string VersionName => (string)Root.Attribute(android + "versionName");
         public static int VersionCode => (int?)Root.Attribute(android + "versionCode") ?? 1;
+
+        /// <summary>The paths resource that the provider with that authority names, or null.</summary>
+        public static XElement ProviderPaths(string authority)
+        {
+            var provider = Root.Descendants("provider").FirstOrDefault(p => ((string)p.Attribute(android + "authorities") ?? "").Split(';').Contains(authority));
+            var paths = (string)provider?.Elements("meta-data").FirstOrDefault(m => (string)m.Attribute(android + "name") == "android.support.FILE_PROVIDER_PATHS")?.Attribute(android + "resource");
+            if (paths == null || !paths.StartsWith("@xml/")) return null;
+            using (var s = Apps.AppAssembly.GetManifestResourceStream("xml/" + paths.Substring(5) + ".xml")) return s == null ? null : XElement.Load(s);
+        }
     }
 
     public class Intent : Java.Lang.Object

@@ -99,11 +99,24 @@ namespace Android.Support.V4.Content
         public static Android.Content.PM.Permission CheckSelfPermission(Context context, string permission) { return Android.Content.PM.Permission.Granted; }
     }
 
+    /// <summary>Content URIs for the files under the roots of a provider the manifest declares; any other file or authority throws, as on a phone.</summary>
     public class FileProvider : Java.Lang.Object
     {
+        /// <summary>The app's external files folder, the root of external-files-path.</summary>
+        internal static string ExternalFilesDir => System.IO.Path.Combine(Phone.ExternalDir, "Android", "data", AppManifest.Package, "files");
+
         public static Android.Net.Uri GetUriForFile(Context context, string authority, Java.IO.File file)
         {
-            return Android.Net.Uri.Parse("content://" + authority + "/root" + file.AbsolutePath);
+            var paths = AppManifest.ProviderPaths(authority) ?? throw new Java.Lang.RuntimeException("Couldn't find meta-data for provider with authority " + authority);
+            foreach (var path in paths.Elements())
+            {
+                string root = path.Name.LocalName == "external-path" ? Phone.ExternalDir : path.Name.LocalName == "external-files-path" ? ExternalFilesDir : null;
+                if (root == null) continue;
+                string relative = System.IO.Path.GetRelativePath(System.IO.Path.GetFullPath(System.IO.Path.Combine(root, (string)path.Attribute("path") ?? "")), file.AbsolutePath);
+                if (!relative.StartsWith("..") && !System.IO.Path.IsPathRooted(relative))
+                    return Android.Net.Uri.Parse("content://" + authority + "/" + (string)path.Attribute("name") + "/" + relative);
+            }
+            throw new Java.Lang.RuntimeException("Failed to find configured root that contains " + file.AbsolutePath);
         }
     }
 }
@@ -345,10 +358,16 @@ namespace Plugin.Media
     class PhoneCamera : IMedia
     {
         public Task<bool> Initialize() { return Task.FromResult(true); }
+        /// <summary>As the plugin, keeps the photo in the app's external Pictures folder, handed to the camera through the ".fileprovider" provider.</summary>
         public Task<MediaFile> TakePhotoAsync(StoreCameraMediaOptions options)
         {
+            var file = System.IO.Path.Combine(Android.Support.V4.Content.FileProvider.ExternalFilesDir, "Pictures", "IMG_" + DateTime.Now.Ticks + ".jpg");
+            Android.Support.V4.Content.FileProvider.GetUriForFile(null, AppManifest.Package + ".fileprovider", new Java.IO.File(file));
             var path = Interlocked.Exchange(ref Phone.NextPhoto, null);
-            return Task.FromResult(path == null ? null : new MediaFile(path));
+            if (path == null) return Task.FromResult<MediaFile>(null);
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
+            System.IO.File.Copy(path, file);
+            return Task.FromResult(new MediaFile(file));
         }
     }
 }

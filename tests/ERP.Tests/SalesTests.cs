@@ -155,7 +155,7 @@ namespace ERP.Tests
             Assert.Equal(pdf, File.ReadAllBytes(Path.Combine(dir, "Sales.PDF")));
             var view = Apps.OutsideIntents.Last();
             Assert.Equal((Intent.ActionView, "application/pdf"), (view.Action, view.Type));
-            Assert.EndsWith("/Sales.PDF", view.Data.ToString());
+            Assert.Equal("content://com.example.salesforcetracker.provider/external_files/Sales.PDF", view.Data.ToString());
 
             Assert.True(new ReportViewer().Show_Report(pdf, "Sales", "2")._Result);
             Assert.True(File.Exists(Path.Combine(dir, "Sales.Xls")));

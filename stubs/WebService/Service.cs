@@ -420,9 +420,8 @@ namespace WebService
             // Mode 2 carries the company's customers, mode 1 those the user sees in the customer list (#21).
             if (cc != "")
             {
-                var member = ActiveMember(a._entry_by, cc);
                 var customers = a._op != 1 ? db.Table<Customer>().Where(c => c.CompanyCode == cc).ToList()
-                    : member == null ? new List<Customer>() : VisibleCustomers(member, new LT_Customer_BO { _oid = "0", _cid = "0", _lid = "0" });
+                    : ActiveMember(a._entry_by, cc) is User member ? VisibleCustomers(member, new LT_Customer_BO { _oid = "0", _cid = "0", _lid = "0" }) : new List<Customer>();
                 rows.AddRange(CustomerMasters(customers).Select(m => (CustomerList, m)));
             }
             if (cc != "")

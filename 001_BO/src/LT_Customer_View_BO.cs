@@ -14,6 +14,7 @@ public class LT_Customer_View_BO
 		public string _lat = "";
 		public string _lng = "";
 		public string _lnm = "";
+		public string _cmo = "";
 		#endregion Properties
 
 

@@ -171,11 +171,9 @@ namespace ERP
             {
                 using (var coneection = new SQLiteConnection(System.IO.Path.Combine(db_path, "LT_User_Access_BO.db")))
                 {
-                    // The caller must make sure at least one row exists. On an empty table,
-                    // indexing [0] throws ArgumentOutOfRangeException, which the SQLiteException
-                    // handler does not catch. When several rows exist, the first one returned is
-                    // used.
-                    obj_LT_User_Access_BO = coneection.Table<BO.LT_User_Access_BO>().ToList()[0];
+                    // An empty table gives the default object built above. When several rows
+                    // exist, the first one returned is used.
+                    obj_LT_User_Access_BO = coneection.Table<BO.LT_User_Access_BO>().FirstOrDefault() ?? obj_LT_User_Access_BO;
 
                 }
 

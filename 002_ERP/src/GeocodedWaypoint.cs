@@ -177,8 +177,8 @@ namespace ERP
                 // what bounds the wait.
                 var cts = new System.Threading.CancellationTokenSource(3000);
                 var position = await locator.GetPositionAsync(TimeSpan.FromSeconds(10));
-                bo._latitude = position.Latitude.ToString();
-                bo._longitude = position.Longitude.ToString();
+                bo._latitude = position.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                bo._longitude = position.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
             catch (Exception ex) { bo._longitude = "0"; }
             // On any failure the object comes back with longitude "0" rather than throwing, the
@@ -211,8 +211,8 @@ namespace ERP
 
                 var cts = new System.Threading.CancellationTokenSource(3000);
                 var position = await locator.GetPositionAsync(TimeSpan.FromSeconds(10));
-                bo._latitude = position.Latitude.ToString();
-                bo._longitude = position.Longitude.ToString();
+                bo._latitude = position.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                bo._longitude = position.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture);
                 bo._speed = position.Speed.ToString();
                 // "hh" together with "tt" makes this a 12-hour clock. The AM/PM marker is what
                 // tells morning from evening.
@@ -269,8 +269,8 @@ namespace ERP
 
                 var cts = new System.Threading.CancellationTokenSource(2000);
                 var position = await locator.GetPositionAsync(TimeSpan.FromMilliseconds(20000));
-                bo._latitude = position.Latitude.ToString();
-                bo._longitude = position.Longitude.ToString();
+                bo._latitude = position.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                bo._longitude = position.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture);
                 bo._speed = position.Speed.ToString();
                 bo._loc_datetime = DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss tt");
                 bo._battery_per = Get_Battery_Percentage().ToString();
@@ -546,8 +546,8 @@ namespace ERP
 
             try
             {
-                // Identical points return 0 at once. For identical points the cosine term can
-                // round just past 1, and Acos then gives NaN.
+                // Identical points return 0 at once. For nearly identical points the cosine term
+                // can round just past 1, so it is held at 1 before Acos, which would give NaN.
                 if ((lat1 == lat2) && (lon1 == lon2))
                 {
                     _retval = 0;
@@ -559,7 +559,7 @@ namespace ERP
                     // This is the spherical law of cosines. It gives the central angle between the
                     // two points in radians.
                     double dist = Math.Sin(deg2rad(lat1)) * Math.Sin(deg2rad(lat2)) + Math.Cos(deg2rad(lat1)) * Math.Cos(deg2rad(lat2)) * Math.Cos(deg2rad(theta));
-                    dist = Math.Acos(dist);
+                    dist = Math.Acos(Math.Min(dist, 1));
                     dist = rad2deg(dist);
                     // One degree of arc is 60 nautical miles, and 60 * 1.1515 is about 69.09
                     // statute miles. Any unit other than 'K' or 'N' leaves the result in statute

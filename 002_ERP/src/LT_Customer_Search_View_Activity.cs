@@ -164,8 +164,8 @@ namespace ERP
         }
 
         /// <summary>
-        /// Matches the lowercased query as a substring of the name and _cid, ignoring case; null
-        /// items are skipped.
+        /// Matches the lowercased query as a substring of the name, mobile and _cid, ignoring case;
+        /// null items are skipped.
         /// </summary>
         private List<BO.LT_Customer_View_BO> FindInsideHadithsList(string text)
         {
@@ -184,7 +184,7 @@ namespace ERP
                         {
                             text = text.ToLower();
 
-                            string _filter_return = item._cnm + " " + item._cnm + " " + item._cid;
+                            string _filter_return = item._cnm + " " + item._cmo + " " + item._cid;
 
                             if (_filter_return.ToLower().Contains(text))
                             {

@@ -231,8 +231,8 @@ namespace ERP
                 try
                 {
                     Intent intent = new Intent(this, typeof(LT_Customer_Entry_Activity));
-                    intent.PutExtra("lat", e.Point.Latitude.ToString());
-                    intent.PutExtra("lng", e.Point.Longitude.ToString());
+                    intent.PutExtra("lat", e.Point.Latitude.ToString(CultureInfo.InvariantCulture));
+                    intent.PutExtra("lng", e.Point.Longitude.ToString(CultureInfo.InvariantCulture));
 
                     SetResult(Result.Ok, intent);
                     Finish();

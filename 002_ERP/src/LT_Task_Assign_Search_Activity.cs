@@ -331,8 +331,9 @@ namespace ERP
 
 
                 // The button shows only when more tasks came back than the first page holds. For
-                // example, a page of 10 with 12 results shows it.
-                if (_lists.Count <= MyStatic_Class._list_view_row)
+                // example, a page of 10 with 12 results shows it. Own tasks (option 3) are all
+                // bound at once.
+                if (_option == 3 || _lists.Count <= MyStatic_Class._list_view_row)
                 {
                     _btn_load_more.Visibility = ViewStates.Gone;
                 }

@@ -94,8 +94,8 @@ namespace ERP
             RunOnUiThread(() => {
                 try
                 {
-                    // Shows all unassigned users and drops any active search filter.
-                    adapter_listview = new LT_Adapter_User_Search_Assign(this, Resource.Layout.LT_Task_Assign_Row_User, _user_un_assigned, 1);
+                    // Shows all rows of the current list: the search's matches, or all unassigned users.
+                    adapter_listview = new LT_Adapter_User_Search_Assign(this, Resource.Layout.LT_Task_Assign_Row_User, list_user_current, 1);
                     lv_user.Adapter = adapter_listview;
                     _btn_load_more.Visibility = Android.Views.ViewStates.Gone;
                 }

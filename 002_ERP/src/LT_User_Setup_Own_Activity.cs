@@ -367,7 +367,7 @@ namespace ERP
             }
             catch (Exception e)
             {
-                Toast.MakeText(this, e.Message, ToastLength.Long).Show();
+                RunOnUiThread(() => Toast.MakeText(this, e.Message, ToastLength.Long).Show());
             }
 
         }

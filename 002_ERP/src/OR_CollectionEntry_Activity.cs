@@ -159,10 +159,10 @@ namespace ERP
                 // The amount is taken as an integer here, so a decimal loaded by
                 // Populate_Collection_Info is reformatted as soon as it is shown.
                 int value = new MyCommon_BLL().Convert_Integer_Value(et_amount.Text.ToString());
-                // Formats with group separators and keeps only the whole part, for example 12345
+                // Formats with the phone's group separators and no decimals, for example 12345
                 // becomes "12,345". Get_Collection_Object reads this text back through
                 // Convert_Decimal_Value, so that parser must accept the separators.
-                et_amount.Text = value.ToString("N2").Split('.')[0];
+                et_amount.Text = value.ToString("N0");
                 et_amount.SetSelection(et_amount.Text.Length);
             }
             catch (Exception ex) { }

@@ -88,7 +88,7 @@ namespace ERP
 
                 else if (report_format == "2")
 
-                    intent.SetDataAndType(androidUri, "application/msword");
+                    intent.SetDataAndType(androidUri, "application/vnd.ms-excel");
                 
 
                 Application.Context.StartActivity(intent);

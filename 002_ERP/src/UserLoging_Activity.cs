@@ -322,13 +322,13 @@ namespace ERP
         //..................... This function is used to Hide/Show Password........
         void Btn_eye_Click(object sender, EventArgs e)
         {
-            if (et_password.InputType == Android.Text.InputTypes.TextVariationVisiblePassword)
+            if (et_password.InputType == (Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextVariationVisiblePassword))
             {
-                et_password.InputType = Android.Text.InputTypes.TextVariationPassword;
+                et_password.InputType = Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextVariationPassword;
             }
             else
             {
-                et_password.InputType = Android.Text.InputTypes.TextVariationVisiblePassword;
+                et_password.InputType = Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextVariationVisiblePassword;
             }
         }
 

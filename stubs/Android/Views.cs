@@ -313,7 +313,12 @@ namespace Android.Widget
     {
         readonly string text;
         Toast(string text) { this.text = text; }
-        public static Toast MakeText(Context context, string text, ToastLength duration) { return new Toast(text); }
+        /// <summary>As on a phone, a toast needs a looper: only the UI thread has one here.</summary>
+        public static Toast MakeText(Context context, string text, ToastLength duration)
+        {
+            if (!Ui.IsUiThread) throw new Java.Lang.RuntimeException("Can't toast on a thread that has not called Looper.prepare()");
+            return new Toast(text);
+        }
         public void Show() { Apps.Toasts.Enqueue(text); Apps.Shown.Enqueue(text); }
     }
 

@@ -354,7 +354,10 @@ namespace Device
                     s.Append(" " + Quote(sv.Query) + (sv.QueryHint != null ? " hint " + Quote(sv.QueryHint) : ""));
                     break;
                 case TextView tv:
-                    bool password = (tv.InputType & Android.Text.InputTypes.TextVariationVisiblePassword) == Android.Text.InputTypes.TextVariationPassword;
+                    // As on a phone, a field is masked only when its class and variation make a password.
+                    var type = tv.InputType & (Android.Text.InputTypes)0xFFF;
+                    bool password = type == (Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextVariationPassword)
+                        || type == (Android.Text.InputTypes.ClassNumber | Android.Text.InputTypes.NumberVariationPassword);
                     s.Append(" " + Quote(password ? new string('*', tv.Text.Length) : tv.Text));
                     if (tv is EditText && tv.Text.Length == 0 && !string.IsNullOrEmpty(tv.Hint)) s.Append(" hint " + Quote(tv.Hint));
                     if (password) s.Append(" [password]");

@@ -98,7 +98,7 @@ namespace WebService
             if (u == null) return new List<LT_Customer_View_BO>();
             return VisibleCustomers(u, a).Where(c => c.Status == "A").Select(c => new LT_Customer_View_BO
             {
-                _cid = c.Id.ToString(Inv), _cnm = c.Name, _cad = c.Address, _lat = c.Lat, _lng = c.Lng,
+                _cid = c.Id.ToString(Inv), _cnm = c.Name, _cad = c.Address, _lat = c.Lat, _lng = c.Lng, _cmo = c.Mobile,
                 _lnm = MasterName(SalesLocationList, c.SalesLocation, u.CompanyCode),
             }).ToList();
         }

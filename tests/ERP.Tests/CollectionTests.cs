@@ -60,6 +60,8 @@ namespace ERP.Tests
             Assert.Equal((cc, "2", "1", "12345.00", "R-9", "First payment", "1"), (c.CompanyCode, c.Branch, c.ModeCode, c.Amount, c.Receipt, c.Remark, c.Status));
             Do("back");
             Assert.Equal(("", "", ""), (View<TextView>("txt_prod_name").Text, View<EditText>("txt_receive").Text, View<EditText>("txt_remark").Text));
+            InGerman(() => Do("type txt_prod_desc 12345"));
+            Assert.Equal("12.345", View<EditText>("txt_prod_desc").Text);
         }
 
         [Fact]

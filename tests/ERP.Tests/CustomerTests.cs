@@ -154,9 +154,11 @@ namespace ERP.Tests
             Assert.Contains("marker: \"Farm B\" 23.7808,90.2792", Screen());
             Do("click btn_change_view1");
             Assert.Equal(GoogleMap.MapTypeHybrid, phone.Map.MapType);
-            Do("map 23.79 90.3");
+            InGerman(() => Do("map 23.79 90.3"));
             Assert.Equal(("23.79", "90.3"), (View<EditText>("et_gps_latitude").Text, View<EditText>("et_gps_longitude").Text));
-            Do("click btn_loc", "back");
+            Do("click btn_loc");
+            Assert.Contains("marker: \"Farm B\" 23.79,90.3", Screen());
+            Do("back");
             Assert.Equal(("Farm B", "23.79", "90.3"), (View<EditText>("et_customer_name").Text, View<EditText>("et_gps_latitude").Text, View<EditText>("et_gps_longitude").Text));
         }
 

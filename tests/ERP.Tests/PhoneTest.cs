@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -67,6 +68,15 @@ namespace ERP.Tests
         protected void SignIn(string user, string password)
         {
             Do("type etuserName " + user, "type etpassword " + password, "click btnNext");
+        }
+
+        /// <summary>Runs steps on a phone set to German, which writes 1.5 as "1,5" and 12345 as "12.345".</summary>
+        protected static void InGerman(Action steps)
+        {
+            var before = CultureInfo.DefaultThreadCurrentCulture;
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
+            try { steps(); }
+            finally { CultureInfo.DefaultThreadCurrentCulture = before; }
         }
 
         /// <summary>Waits for what a worker of the app does in the background (at most 10 s).</summary>

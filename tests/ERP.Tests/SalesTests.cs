@@ -160,6 +160,7 @@ namespace ERP.Tests
             Assert.True(new ReportViewer().Show_Report(pdf, "Sales", "2")._Result);
             Assert.True(File.Exists(Path.Combine(dir, "Sales.Xls")));
             Assert.EndsWith("/Sales.Xls", Apps.OutsideIntents.Last().Data.ToString());
+            Assert.Equal("application/vnd.ms-excel", Apps.OutsideIntents.Last().Type);
 
             MyStatic_Class._Report_Download_Path = Path.Combine(dir, "missing");
             r = new ReportViewer().Show_Report(pdf, "Sales", "1");

@@ -44,6 +44,7 @@ namespace ERP.Tests
             Assert.IsType<UserLoging_Activity>(Top);
             Assert.Equal("Invalid user name or password.", Message());
             Assert.Empty(new DataBase().LT_User_Access_BO_Select());
+            Assert.Null(new DataBase().LT_User_Own_Info_Select()._uid);
         }
 
         [Fact]
@@ -83,10 +84,10 @@ namespace ERP.Tests
             Assert.Equal("Please contact with your company administrator.", Message());
             Do("back", "click imgv_rating");
             Assert.Contains("intent: android.intent.action.VIEW " + MyStatic_Class._Apps_Link, Screen());
+            Do("type etpassword secret1", "click imgbuttoneye");
+            Assert.Contains("etpassword EditText \"secret1\"\n", Screen());
             Do("click imgbuttoneye");
-            Assert.Equal(InputTypes.TextVariationVisiblePassword, View<EditText>("etpassword").InputType);
-            Do("click imgbuttoneye");
-            Assert.Equal(InputTypes.TextVariationPassword, View<EditText>("etpassword").InputType);
+            Assert.Contains("etpassword EditText \"*******\" [password]", Screen());
         }
     }
 }

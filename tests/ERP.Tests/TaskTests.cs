@@ -119,6 +119,18 @@ namespace ERP.Tests
             Assert.Equal("Task : Deliver 40 bags", View<TextView>("tv_task_text").Text);
             Assert.Equal("Assigned By : Sample Person", View<TextView>("tv_task_by").Text);
             Assert.Equal("My Feedback : Done (" + Today + ")", View<TextView>("tv_task_feedback").Text);
+            Service(db =>
+            {
+                for (int i = 0; i < MyStatic_Class._list_view_row; i++)
+                {
+                    db.Insert(new WebService.TaskEntry { RefNo = "T-" + i, CompanyCode = cc, AssignerId = "boss01", Date = Today, Text = "Call farm " + i });
+                    db.Insert(new WebService.TaskAssignee { RefNo = "T-" + i, UserId = "amina01" });
+                }
+                return 0;
+            });
+            Do("back", "click btn_menu_task_own");
+            Assert.Equal(MyStatic_Class._list_view_row + 1, View<ListView>("LT_Task_Assign_Search_Activity_lv_info").Adapter.Count);
+            Assert.DoesNotContain("Load More...", Screen());
         }
 
         [Fact]

@@ -171,6 +171,10 @@ namespace ERP.Tests
             Assert.Equal("Information Saved Successfully.", Message());
             Assert.Equal("John Smith", Service(db => db.Find<User>("demo01").FullName));
             Assert.True(Eventually(() => File.Exists(Path.Combine(phone.DataDir, "service", "images", "user_image", cc + "_demo01.jpg"))));
+            Screen();
+            MyStatic_Class._UserImage_FTP = "ftp://127.0.0.1:1/";
+            Do("back", "photo", "click btn_ep_camera", "click btn_ep_save", "click btn_ep_ok");
+            Assert.True(Eventually(() => Screen().Contains("toast: ")), "the failed upload is told");
             Do("back", "type et_ep_mobile  ", "click btn_ep_save");
             Assert.Equal("Please enter your mobile number.", Message());
         }

@@ -21,8 +21,8 @@ namespace ERP.Tests
             string cc = CreateCompany();
             var ws = new LT_WebService_Access();
             Assert.True(ws.Set_Sales_Location(new BO.Master_BO { _Code = "", _Name = "North", _Status_Desc = "A", _entry_by = "demo01", _c_code = cc, _op = 1 })._Result);
-            foreach (var name in new[] { "Farm A", "Farm B" })
-                Assert.True(ws.Set_LT_Customer_Ins_Upd_Del(new BO.LT_Customer_BO { _cid = "", _cc = cc, _cnm = name, _cad = "Village Road 4", _lat = "1.2921", _lng = "36.8219",
+            foreach (var (name, mobile) in new[] { ("Farm A", "0711000001"), ("Farm B", "0733000003") })
+                Assert.True(ws.Set_LT_Customer_Ins_Upd_Del(new BO.LT_Customer_BO { _cid = "", _cc = cc, _cnm = name, _cmo = mobile, _cad = "Village Road 4", _lat = "1.2921", _lng = "36.8219",
                     _uid = "demo01", _lid = "1", _oid = "demo01", _ctype = "1", _st = "A", _fid = "1", _tid = "1", _op = "1" }).Result._Result);
             return cc;
         }
@@ -66,6 +66,8 @@ namespace ERP.Tests
             Do("click button_add");
             Assert.Equal("Total Customer : 2", View<TextView>("tv_total").Text);
             Do("type sv_customer 2");
+            Assert.Equal("Total Customer : 1", View<TextView>("tv_total").Text);
+            Do("type sv_customer 0733");
             Assert.Equal("Total Customer : 1", View<TextView>("tv_total").Text);
             Do("item lv_customer 0", "gps 1.3 36.83", "click button_loc");
             Assert.Contains("0: Customer : Farm B | 2 | Address : Village Road 4 | Location : North", Screen());
@@ -140,6 +142,9 @@ namespace ERP.Tests
             Assert.Equal(("0.0", "", 0), (View<EditText>("et_distance").Text, View<EditText>("et_house_size").Text, View<ListView>("lv_attendee").Adapter.Count));
             var v = Service(db => db.Table<WebService.ShfVisit>().Single());
             Assert.Equal(("1", "1.3", "36.83", "1.26", "20", "150", "120", "12", "450"), (v.CustomerId, v.Lat, v.Lng, v.Distance, v.HouseSize, v.Layer, v.EggCollDay, v.EggPrice, v.ChkPrice));
+            Service(db => db.Execute("update Customer set Lat = '49.6503', Lng = '-3.5545'"));
+            InGerman(() => Do("click btn_add", "item lv_customer 0", "gps 49.6503 -3.554499", "click btn_location"));
+            Assert.Equal(("49.6503", "0"), (View<EditText>("et_lat").Text, View<EditText>("et_distance").Text));
         }
 
         [Fact]

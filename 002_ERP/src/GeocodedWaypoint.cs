@@ -700,7 +700,7 @@ namespace ERP
                 string _pholder = MyStatic_Class._UserImage_URL + "/default.png";
                 // The load retries up to 5 times with a 1 ms delay and downsamples to 170x160. The
                 // same default image serves as both the loading and the error placeholder.
-                FFImageLoading.ImageService.Instance.LoadUrl(img_url, null).Retry(5, 1).DownSample(170, 160).ErrorPlaceholder(_pholder, FFImageLoading.Work.ImageSource.CompiledResource).LoadingPlaceholder(_pholder, FFImageLoading.Work.ImageSource.CompiledResource).Into(img_user);
+                FFImageLoading.ImageService.Instance.LoadUrl(img_url, null).Retry(5, 1).DownSample(170, 160).ErrorPlaceholder(_pholder, FFImageLoading.Work.ImageSource.Url).LoadingPlaceholder(_pholder, FFImageLoading.Work.ImageSource.Url).Into(img_user);
             }
             catch (Exception ex) { }
         }

@@ -194,8 +194,8 @@ namespace ERP
                 bo._bdt = string.Format(tv_date.Text.Trim(), "yyyy-MM-dd");
                 bo._bdesc = et_description.Text.Trim();
                 bo._bamt = et_amount.Text.Trim();
-                // An empty bill type list makes this index fail, and the outer catch then drops
-                // the send without any message.
+                // An empty bill type list makes this index fail, and the outer catch then shows
+                // the error instead of sending.
                 bo._btpc = _list_bill_type[spinner_bill.SelectedItemPosition]._Code;
                 bo._uid = _me._uid;
                 bo._eby = _me._uid;
@@ -263,6 +263,7 @@ namespace ERP
             }
             catch (Exception ex)
             {
+                new MyMessageForm().Failure_Message(this, ex.Message);
             }
         }//---------------------
         /// <summary>
@@ -301,9 +302,9 @@ namespace ERP
                 btn_yes.Click += (a, c) =>
                 {
                     // Disabling Yes stops a second tap from sending the bill twice before the
-                    // dialog hides.
+                    // dialog closes.
                     btn_yes.Enabled = false;
-                    ad.Hide();
+                    ad.Dismiss();
                     int option = 1;
                     // A reference number means the bill was loaded from the server, so the send
                     // becomes an update.
@@ -317,7 +318,7 @@ namespace ERP
 
                 btn_no.Click += (a, c) =>
                 {
-                    ad.Hide();
+                    ad.Dismiss();
                 };
             }
             catch (Exception ex)
@@ -344,13 +345,13 @@ namespace ERP
                 btn_yes.Click += (a, c) =>
                 {
                     btn_yes.Enabled = false;
-                    ad.Hide();
+                    ad.Dismiss();
                     Set_LT_Bill_Ins_Upd_Del(3);
                 };
 
                 btn_no.Click += (a, c) =>
                 {
-                    ad.Hide();
+                    ad.Dismiss();
                 };
             }
             catch (Exception ex)

@@ -133,7 +133,7 @@ namespace ERP
 
                 btn_yes.Click += (a, c) =>
                 {
-                    ad.Hide();
+                    ad.Dismiss();
                     // ActionDial only opens the dialer with the number filled in. The user still
                     // has to press call there.
                     string mobile_no = list_user_current[e.Position]._lc;
@@ -145,7 +145,7 @@ namespace ERP
                 };
                 btn_no.Click += (a, c) =>
                     {
-                        ad.Hide();
+                        ad.Dismiss();
                         return;
                     };
             }

@@ -252,10 +252,10 @@ namespace ERP
                 Android.App.AlertDialog ad = alert.Create();
                 ad.Show();
 
-                btn_yes.Click += (a, c) =>
+                btn_yes.Click += async (a, c) =>
                 {                  
                     btn_yes.Enabled = false;
-                    ad.Hide();
+                    ad.Dismiss();
                     // An empty company code means create (1), and a shown code means update (2).
                     // This deliberately shadows the field of the same name.
                     int _option = 1;
@@ -263,9 +263,8 @@ namespace ERP
                     {
                         _option = 2;
                     }
-                    // Both methods are async void, so they start without waiting for each other to
-                    // finish.
-                    Set_Company_Ins_Upd_Del(_option);
+                    // The location goes up only after the create reply has set _userid.
+                    await Set_Company_Ins_Upd_Del(_option);
                     if (_option == 1)
                     {
                         Location_Update();
@@ -274,7 +273,7 @@ namespace ERP
                 };
                 btn_no.Click += (a, c) =>
                 {
-                    ad.Hide();
+                    ad.Dismiss();
                     return;
                 };
 
@@ -286,7 +285,7 @@ namespace ERP
         /// <summary>
         /// Option 1 creates a company and 2 updates one. Only a create attaches the device id.
         /// </summary>
-        private async void Set_Company_Ins_Upd_Del(int Option)
+        private async Task Set_Company_Ins_Upd_Del(int Option)
         {
             try
             {
@@ -384,8 +383,8 @@ namespace ERP
                     _locationList.Add(_bo);
                     _bo = new BO.LT_Location_BO();
                     _bo = new GoogleMap_Utility().Get_Location_Object_For_WebService(_locationList);
-                    // Tags the location with the id saved by a successful create. It stays empty
-                    // if that has not happened yet.
+                    // Tags the location with the id saved by a successful create. It is empty if
+                    // the create failed.
                     _bo._user_id = _userid;
                     _bo._Proc_Option = 1;
                     _bo._data_mode = "1";

@@ -165,15 +165,15 @@ namespace ERP
                 AlertDialog ad = alert.Create(); ad.Show();
                 btn_yes.Click += (object sender1, EventArgs e1) =>
                 {
-                    // Disabled before the dialog hides, so a second tap cannot send the same
+                    // Disabled before the dialog closes, so a second tap cannot send the same
                     // operation twice.
                     btn_yes.Enabled = false;
-                    ad.Hide();
+                    ad.Dismiss();
                     Set_LT_Customer_Ins_Upd_Del(_cbo._st.ToUpper() == "LOCK" ? 5 : 4);
                 };
                 btn_no.Click += (object sender1, EventArgs e1) =>
                 {
-                    ad.Hide();
+                    ad.Dismiss();
                 };
             }
             catch
@@ -209,14 +209,14 @@ namespace ERP
                 btn_yes.Click += (object sender1, EventArgs e1) =>
                 {
                     btn_yes.Enabled = false;
-                    ad.Hide();
+                    ad.Dismiss();
                     // tv_cid is filled only by Populate_Customer_Info, so it is empty for any form
                     // started with New.
                     Set_LT_Customer_Ins_Upd_Del(tv_cid.Text == "" ? 1 : 2);
                 };
                 btn_no.Click += (object sender1, EventArgs e1) =>
                 {
-                    ad.Hide();
+                    ad.Dismiss();
                 };
             }
             catch { }
@@ -247,12 +247,12 @@ namespace ERP
                 btn_yes.Click += (object sender1, EventArgs e1) =>
                 {
                     btn_yes.Enabled = false;
-                    ad.Hide();
+                    ad.Dismiss();
                     Set_LT_Customer_Ins_Upd_Del(3);
                 };
                 btn_no.Click += (object sender1, EventArgs e1) =>
                 {
-                    ad.Hide();
+                    ad.Dismiss();
                 };
             }
             catch { }
@@ -557,9 +557,7 @@ namespace ERP
         {
             try
             {
-                // The name check is not trimmed, so a name made only of spaces passes here and is
-                // sent as "".
-                if (et_customer_name.Text == "")
+                if (et_customer_name.Text.Trim() == "")
                 {
                     new MyMessageForm().Information_Message(this, "Please eneter customer name.");
                     return;
@@ -753,12 +751,12 @@ namespace ERP
                 AlertDialog ad = alert.Create(); ad.Show();
                 btn_yes.Click += (object sender1, EventArgs e1) =>
                 {
-                    ad.Hide();
+                    ad.Dismiss();
                     base.OnBackPressed();
                 };
                 btn_no.Click += (object sender1, EventArgs e1) =>
                 {
-                    ad.Hide();
+                    ad.Dismiss();
                 };
             }
             catch (Exception ex)

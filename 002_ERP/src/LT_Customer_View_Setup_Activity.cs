@@ -91,13 +91,13 @@ namespace ERP
 
 				btnYes.Click += (object s, EventArgs ss) =>
 				{
-					alertDialog.Hide();
+					alertDialog.Dismiss();
 					Set_LT_Bill_Ins_Upd_Del();
 				};
 
 				btnNo.Click += (object s, EventArgs ss) =>
 				{
-					alertDialog.Hide();
+					alertDialog.Dismiss();
 				};
 
 

@@ -236,7 +236,7 @@ namespace ERP
                     // Disabling Yes before anything else stops a second tap from sending the same
                     // visit twice while the dialog is closing.
                     btn_yes.Enabled = false;
-                    ad.Hide();
+                    ad.Dismiss();
                     int _int_Option = 1;
                     // An empty reference means the visit has never been saved, so it is sent as an
                     // insert (1). Once a reference is shown, the same button sends an update (2).
@@ -249,7 +249,7 @@ namespace ERP
                 };
                 btn_no.Click += (a, c) =>
                 {
-                    ad.Hide();
+                    ad.Dismiss();
                 };
             }
             catch (Exception)
@@ -276,12 +276,12 @@ namespace ERP
                 btn_yes.Click += (a, c) =>
                 {
                     btn_yes.Enabled = false;
-                    ad.Hide();
+                    ad.Dismiss();
                     Set_LT_Customer_Visit_Ins_Upd_Del(3);
                 };
                 btn_no.Click += (a, c) =>
                 {
-                    ad.Hide();
+                    ad.Dismiss();
                 };
 
             }

@@ -202,7 +202,7 @@ namespace ERP
                 btn_yes.Click += (object RetSender, EventArgs RetE) =>
                 {
                     btn_yes.Enabled = false;
-                    alertDialog.Hide();
+                    alertDialog.Dismiss();
                     // Option 1 inserts a new visit and 2 updates one; an existing reference number
                     // in tv_ref_no marks the form as holding a stored visit, so it chooses update.
                     int  _option=1;
@@ -215,7 +215,7 @@ namespace ERP
                 //Handler event for "No" button
                 btn_no.Click += (object RetSender, EventArgs RetE) =>
                 {
-                    alertDialog.Hide();
+                    alertDialog.Dismiss();
                 };
 
             }
@@ -252,7 +252,7 @@ namespace ERP
                 btn_yes.Click += (object RetSender, EventArgs RetE) =>
                 {
                     btn_yes.Enabled = false;
-                    alertDialog.Hide();
+                    alertDialog.Dismiss();
 
                     // Option 3 asks the service to delete the visit identified by the reference
                     // number currently shown.
@@ -261,7 +261,7 @@ namespace ERP
                 //Handler event for "No" button
                 btn_no.Click += (object RetSender, EventArgs RetE) =>
                 {
-                    alertDialog.Hide();
+                    alertDialog.Dismiss();
                 };
 
             }

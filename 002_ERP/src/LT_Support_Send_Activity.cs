@@ -97,7 +97,7 @@ namespace ERP
                 btn_yes.Click += (a, c) =>
                 {
                     btn_yes.Enabled = false;
-                    ad.Hide();
+                    ad.Dismiss();
 
                     int _operation = 1;
 
@@ -113,7 +113,7 @@ namespace ERP
                 btn_no.Click += (a, c) =>
                 {
 
-                    ad.Hide();
+                    ad.Dismiss();
 
                 };
             }
@@ -143,7 +143,7 @@ namespace ERP
                 btn_yes.Click += (a, c) =>
                 {
                     btn_yes.Enabled = false;
-                    ad.Hide();
+                    ad.Dismiss();
 
                     Set_Task_Ins_Upd_Del(3);
 
@@ -151,7 +151,7 @@ namespace ERP
                 btn_no.Click += (a, c) =>
                 {
 
-                    ad.Hide();
+                    ad.Dismiss();
 
                 };
             }
@@ -214,13 +214,13 @@ namespace ERP
 
                     btn_yes.Click += (a, c) =>
                     {
-                        ad.Hide();
+                        ad.Dismiss();
                         base.OnBackPressed();
                     };
                     btn_no.Click += (a, c) =>
                     {
 
-                        ad.Hide();
+                        ad.Dismiss();
 
                     };
                 }

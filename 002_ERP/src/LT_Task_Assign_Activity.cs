@@ -200,7 +200,7 @@ namespace ERP
                 btn_yes.Click += delegate
                 {
                     btn_yes.Enabled = false;
-                    _alert.Hide();
+                    _alert.Dismiss();
                     // A blank reference number means the task is new, so it is inserted (1); a
                     // loaded task has one and is updated (2).
                     int _option = 1;
@@ -215,7 +215,7 @@ namespace ERP
 
                 btn_no.Click += delegate
                 {
-                    _alert.Hide();
+                    _alert.Dismiss();
                 };
             }
             catch (Exception ex1)
@@ -244,14 +244,14 @@ namespace ERP
                 btn_yes.Click += delegate
                 {
                     btn_yes.Enabled = false;
-                    _alert.Hide();
+                    _alert.Dismiss();
                     // Delete is operation 3 and uses whatever reference number is on screen.
                     Set_Task_Ins_Upd_Del(3);
                 };
 
                 btn_no.Click += delegate
                 {
-                    _alert.Hide();
+                    _alert.Dismiss();
                 };
             }
             catch (Exception ex1)
@@ -333,13 +333,13 @@ namespace ERP
 
                     btn_yes.Click += delegate
                     {
-                        _alert.Hide();
+                        _alert.Dismiss();
                         base.OnBackPressed();
                     };
 
                     btn_no.Click += delegate
                     {
-                        _alert.Hide();
+                        _alert.Dismiss();
                     };
 
                 }

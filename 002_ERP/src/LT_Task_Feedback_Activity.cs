@@ -117,7 +117,7 @@ namespace ERP
                 {
                     // Turned off on the first tap, so one dialog can send only once.
                     btn_yes.Enabled = false;
-                    ad.Hide();
+                    ad.Dismiss();
 
                     int _op = 1;
 
@@ -133,7 +133,7 @@ namespace ERP
 
                 btn_no.Click += (server, evet) =>
                 {
-                    ad.Hide();
+                    ad.Dismiss();
                 };
             }
             catch (Exception ex)
@@ -168,13 +168,13 @@ namespace ERP
 
                 btn_yes.Click += (a, c) =>
                 {
-                    ad.Hide();
+                    ad.Dismiss();
                     base.OnBackPressed();
                 };
 
                 btn_no.Click += (server, evet) =>
                 {
-                    ad.Hide();
+                    ad.Dismiss();
                 };
             }
             catch (Exception ex)

@@ -308,7 +308,7 @@ namespace ERP
 
                     btn_save.Click += (object a, EventArgs c) =>
                     {
-                        ad.Hide();
+                        ad.Dismiss();
                         if (IsValid)
                         {
                             try
@@ -343,7 +343,7 @@ namespace ERP
                             Toast.MakeText(this, rbo._Message, ToastLength.Short).Show();
                         }
                     };
-                    btn_cancel.Click += (object a, EventArgs c) => { ad.Hide(); };
+                    btn_cancel.Click += (object a, EventArgs c) => { ad.Dismiss(); };
                 }
             }
             catch (Exception ex) { }

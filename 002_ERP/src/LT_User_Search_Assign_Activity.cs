@@ -233,10 +233,7 @@ namespace ERP
                     {
                         Toast.MakeText(this, "No Record Found.", ToastLength.Long).Show();
                     }
-                    // The paging uses list_user, meaning all users, while the
-                    // list shows only unassigned ones. Load More can therefore appear even when
-                    // every unassigned row already fits.
-                    if (list_user.Count <= MyStatic_Class._list_view_row)
+                    if (_user_un_assigned.Count <= MyStatic_Class._list_view_row)
                     {
                         _btn_load_more.Visibility = Android.Views.ViewStates.Gone;
                     }

@@ -142,7 +142,7 @@ namespace ERP
                 ad.Show();
                 btn1.Click += (a, b) =>
                 {
-                    ad.Hide();
+                    ad.Dismiss();
                     // Runs the save on the UI thread after the user confirms; the photo upload
                     // below runs on its own thread only when the server reports success.
                     if (IsValid)
@@ -174,7 +174,7 @@ namespace ERP
                 };
                 btn2.Click += (a, c) =>
                 {
-                    ad.Hide();
+                    ad.Dismiss();
                 };
             }
             catch (Exception) { }

@@ -185,9 +185,9 @@ namespace ERP
                 btn_yes.Click += (a, c) =>
                 {
                     // Disabling Yes stops a double tap from sending the same record twice before
-                    // the dialog hides.
+                    // the dialog closes.
                     btn_yes.Enabled = false;
-                    ad.Hide();
+                    ad.Dismiss();
                     int local_option = 1;
 
                     // A ref no is present only after a record was picked via Edit, so a nonempty
@@ -201,7 +201,7 @@ namespace ERP
                 };
                 btn_no.Click += (a, c) =>
                 {
-                    ad.Hide();
+                    ad.Dismiss();
                 };
             }
             catch (Exception ex)
@@ -235,13 +235,13 @@ namespace ERP
                 btn_yes.Click += (a, c) =>
                 {
                     btn_yes.Enabled = false;
-                    ad.Hide();
+                    ad.Dismiss();
                     int local_option = 3;
                     Set_LT_Vehicle_Ins_Upd_Del(local_option);
                 };
                 btn_no.Click += (a, c) =>
                 {
-                    ad.Hide();
+                    ad.Dismiss();
                 };
             }
             catch (Exception ex)

@@ -221,18 +221,18 @@ namespace ERP
             Android.App.AlertDialog alertDialog = builder.Create();
             alertDialog.Show();
 
-            // The connection check runs after the dialog is shown. When offline, the message is
-            // added and this returns before the OK handler is attached, so the confirmation stays
-            // up but does nothing on OK.
+            // The connection check runs after the dialog is shown. When offline, the dialog is
+            // closed and the message is shown instead, before the OK handler is attached.
             if (new MyCommon_BLL().isInternetAviable() == false)
             {
+                alertDialog.Dismiss();
                 new MyMessageForm().Information_Message(this, MyMessage_String.no_internet_conn);
                 return;
             }
 
             btn_sure.Click += (a, c) =>
             {
-                alertDialog.Hide();
+                alertDialog.Dismiss();
                 bool IsSend = true;
                 BO.Result_BO rb = new BO.Result_BO();
                 BO.Collection_BO info = new BO.Collection_BO();
@@ -299,7 +299,7 @@ namespace ERP
 
             btn_cancel.Click += (a, c) =>
             {
-                alertDialog.Hide();
+                alertDialog.Dismiss();
             };
         }
 
@@ -331,7 +331,7 @@ namespace ERP
 
             btn_sure.Click += (a, c) =>
             {
-                alertDialog.Hide();
+                alertDialog.Dismiss();
                 bool IsUpdate = true;
                 BO.Result_BO rb = new BO.Result_BO();
                 BO.Collection_BO info = new BO.Collection_BO();
@@ -371,7 +371,7 @@ namespace ERP
 
             btn_cancel.Click += (a, c) =>
             {
-                alertDialog.Hide();
+                alertDialog.Dismiss();
             };
         }
 
@@ -391,7 +391,7 @@ namespace ERP
 
             btn_sure.Click += (a, c) =>
             {
-                alertDialog.Hide();
+                alertDialog.Dismiss();
                 bool IsUpdate = true;
                 BO.Result_BO rb = new BO.Result_BO();
                 BO.Collection_BO info = new BO.Collection_BO();
@@ -441,7 +441,7 @@ namespace ERP
 
             btn_cancel.Click += (a, c) =>
             {
-                alertDialog.Hide();
+                alertDialog.Dismiss();
             };
         }
 
@@ -461,7 +461,7 @@ namespace ERP
 
             btn_sure.Click += (a, c) =>
             {
-                alertDialog.Hide();
+                alertDialog.Dismiss();
                 bool IsUpdate = true;
                 BO.Result_BO rb = new BO.Result_BO();
                 BO.Collection_BO info = new BO.Collection_BO();
@@ -506,7 +506,7 @@ namespace ERP
 
             btn_cancel.Click += (a, c) =>
             {
-                alertDialog.Hide();
+                alertDialog.Dismiss();
             };
         }
 
@@ -542,13 +542,13 @@ namespace ERP
 
                 btn_sure.Click += (a, c) =>
                 {
-                    alertDialog.Hide();
+                    alertDialog.Dismiss();
                     base.OnBackPressed();
                 };
 
                 btn_cancel.Click += (a, c) =>
                 {
-                    alertDialog.Hide();
+                    alertDialog.Dismiss();
                 };
             }else
             {

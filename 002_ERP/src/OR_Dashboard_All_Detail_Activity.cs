@@ -137,14 +137,14 @@ namespace ERP
 				btn_yes.Click += (sende, ex) =>
 				{
 					btn_yes.Enabled = false;
-					ad.Hide();
+					ad.Dismiss();
 					// The notification option is always 1 from this button.
 					int op = 1;
 					Set_Notification(op);
 				};
 				btn_no.Click += (sende, ex) =>
 				{
-					ad.Hide();
+					ad.Dismiss();
 				};
 			}
 			catch { }
@@ -171,12 +171,12 @@ namespace ERP
 					ad.Show();
 					btn_yes.Click += (sende, ex) =>
 					{
-						ad.Hide();
+						ad.Dismiss();
 						base.OnBackPressed();
 					};
 					btn_no.Click += (sende, ex) =>
 					{
-						ad.Hide();
+						ad.Dismiss();
 					};
 				}
 				else

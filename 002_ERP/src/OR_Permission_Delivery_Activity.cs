@@ -125,12 +125,11 @@ namespace ERP
                     AlertDialog ad = builder1.Create();
                     ad.Show();
 
-                    // The web call runs inside this click handler, on the UI thread. The dialog is
-                    // only hidden, not dismissed.
+                    // The web call runs inside this click handler, on the UI thread.
                     btn_yes.Click += delegate
                     {
 
-                        ad.Hide();
+                        ad.Dismiss();
                         Result_BO res = new Result_BO();
                     BO.LT_User_Location_BO _obj = new LT_User_Location_BO();
                         _obj = Get_User_Object();
@@ -155,7 +154,7 @@ namespace ERP
 
                     btn_no.Click += delegate
                     {
-                        ad.Hide();
+                        ad.Dismiss();
                   
                 };
 

@@ -160,10 +160,10 @@ namespace ERP
 				Android.App.AlertDialog ad = builder.Create();
 				ad.Show();
 
-				// The save runs on the UI thread after the confirmation dialog is hidden.
+				// The save runs on the UI thread after the confirmation dialog is closed.
 				btn_okay.Click += delegate
 				{
-					ad.Hide();
+					ad.Dismiss();
 					BO.Result_BO D = new BO.Result_BO();
 					LT_User_Location_BO bo = new LT_User_Location_BO();
 					bo = Get_User_Object();
@@ -185,7 +185,7 @@ namespace ERP
 				};
 				btn_cancel.Click += delegate
 				{
-					ad.Hide();
+					ad.Dismiss();
 					return;
 				};
 			}

@@ -293,11 +293,11 @@ namespace ERP
                 dialogsave.SetView(dialogView);
                 Android.App.AlertDialog ad = dialogsave.Create();
                 ad.Show();
-                // Validation and saving run only after the user confirms with Yes. No just hides
+                // Validation and saving run only after the user confirms with Yes. No just closes
                 // the dialog.
                 btn_yes.Click += (object sender, EventArgs e) =>
                 {
-                    ad.Hide();
+                    ad.Dismiss();
 
                     bool _pass = true;
                     Result_BO _result_save = new Result_BO();
@@ -346,7 +346,7 @@ namespace ERP
                 };
                 btn_no.Click += (object sender, EventArgs e) =>
                 {
-                    ad.Hide();
+                    ad.Dismiss();
                 };
             }
             catch (Exception) { }

@@ -230,7 +230,7 @@ namespace ERP
 
 				btn_okay.Click += delegate
 				{
-					ad.Hide();
+					ad.Dismiss();
 					bool is_sent = true;
 					Result_BO res = new Result_BO();
 					Master_BO sm = new Master_BO();
@@ -266,7 +266,7 @@ namespace ERP
 				};
 				btn_cancel.Click += delegate
 				{
-					ad.Hide();
+					ad.Dismiss();
 				};
 			}
 			catch (Exception ex)

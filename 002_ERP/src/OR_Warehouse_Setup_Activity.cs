@@ -254,7 +254,7 @@ namespace ERP
                 // fetched again afterwards.
                 btn_yes.Click += delegate
                 {
-                    ad.Hide();
+                    ad.Dismiss();
                     bool _proceed = true;
                     Result_BO res = new Result_BO();
                     Master_BO _obj = new Master_BO();
@@ -283,7 +283,7 @@ namespace ERP
 
                 btn_no.Click += delegate
                 {
-                    ad.Hide();
+                    ad.Dismiss();
                 };
             }
             catch (Exception ex) { }

@@ -167,7 +167,7 @@ namespace ERP
                 // the logged-in user.
                 _single_info_bo._eby = _user._id;
                 _single_info_bo._fn = _user._fn;
-                _single_info_bo._ln = _user._fn;
+                _single_info_bo._ln = _user._ln;
                 _single_info_bo._cc = _me._cc;
                 _single_info_bo._op = 2;
 

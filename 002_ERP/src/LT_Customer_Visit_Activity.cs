@@ -204,11 +204,11 @@ namespace ERP
         {
             try
             {
-                Intent browserIntent = new Intent(this, typeof(LT_Customer_Search_View_Activity));
+                Intent intent = new Intent(this, typeof(LT_Customer_Search_View_Activity));
                 // The option is passed to the customer search as a string; the chosen customer
                 // comes back under request code 1.
-                browserIntent.PutExtra("option", "1");
-                StartActivityForResult(browserIntent, 1);
+                intent.PutExtra("option", "1");
+                StartActivityForResult(intent, 1);
             }
             catch
             { }
@@ -294,15 +294,15 @@ namespace ERP
             {
                 BO.LT_User_BO bo = new BO.LT_User_BO();
                 bo._id = _me._uid;
-                Intent browserIntent = new Intent(this, typeof(LT_Customer_Visit_Search_Activity));
-                browserIntent.PutExtra("LT_User_BO", Newtonsoft.Json.JsonConvert.SerializeObject(bo));
+                Intent intent = new Intent(this, typeof(LT_Customer_Visit_Search_Activity));
+                intent.PutExtra("LT_User_BO", Newtonsoft.Json.JsonConvert.SerializeObject(bo));
                 // Option 3, with the from and to dates both set to the login date, limits the
                 // search to visits from that day. The chosen visit comes back under request code
                 // 3.
-                browserIntent.PutExtra("option", 3);
-                browserIntent.PutExtra("fr_date", _me._login_date);
-                browserIntent.PutExtra("to_date", _me._login_date);
-                StartActivityForResult(browserIntent, 3);
+                intent.PutExtra("option", 3);
+                intent.PutExtra("fr_date", _me._login_date);
+                intent.PutExtra("to_date", _me._login_date);
+                StartActivityForResult(intent, 3);
             }
             catch (Exception)
             { }

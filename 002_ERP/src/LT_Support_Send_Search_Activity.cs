@@ -93,10 +93,10 @@ namespace ERP
 
             _selectedBO = _lists[e.Position];
 
-            Intent _rvuc = new Intent(this, typeof(LT_Support_Send_Activity));
+            Intent intent = new Intent(this, typeof(LT_Support_Send_Activity));
 
-            _rvuc.PutExtra("LT_Support_BO", JsonConvert.SerializeObject(_selectedBO));
-            SetResult(Result.Ok, _rvuc);
+            intent.PutExtra("LT_Support_BO", JsonConvert.SerializeObject(_selectedBO));
+            SetResult(Result.Ok, intent);
             Finish();
         }
         #endregion        

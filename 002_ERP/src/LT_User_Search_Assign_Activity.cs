@@ -167,9 +167,9 @@ namespace ERP
         {
             try
             {
-                Intent new_activity = new Intent(this, typeof(LT_Task_Assign_Activity));
-                new_activity.PutExtra("option", 1);
-                this.SetResult(Result.Ok, new_activity);
+                Intent intent = new Intent(this, typeof(LT_Task_Assign_Activity));
+                intent.PutExtra("option", 1);
+                this.SetResult(Result.Ok, intent);
                 this.Finish();
             }
             catch { }

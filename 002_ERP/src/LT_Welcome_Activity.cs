@@ -76,8 +76,8 @@ namespace ERP
                 new MyMessageForm().Information_Message(this, "Please turn on your location service.");
                 return;
             }
-            Intent imgInt = new Intent(this, typeof(LT_Company_Setup_Activity));
-            this.StartActivity(imgInt);
+            Intent intent = new Intent(this, typeof(LT_Company_Setup_Activity));
+            this.StartActivity(intent);
         }
     }
 }

@@ -64,8 +64,8 @@ namespace ERP
         {
             _me =new DataBase().LT_User_Own_Info_Select();
 
-            var textView1 = FindViewById<TextView>(Resource.Id.header_textview);
-            textView1.Text = "BILL ENTRY";
+            var tv_header = FindViewById<TextView>(Resource.Id.header_textview);
+            tv_header.Text = "BILL ENTRY";
 
             new MyCommon_BLL().Set_Login_User_Image(FindViewById<ImageView>(Resource.Id.header_imageview_user));
 

@@ -99,8 +99,8 @@ namespace ERP
             // which uses its company code and user id.
             _me =new DataBase().LT_User_Own_Info_Select();
 
-            var textView1 = FindViewById<TextView>(Resource.Id.header_textview);
-            textView1.Text = "NOTIFICATIONS";
+            var tv_header = FindViewById<TextView>(Resource.Id.header_textview);
+            tv_header.Text = "NOTIFICATIONS";
 
             lv_notification = FindViewById<ListView>(Resource.Id.listview_notification);
 

@@ -15,7 +15,7 @@ namespace ERP
 	{
 		Button btn_yes;
 		DataBase db = new DataBase();
-		Android.Gms.Ads.AdView adViews1;
+		Android.Gms.Ads.AdView adView;
 
 
 		protected override void OnCreate(Bundle savedInstanceState)

@@ -19,7 +19,7 @@ namespace ERP
 	{
 		Button btn_edit;
 		Button btn_send;
-		Android.Gms.Ads.AdView adViews1;
+		Android.Gms.Ads.AdView adView;
 		BO.LT_User_Access_BO _me = new BO.LT_User_Access_BO();
 		Button btn_help;
 		TextView tv_text;

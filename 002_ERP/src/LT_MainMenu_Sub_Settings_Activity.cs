@@ -30,7 +30,7 @@ namespace ERP
         #region "Declaration"
         private CardView cv_setup;
         private CardView cv_permission;
-        private AdView adViews1;
+        private AdView adView;
         #endregion
 
         /// <summary>

@@ -14,7 +14,7 @@ namespace ERP
     {
         Button btn_no;
         Button btn_yes;
-        AdView adViews1;
+        AdView adView;
         DataBase db = new DataBase();
         protected override void OnCreate(Bundle savedInstanceState)
         {

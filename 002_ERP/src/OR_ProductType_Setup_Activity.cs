@@ -73,7 +73,7 @@ namespace ERP
         // button
         Button btn_new, btn_send, btn_undo;
 
-        Android.Gms.Ads.AdView adViews1;
+        Android.Gms.Ads.AdView adView;
 
         protected override void OnCreate(Bundle savedInstanceState)
         {

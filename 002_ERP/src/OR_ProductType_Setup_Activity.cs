@@ -61,7 +61,7 @@ namespace ERP
 
         OR_Adapter_Listview_ProductType adapter_listview;
 
-        ListView lv_designation;
+        ListView lv_product_type;
         Spinner spinner_status;
         SpinnerAdapterCommon adapter;
         List<Master_BO> list_status;
@@ -102,7 +102,7 @@ namespace ERP
                 spinner_status = FindViewById<Spinner>(Resource.Id.spinner_status);
 
                 tv_total_items = FindViewById<TextView>(Resource.Id.tv_total_items);
-                lv_designation = FindViewById<ListView>(Resource.Id.lv_vehicle_name);
+                lv_product_type = FindViewById<ListView>(Resource.Id.lv_vehicle_name);
 
                 btn_new = FindViewById<Button>(Resource.Id.button_new);
                 btn_send = FindViewById<Button>(Resource.Id.button_send);
@@ -135,13 +135,13 @@ namespace ERP
             btn_new.Click += Button_btn_new_Click;         
             btn_undo.Click += Btn_undo_Click;
             btn_send.Click += Btn_send_Click;
-            lv_designation.ItemClick += Lv_designation_ItemClick;
+            lv_product_type.ItemClick += Lv_product_type_ItemClick;
         }
 
 
         // Event Hanling Methord
 
-        private void Lv_designation_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
+        private void Lv_product_type_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
         {
             try
             {
@@ -303,7 +303,7 @@ namespace ERP
                     Result_BO _result_save = new Result_BO();
                     Master_BO _master_BO = new Master_BO();
 
-                    _master_BO = Get_User_Object();
+                    _master_BO = Get_ProductType_Object();
 
                     // The name is already trimmed, so an entry made only of spaces counts as empty
                     // here.
@@ -361,7 +361,7 @@ namespace ERP
             tv_unique_code.Text = "";
         }
 
-        private Master_BO Get_User_Object()
+        private Master_BO Get_ProductType_Object()
         {
             Master_BO _master_BO = new Master_BO();
 
@@ -397,7 +397,7 @@ namespace ERP
                 if (_list != null)
                 {
                     adapter_listview = new OR_Adapter_Listview_ProductType(this, Resource.Layout.lv_layout_4textview, _list, 2);
-                    lv_designation.Adapter = adapter_listview;
+                    lv_product_type.Adapter = adapter_listview;
 
                     // Example: eight product types give "List of Product Type, Total [8]".
                     tv_total_items.Text = "List of Product Type, Total [" + _list.Count.ToString() + "]";

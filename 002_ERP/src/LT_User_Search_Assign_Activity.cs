@@ -135,12 +135,12 @@ namespace ERP
             {
                 // Searching covers list_user, which includes users already assigned, not just the
                 // unassigned ones shown at load.
-                list_user_current = FindInsideHadithsList(e.NewText);
+                list_user_current = FindInsideList(e.NewText);
                 if (list_user_current != null)
                 {
                     
                     // The null check does not guard the Count calls that follow.
-                    // FindInsideHadithsList returns list_user, which can be null when the static
+                    // FindInsideList returns list_user, which can be null when the static
                     // list is null.
                     adapter_listview = new LT_Adapter_User_Search_Assign(this, Resource.Layout.LT_Task_Assign_Row_User, list_user_current.Take(MyStatic_Class._list_view_row).ToList(), 1);
                     lv_user.Adapter = adapter_listview;
@@ -174,13 +174,13 @@ namespace ERP
             }
             catch { }
         }
-        private List<LT_User_Basic_BO> FindInsideHadithsList(string text)
+        private List<LT_User_Basic_BO> FindInsideList(string text)
         {
             List<LT_User_Basic_BO> searchedList = new List<LT_User_Basic_BO>();
             try
             {
                 searchedList = list_user;
-                List<LT_User_Basic_BO> hadithTemp = new List<LT_User_Basic_BO>();
+                List<LT_User_Basic_BO> foundList = new List<LT_User_Basic_BO>();
                 if (text != null && text.Length > 0)
                 {
 
@@ -192,11 +192,11 @@ namespace ERP
                             // list.
                             if (item._nm.ToLower().Contains(text.ToLower()))
                             {
-                                hadithTemp.Add(item);
+                                foundList.Add(item);
                             }
                         }
                     }
-                    return hadithTemp;
+                    return foundList;
                 }
             }
             catch { }

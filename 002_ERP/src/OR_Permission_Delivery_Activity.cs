@@ -113,7 +113,7 @@ namespace ERP
         {
             try
                 {
-                    AlertDialog.Builder builder1 = new AlertDialog.Builder(this);
+                    AlertDialog.Builder builder = new AlertDialog.Builder(this);
                     View mView = LayoutInflater.Inflate(Resource.Layout.MyCommonMessageShow_Layout, null);
                     Button btn_yes = mView.FindViewById<Button>(Resource.Id.btn_yes);
                     Button btn_no = mView.FindViewById<Button>(Resource.Id.btn_no);
@@ -121,8 +121,8 @@ namespace ERP
                     TextView tv_message = mView.FindViewById<TextView>(Resource.Id.tv_message);
                     tv_header.Text = "Save Info";
                     tv_message.Text = "Do you want to save ?";
-                    builder1.SetView(mView);
-                    AlertDialog ad = builder1.Create();
+                    builder.SetView(mView);
+                    AlertDialog ad = builder.Create();
                     ad.Show();
 
                     // The web call runs inside this click handler, on the UI thread.
@@ -234,7 +234,7 @@ namespace ERP
                        List<LT_User_Basic_BO> _list = new List<LT_User_Basic_BO>();
                        _list = await new LT_WebService_Access().Get_Permission_Delivery(_obj);
                        list_user = _list;
-                       RunOnUiThread(uf);
+                       RunOnUiThread(Show_User_List);
                    }
                    catch { }
                    prodialog.Dismiss();
@@ -243,7 +243,7 @@ namespace ERP
             catch (Exception ex) { }
 
         }
-        private void uf()
+        private void Show_User_List()
         {
             try
             {

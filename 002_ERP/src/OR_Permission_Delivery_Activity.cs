@@ -101,7 +101,7 @@ namespace ERP
         private void Chk_box_all_CheckedChange(object sender, CompoundButton.CheckedChangeEventArgs e)
         {
             if (list_user == null) { return; }
-            bool hasaccess = (bool)chk_box_all.Checked;
+            bool hasaccess = chk_box_all.Checked;
             foreach(var item in list_user)
             { item._ha = hasaccess; }
             adapter_listview = new LT_Adapter_User_Permission(this, Resource.Layout.LT_Cus_Listview_UserPermission_Layout, list_user, 3);

@@ -67,7 +67,7 @@ namespace ERP
 
         private void HandleEvents()
         {
-            lv_info.ItemClick += Lv_curr_user_ItemClick;
+            lv_info.ItemClick += Lv_info_ItemClick;
 
         }
         #endregion
@@ -87,7 +87,7 @@ namespace ERP
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void Lv_curr_user_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
+        private void Lv_info_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
         {
             LT_Support_BO _selectedBO = new LT_Support_BO();
 

@@ -447,9 +447,9 @@ namespace ERP
             {
                 await CrossMedia.Current.Initialize();
 
-                IMedia mediaFile = CrossMedia.Current;
+                IMedia media = CrossMedia.Current;
                 MediaFile file =
-                    await mediaFile
+                    await media
                         .TakePhotoAsync(new StoreCameraMediaOptions
                         {
                             PhotoSize = PhotoSize.Medium,

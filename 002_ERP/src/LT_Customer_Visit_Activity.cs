@@ -895,7 +895,7 @@ namespace ERP
             {
                 await Plugin.Media.CrossMedia.Current.Initialize();
 
-                var photo1 = await Plugin.Media.CrossMedia.Current.TakePhotoAsync(new Plugin.Media.Abstractions.StoreCameraMediaOptions
+                var photo = await Plugin.Media.CrossMedia.Current.TakePhotoAsync(new Plugin.Media.Abstractions.StoreCameraMediaOptions
                 {
                     PhotoSize = Plugin.Media.Abstractions.PhotoSize.Full,
                     CompressionQuality = 100,
@@ -905,11 +905,11 @@ namespace ERP
 
                 // A null result means the user cancelled the camera, and any current photo is
                 // kept.
-                if (photo1 == null)
+                if (photo == null)
                     return;
 
-                byte[] imageAsBytes = System.IO.File.ReadAllBytes(photo1.Path);
-                Bitmap mm = BitmapFactory.DecodeByteArray(imageAsBytes, 0, imageAsBytes.Length);
+                byte[] imageAsBytes = System.IO.File.ReadAllBytes(photo.Path);
+                Bitmap bitmap = BitmapFactory.DecodeByteArray(imageAsBytes, 0, imageAsBytes.Length);
 
                 try
                 {
@@ -922,7 +922,7 @@ namespace ERP
                 catch (Exception)
                 {
                 }
-                img_view.SetImageBitmap(mm);
+                img_view.SetImageBitmap(bitmap);
                 // Only after the bitmap is set does the photo count as found for sending.
                 is_photo_found = true;
             }

@@ -84,7 +84,6 @@ namespace ERP
 					{
 						try
 						{
-							List<BO.LT_Location_BO> _list = new List<BO.LT_Location_BO>();
 							var bo_tmp = new BO.LT_Location_BO();
 							var bo = new BO.LT_Location_BO();
 							bo = await new GoogleMap_Utility().Get_Current_Location();

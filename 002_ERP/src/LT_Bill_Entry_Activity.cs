@@ -209,7 +209,6 @@ namespace ERP
 
                     MemoryStream stream = new MemoryStream();
                     bm.Compress(Bitmap.CompressFormat.Jpeg, 100, stream);
-                    var imageBytes2 = stream.ToArray();
                     byte[] resize_array = new MyCommon_BLL().ResizeImageAndroid(bm, 300, 450);
                     bo._img_byte = resize_array;
                 }

@@ -515,7 +515,6 @@ namespace ERP
                                     Bitmap bitmap = ((BitmapDrawable)img_view.Drawable).Bitmap;
                                     MemoryStream stream = new MemoryStream();
                                     bitmap.Compress(Bitmap.CompressFormat.Jpeg, 100, stream);
-                                    byte[] bb = stream.ToArray();
                                     // Only the resized 300 x 450 image bytes are attached to the
                                     // visit.
                                     byte[] bb2 = new MyCommon_BLL().ResizeImageAndroid(bitmap, 300, 450);
@@ -599,7 +598,6 @@ namespace ERP
                             {
                                 try
                                 {
-                                    List<BO.LT_Location_BO> _location_list = new List<BO.LT_Location_BO>();
                                     BO.LT_Location_BO lbo = new BO.LT_Location_BO();
 
                                     lbo = await new GoogleMap_Utility().Get_Current_Location();

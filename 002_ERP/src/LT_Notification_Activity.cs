@@ -41,8 +41,7 @@ namespace ERP
                         send_bo._op = "2";
                         send_bo._cc = _me._cc;
                         send_bo._uid = _me._uid;
-                        List<BO.LT_Notification_BO> LT_Notification_List =await new LT_WebService_Access().Get_Lt_Notification_Info(send_bo);
-                        _list_notification = LT_Notification_List;
+                        _list_notification = await new LT_WebService_Access().Get_Lt_Notification_Info(send_bo);
                         RunOnUiThread(() =>
                         {
                             try

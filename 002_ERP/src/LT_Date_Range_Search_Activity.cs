@@ -145,9 +145,9 @@ namespace ERP
             {
                 T _record = _list_all[(int)e.Position];
 
-                var activity2 = new Intent(this, Entry_Activity);
-                activity2.PutExtra(Result_Extra, JsonConvert.SerializeObject(_record));
-                this.SetResult(Result.Ok, activity2);
+                var intent = new Intent(this, Entry_Activity);
+                intent.PutExtra(Result_Extra, JsonConvert.SerializeObject(_record));
+                this.SetResult(Result.Ok, intent);
                 this.Finish();
             }
             catch (Exception ex)

@@ -256,16 +256,16 @@ namespace ERP
                 BO.LT_User_BO cbo = new BO.LT_User_BO();
                 cbo._id = _me._uid;
 
-                var activity2 = new Intent(this, typeof(LT_Vehicle_Search_Activity));
+                var intent = new Intent(this, typeof(LT_Vehicle_Search_Activity));
 
-                activity2.PutExtra("LT_User_BO", JsonConvert.SerializeObject(cbo));
+                intent.PutExtra("LT_User_BO", JsonConvert.SerializeObject(cbo));
                 // Option 3 makes the search screen list this user's own readings. It also serves
                 // as the request code checked in OnActivityResult.
-                activity2.PutExtra("option", 3);
-                activity2.PutExtra("fr_date", _me._login_date);
-                activity2.PutExtra("to_date", _me._login_date);
+                intent.PutExtra("option", 3);
+                intent.PutExtra("fr_date", _me._login_date);
+                intent.PutExtra("to_date", _me._login_date);
 
-                StartActivityForResult(activity2, 3);
+                StartActivityForResult(intent, 3);
             }
             catch (Exception ex)
             {

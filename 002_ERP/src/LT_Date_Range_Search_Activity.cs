@@ -143,7 +143,7 @@ namespace ERP
         {
             try
             {
-                T _record = _list_all[(int)e.Position];
+                T _record = _list_all[e.Position];
 
                 var intent = new Intent(this, Entry_Activity);
                 intent.PutExtra(Result_Extra, JsonConvert.SerializeObject(_record));

@@ -114,7 +114,7 @@ namespace ERP
                 if(option == 2)
                 {
                     GoogleMapOptions options = new GoogleMapOptions()
-                                .InvokeMapType((int)GoogleMap.MapTypeNormal)
+                                .InvokeMapType(GoogleMap.MapTypeNormal)
                                 .InvokeZoomControlsEnabled(true)
                                 .InvokeCompassEnabled(true)
                                 .InvokeMapToolbarEnabled(true);
@@ -131,7 +131,7 @@ namespace ERP
                 else
                 {
                     GoogleMapOptions options = new GoogleMapOptions()
-                                .InvokeMapType((int)GoogleMap.MapTypeHybrid)
+                                .InvokeMapType(GoogleMap.MapTypeHybrid)
                                 .InvokeZoomControlsEnabled(true)
                                 .InvokeCompassEnabled(true)
                                 .InvokeMapToolbarEnabled(true);
@@ -160,7 +160,7 @@ namespace ERP
                 if (_myMap == null)
                 {
                     GoogleMapOptions options = new GoogleMapOptions()
-                                .InvokeMapType((int)GoogleMap.MapTypeNormal)
+                                .InvokeMapType(GoogleMap.MapTypeNormal)
                                 .InvokeZoomControlsEnabled(true)
                                 .InvokeCompassEnabled(true)
                                 .InvokeMapToolbarEnabled(true);

@@ -370,13 +370,13 @@ namespace ERP
                 try
                 {
                     img_view.Visibility = ViewStates.Visible;
-                    ((ImageView)img_view).SetImageDrawable((Drawable)null);
+                    img_view.SetImageDrawable(null);
                     img_view.DestroyDrawingCache();
                 }
                 catch (Exception ex)
                 { }
 
-                ((ImageView)img_view).SetImageBitmap(_image);
+                img_view.SetImageBitmap(_image);
                 is_photo_found = true;
             }
             catch (Exception ex)

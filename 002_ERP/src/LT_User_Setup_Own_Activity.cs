@@ -252,14 +252,13 @@ namespace ERP
             try
             {
                 base.OnActivityResult(requestCode, resultCode, data);
-                // -1 is Result.Ok; a camera capture goes straight into cropping with request code
-                // 1.
-                if (requestCode == 0 && (int)resultCode == -1)
+                // A camera capture goes straight into cropping with request code 1.
+                if (requestCode == 0 && resultCode == Result.Ok)
                 {
                     //After taking the picture
                     Crop_Image();
                 }
-                else if (requestCode == 2 && (int)resultCode == -1)
+                else if (requestCode == 2 && resultCode == Result.Ok)
                 {
 
                     //After taking the picture from your gallery

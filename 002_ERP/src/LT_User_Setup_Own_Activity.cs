@@ -267,8 +267,7 @@ namespace ERP
                 }
                 else if (requestCode == 1 && data != null) //crop the image 
                 {
-                    System.Object imageobject = data.GetParcelableExtra("data");
-                    Bitmap bitmap = (Bitmap)imageobject;
+                    Bitmap bitmap = (Bitmap)data.GetParcelableExtra("data");
                     _user_image.SetImageBitmap(bitmap);
                 }
 

@@ -346,9 +346,8 @@ namespace ERP
             try
             {
                 await CrossMedia.Current.Initialize();
-                var _imageFile = CrossMedia.Current;
 
-                MediaFile _mediaFile = await _imageFile.TakePhotoAsync(new StoreCameraMediaOptions
+                MediaFile _mediaFile = await CrossMedia.Current.TakePhotoAsync(new StoreCameraMediaOptions
                 {
                     PhotoSize = PhotoSize.Full,
 
@@ -487,10 +486,7 @@ namespace ERP
                     bitmap.Compress(Bitmap.CompressFormat.Jpeg, 100, stream);
                     byte[] bitMapData = stream.ToArray();
 
-                    byte[] ResizedImage = new MyCommon_BLL().ResizeImageAndroid(bitmap, 300.00F, 450.00F);
-
-
-                    bo._img_byte = ResizedImage;
+                    bo._img_byte = new MyCommon_BLL().ResizeImageAndroid(bitmap, 300.00F, 450.00F);
                 }
 
                 BO.Result_BO rbo = new BO.Result_BO();

@@ -64,8 +64,7 @@ namespace ERP
 				btn_send = FindViewById<Button>(Resource.Id.btn_sent);
 				btn_undo = FindViewById<Button>(Resource.Id.btn_deselect);
 
-				var x = FindViewById<RelativeLayout>(Resource.Id.reletiv01);
-				x.RequestFocus();
+				FindViewById<RelativeLayout>(Resource.Id.reletiv01).RequestFocus();
 			}
 			catch (Exception ex)
 			{

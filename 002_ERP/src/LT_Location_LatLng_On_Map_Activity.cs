@@ -50,7 +50,7 @@ namespace ERP
         LatLng _location;
 
         LT_User_BO _user = new LT_User_BO();
-        Button btn_full_screen;
+        Button btn_change_view;
 
         int option = 1;
         string _lat, _lng;
@@ -82,8 +82,8 @@ namespace ERP
         {
             try
             {               
-                btn_full_screen = FindViewById<Button>(Resource.Id.btn_change_view1);
-                btn_full_screen.SetBackgroundResource(Resource.Drawable.btn_land);
+                btn_change_view = FindViewById<Button>(Resource.Id.btn_change_view1);
+                btn_change_view.SetBackgroundResource(Resource.Drawable.btn_land);
 
                 FindViewById<RelativeLayout>(Resource.Id.main_container).RequestFocus(); // for onfocus from editittext
 
@@ -93,7 +93,7 @@ namespace ERP
         }
         private void HandleEvents()
         {
-            btn_full_screen.Click += Btn_location_view_change_Click;           
+            btn_change_view.Click += Btn_location_view_change_Click;           
         }
 
         // Methord
@@ -191,16 +191,16 @@ namespace ERP
 
                             // Invariant culture keeps a dot-decimal string such as "23.86"
                             // readable on comma-decimal locales.
-                            LatLng latLng_2 = new LatLng(double.Parse(_lat, CultureInfo.InvariantCulture), double.Parse(_lng, CultureInfo.InvariantCulture));
+                            LatLng latLng = new LatLng(double.Parse(_lat, CultureInfo.InvariantCulture), double.Parse(_lng, CultureInfo.InvariantCulture));
                             MarkerOptions pinOptions = new MarkerOptions();
-                            pinOptions.SetPosition(latLng_2);
+                            pinOptions.SetPosition(latLng);
                             pinOptions.SetTitle(_user._nm);
                             pinOptions.SetIcon(BitmapDescriptorFactory.FromResource(Resource.Drawable.ic_not_avaliable));
 
                             _myMap.AddMarker(pinOptions);
 
                             //Creating a camera object that which be pointing to the specified marker
-                            var cameraLocation = CameraUpdateFactory.NewLatLngZoom(latLng_2, 15);
+                            var cameraLocation = CameraUpdateFactory.NewLatLngZoom(latLng, 15);
                             _myMap.MoveCamera(cameraLocation);
                             _myMap.AnimateCamera(cameraLocation);
                         }

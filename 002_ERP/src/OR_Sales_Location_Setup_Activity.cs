@@ -19,7 +19,7 @@ namespace ERP
 		LT_User_Access_BO _me = new LT_User_Access_BO();
 		List<Master_BO> _list = new List<Master_BO>();
 		OR_Adapter_Listview_ProductType adapter_listview;
-		ListView lv_designation;
+		ListView lv_location;
 		Spinner spinner_status;
 		SpinnerAdapterCommon adapter;
 		List<Master_BO> list_status;
@@ -29,7 +29,7 @@ namespace ERP
 		Button btn_new;
 		Button btn_send;
 		Button btn_undo;
-		AdView adViews1;
+		AdView adView;
 		#endregion
 
 		#region Page Events
@@ -59,7 +59,7 @@ namespace ERP
 				et_name = FindViewById<EditText>(Resource.Id.txt_name);
 				spinner_status = FindViewById<Spinner>(Resource.Id.spinner_status);
 				tv_total_items = FindViewById<TextView>(Resource.Id.total_count);
-				lv_designation = FindViewById<ListView>(Resource.Id.listview);
+				lv_location = FindViewById<ListView>(Resource.Id.listview);
 				btn_new = FindViewById<Button>(Resource.Id.btn_new);
 				btn_send = FindViewById<Button>(Resource.Id.btn_sent);
 				btn_undo = FindViewById<Button>(Resource.Id.btn_deselect);
@@ -96,9 +96,9 @@ namespace ERP
 			btn_new.Click += Button_btn_new_Click;
 			btn_undo.Click += Btn_undo_Click;
 			btn_send.Click += Btn_send_Click;
-			lv_designation.ItemClick += Lv_designation_ItemClick;
+			lv_location.ItemClick += Lv_location_ItemClick;
 		}
-		void Lv_designation_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
+		void Lv_location_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
 		{
 			try
 			{
@@ -311,7 +311,7 @@ namespace ERP
 				if (_list != null)
 				{
 					adapter_listview = new OR_Adapter_Listview_ProductType(this, Resource.Layout.OR_Sales_Location_Field_User_ListView, _list, 2);
-					lv_designation.Adapter = adapter_listview;
+					lv_location.Adapter = adapter_listview;
 					tv_total_items.Text = "List of Location" + ", " + "Total" + " [" + _list.Count.ToString() + "]";
 				}
 			}

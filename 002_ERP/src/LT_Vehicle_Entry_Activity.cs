@@ -115,7 +115,7 @@ namespace ERP
                     this.btn_send.Visibility = ViewStates.Gone;
                     this.btn_delete.Visibility = ViewStates.Gone;
                     this.btn_undo.Visibility = ViewStates.Gone;
-                    Populate_Tour_Info(_cbo);
+                    Populate_Vehicle_Info(_cbo);
                 }
             }
             catch (Exception ex)
@@ -294,7 +294,7 @@ namespace ERP
 
                     btn_undo.Visibility = ViewStates.Visible;
                     btn_delete.Visibility = ViewStates.Visible;
-                    Populate_Tour_Info(_cbo);
+                    Populate_Vehicle_Info(_cbo);
                 }
             }
             catch (Exception ex)
@@ -384,7 +384,7 @@ namespace ERP
             }
         }
 
-        private void Populate_Tour_Info(BO.LT_Vehicle_BO _cbo)
+        private void Populate_Vehicle_Info(BO.LT_Vehicle_BO _cbo)
         {
             try
             {
@@ -474,7 +474,7 @@ namespace ERP
                 bo._op = Option.ToString();
                 
                 // Relies on img_view holding a BitmapDrawable whenever is_photo_found is true.
-                // Only TakePhoto sets the flag to true, and Populate_Tour_Info and clear_form
+                // Only TakePhoto sets the flag to true, and Populate_Vehicle_Info and clear_form
                 // reset it, so a photo loaded from the server is never re-sent.
                 if (is_photo_found == true)
                 {

@@ -41,8 +41,8 @@ namespace ERP
         BO.LT_User_Access_BO _me = new BO.LT_User_Access_BO();
         List<BO.LT_Company_BO> _lists = new List<BO.LT_Company_BO>();
         List<BO.LT_Company_BO> _lists_current = new List<BO.LT_Company_BO>();
-        SearchView sv_user;
-        ListView lv_user;
+        SearchView sv_company;
+        ListView lv_company;
         LT_Adapter_Company adapter_listview;
 
         Button btn_skip, btn_com;
@@ -73,9 +73,9 @@ namespace ERP
             this.FindViewById<TextView>(Resource.Id.title_text).Text = "COMPANY INFO";
             new MyCommon_BLL().Set_Login_User_Image(this.FindViewById<ImageView>(Resource.Id.login_user_img));
           
-            lv_user = FindViewById<ListView>(Resource.Id.listView1);           
-            sv_user = FindViewById<SearchView>(Resource.Id.searchView1);
-            sv_user.SetQueryHint("Search by Company Name");
+            lv_company = FindViewById<ListView>(Resource.Id.listView1);           
+            sv_company = FindViewById<SearchView>(Resource.Id.searchView1);
+            sv_company.SetQueryHint("Search by Company Name");
             
             btn_skip = FindViewById<Button>(Resource.Id.btn_skip);
             btn_com = FindViewById<Button>(Resource.Id.btn_com);
@@ -95,8 +95,8 @@ namespace ERP
 
         private void HandleEvents()
         {
-            sv_user.QueryTextChange += SearchView_QueryTextChange;
-            lv_user.ItemClick += listView_ItemClick;
+            sv_company.QueryTextChange += SearchView_QueryTextChange;
+            lv_company.ItemClick += listView_ItemClick;
             btn_skip.Click += Btn_skip_Click;
             btn_com.Click += Btn_com_Click;
         }
@@ -176,10 +176,10 @@ namespace ERP
         {
             try
             {
-                _lists_current = FindInsideHadithsList(e.NewText);
+                _lists_current = FindInsideCompanyList(e.NewText);
                 adapter_listview = new LT_Adapter_Company(this, Resource.Layout.LT_Row_Layout_Company_List, _lists_current, 1);
                 
-                lv_user.Adapter = adapter_listview;
+                lv_company.Adapter = adapter_listview;
                 tv_list.Text = "List of Company : " + _lists_current.Count.ToString();
             }
             catch (System.Exception) { }
@@ -188,7 +188,7 @@ namespace ERP
         /// Same rules as the user search, matched on _c_name. Empty or null text returns _lists
         /// itself.
         /// </summary>
-        private List<BO.LT_Company_BO> FindInsideHadithsList(string text)
+        private List<BO.LT_Company_BO> FindInsideCompanyList(string text)
         {
             List<BO.LT_Company_BO> list = new List<BO.LT_Company_BO>();
             list = _lists;
@@ -238,13 +238,13 @@ namespace ERP
                     _lists_current = _lists;
                     adapter_listview = new LT_Adapter_Company(this, Resource.Layout.LT_Row_Layout_Company_List, _lists, 1);
 
-                    lv_user.Adapter = adapter_listview;
+                    lv_company.Adapter = adapter_listview;
                 }
                 tv_list.Text = "List of Company : " + _lists.Count.ToString();
                 // The height is passed in density-independent units. For example, 1920 px at
                 // density 3.0 gives 640.
-                new MyCommon_BLL().setListViewHeightBasedOnChildren(lv_user, (int)(this.Resources.DisplayMetrics.HeightPixels / this.Resources.DisplayMetrics.Density));
-                lv_user.NestedScrollingEnabled = true;
+                new MyCommon_BLL().setListViewHeightBasedOnChildren(lv_company, (int)(this.Resources.DisplayMetrics.HeightPixels / this.Resources.DisplayMetrics.Density));
+                lv_company.NestedScrollingEnabled = true;
             }
             catch (Exception) { }
         }

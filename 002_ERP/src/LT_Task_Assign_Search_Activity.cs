@@ -112,7 +112,7 @@ namespace ERP
         private void HandleEvents()
         {
             btn_edit.Click += Btn_edit_Click;
-            lv_info.ItemClick += Lv_curr_user_ItemClick;
+            lv_info.ItemClick += Lv_info_ItemClick;
 
             tv_fr_date.Click += (a, c) =>
             {
@@ -216,7 +216,7 @@ namespace ERP
             tv_to_date.Text = selectedDate.ToString("yyyy-MM-dd");
         }
 
-        private void Lv_curr_user_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
+        private void Lv_info_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
         {
             try
             {

@@ -130,8 +130,8 @@ namespace ERP
                 }
                 AlertDialog.Builder ab = new AlertDialog.Builder(this);
                 View v1 = LayoutInflater.Inflate(Resource.Layout.LT_Task_Common_Clear_Location_ssl, null);
-                Button btn1 = v1.FindViewById<Button>(Resource.Id.btn_ep_ok);
-                Button btn2 = v1.FindViewById<Button>(Resource.Id.btn_ep_nothing);
+                Button btn_ok = v1.FindViewById<Button>(Resource.Id.btn_ep_ok);
+                Button btn_cancel = v1.FindViewById<Button>(Resource.Id.btn_ep_nothing);
                 TextView tv_ssl_msg = v1.FindViewById<TextView>(Resource.Id.tv_ssl_msg);
                 TextView tv_ssl_title = v1.FindViewById<TextView>(Resource.Id.tv_action_bar_title);
 
@@ -140,7 +140,7 @@ namespace ERP
                 ab.SetView(v1);
                 AlertDialog ad = ab.Create();
                 ad.Show();
-                btn1.Click += (a, b) =>
+                btn_ok.Click += (a, b) =>
                 {
                     ad.Dismiss();
                     // Runs the save on the UI thread after the user confirms; the photo upload
@@ -172,7 +172,7 @@ namespace ERP
                         Toast.MakeText(this, rbo._Message, ToastLength.Long).Show();
                     }
                 };
-                btn2.Click += (a, c) =>
+                btn_cancel.Click += (a, c) =>
                 {
                     ad.Dismiss();
                 };

@@ -359,7 +359,7 @@ namespace ERP
                 else
                 {
                     // On failure, the server's message is shown to the user as is.
-                    new MyMessageForm().Information_Message(this, ((object)_ResultBO._Message).ToString());
+                    new MyMessageForm().Information_Message(this, _ResultBO._Message.ToString());
                 }               
 
             }

@@ -316,7 +316,7 @@ namespace ERP
                 // is kept, replacing any earlier choice.
                 if (requestCode == 1)
                 {
-                    if ((int)resultCode == (int)Result.Ok)
+                    if (resultCode == Result.Ok)
                     {
                         BO.LT_Customer_View_BO oTask = JsonConvert.DeserializeObject<BO.LT_Customer_View_BO>(data.GetStringExtra("LT_Customer_BO"));
                         _clist = new List<BO.LT_Customer_View_BO>();
@@ -351,7 +351,7 @@ namespace ERP
 
                     if (requestCode == 3)
                     {
-                        if ((int)resultCode == (int)Result.Ok)
+                        if (resultCode == Result.Ok)
                         {
                             Initialize_Button();
 

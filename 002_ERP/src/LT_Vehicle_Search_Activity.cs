@@ -136,7 +136,7 @@ namespace ERP
             try
             {
                 BO.LT_Vehicle_BO _cbo = new BO.LT_Vehicle_BO();
-                _cbo = _list_current[(int)e.Position];
+                _cbo = _list_current[e.Position];
 
                 var activity2 = new Intent(this, typeof(LT_Vehicle_Entry_Activity));
                 activity2.PutExtra("LT_Vehicle_BO", JsonConvert.SerializeObject(_cbo));

@@ -71,7 +71,7 @@ namespace ERP
                 {
                     // From API 24 a file URI passed to another app throws, so a content URI from
                     // the FileProvider replaces it.
-                    if ((int)Build.VERSION.SdkInt >= 24)
+                    if (Build.VERSION.SdkInt >= BuildVersionCodes.N)
                     {
                         androidUri = FileProvider.GetUriForFile(Application.Context, Application.Context.ApplicationContext.PackageName + ".provider", newFile);
                     }

@@ -318,9 +318,9 @@ namespace ERP
                 {
                     if (resultCode == Result.Ok)
                     {
-                        BO.LT_Customer_View_BO oTask = JsonConvert.DeserializeObject<BO.LT_Customer_View_BO>(data.GetStringExtra("LT_Customer_BO"));
+                        BO.LT_Customer_View_BO oCustomer = JsonConvert.DeserializeObject<BO.LT_Customer_View_BO>(data.GetStringExtra("LT_Customer_BO"));
                         _clist = new List<BO.LT_Customer_View_BO>();
-                        _clist.Add(oTask);
+                        _clist.Add(oCustomer);
                         if (_clist != null)
                         {
                             adapter_listview = new LT_Adapter_Listview_Customer_Short(this, Resource.Layout.listview_row_customer_basic, _clist,2);
@@ -330,7 +330,7 @@ namespace ERP
                                 // stored coordinates to the rep's current fix. Before a GPS fix
                                 // et_lat is empty, the parse throws, and the catch leaves the
                                 // distance unchanged; the GPS button recomputes it later.
-                                et_distance.Text = new GoogleMap_Utility().distance(double.Parse(oTask._lat, CultureInfo.InvariantCulture), double.Parse(oTask._lng, CultureInfo.InvariantCulture), double.Parse(et_lat.Text.Trim(), CultureInfo.InvariantCulture), double.Parse(et_lng.Text.Trim(), CultureInfo.InvariantCulture), 'K').ToString();
+                                et_distance.Text = new GoogleMap_Utility().distance(double.Parse(oCustomer._lat, CultureInfo.InvariantCulture), double.Parse(oCustomer._lng, CultureInfo.InvariantCulture), double.Parse(et_lat.Text.Trim(), CultureInfo.InvariantCulture), double.Parse(et_lng.Text.Trim(), CultureInfo.InvariantCulture), 'K').ToString();
                             }
                             catch(Exception ex)
                             {

@@ -268,11 +268,11 @@ namespace ERP
                 {
                     item._ha = false;
                 }
-                Intent LT_Task_Assign_Search_Activity;
-                LT_Task_Assign_Search_Activity = new Intent(this, typeof(ERP.LT_Task_Assign_Search_Activity));
-                LT_Task_Assign_Search_Activity.PutExtra("option", 1);
+                Intent intent;
+                intent = new Intent(this, typeof(ERP.LT_Task_Assign_Search_Activity));
+                intent.PutExtra("option", 1);
                 // Request code 2 sends the result to the edit branch of OnActivityResult.
-                StartActivityForResult(LT_Task_Assign_Search_Activity, 2);
+                StartActivityForResult(intent, 2);
             }
             catch (Exception ex1)
             {

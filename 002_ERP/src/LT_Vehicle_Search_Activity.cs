@@ -138,9 +138,9 @@ namespace ERP
                 BO.LT_Vehicle_BO _cbo = new BO.LT_Vehicle_BO();
                 _cbo = _list_current[e.Position];
 
-                var activity2 = new Intent(this, typeof(LT_Vehicle_Entry_Activity));
-                activity2.PutExtra("LT_Vehicle_BO", JsonConvert.SerializeObject(_cbo));
-                this.SetResult(Result.Ok, activity2);
+                var intent = new Intent(this, typeof(LT_Vehicle_Entry_Activity));
+                intent.PutExtra("LT_Vehicle_BO", JsonConvert.SerializeObject(_cbo));
+                this.SetResult(Result.Ok, intent);
                 this.Finish();
             }
             catch (Exception ex)

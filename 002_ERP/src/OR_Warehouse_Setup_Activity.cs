@@ -31,7 +31,7 @@ namespace ERP
 
         private OR_Adapter_Listview_ProductType adapter_listview;
 
-        private ListView lv_designation;
+        private ListView lv_warehouse;
         private Spinner spinner_status;
         private SpinnerAdapterCommon adapter;
         private List<Master_BO> list_status;
@@ -67,7 +67,7 @@ namespace ERP
                 et_name = FindViewById<EditText>(Resource.Id.et_name);
                 spinner_status = FindViewById<Spinner>(Resource.Id.spinner_status);
                 tv_total_items = FindViewById<TextView>(Resource.Id.tv_tot_items);
-                lv_designation = FindViewById<ListView>(Resource.Id.lv_info);
+                lv_warehouse = FindViewById<ListView>(Resource.Id.lv_info);
                 btn_new = FindViewById<Button>(Resource.Id.btn_new);
                 btn_send = FindViewById<Button>(Resource.Id.btn_send);
                 btn_undo = FindViewById<Button>(Resource.Id.btn_undo);
@@ -102,7 +102,7 @@ namespace ERP
             btn_new.Click += Button_btn_new_Click;
             btn_undo.Click += Btn_undo_Click;
             btn_send.Click += Btn_send_Click;
-            lv_designation.ItemClick += Lv_designation_ItemClick;
+            lv_warehouse.ItemClick += Lv_warehouse_ItemClick;
 
         }
 
@@ -110,7 +110,7 @@ namespace ERP
         /// When btn_new is hidden and no code is shown, a new entry is in progress. Picking a row
         /// then is refused so typed input is not lost; Undo has to be pressed first.
         /// </summary>
-        private void Lv_designation_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
+        private void Lv_warehouse_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
         {
 
             try
@@ -258,7 +258,7 @@ namespace ERP
                     bool _proceed = true;
                     Result_BO res = new Result_BO();
                     Master_BO _obj = new Master_BO();
-                    _obj = Get_User_Object();
+                    _obj = Get_Warehouse_Object();
                     if (_obj._Name == "") { res._Message = "Please enter name."; _proceed = false; }
                     if (_proceed == true)
                     {
@@ -299,7 +299,7 @@ namespace ERP
         /// An empty code means a new warehouse, giving _op 1. A code loaded from a selected row
         /// means an update, giving _op 2.
         /// </summary>
-        private BO.Master_BO Get_User_Object()
+        private BO.Master_BO Get_Warehouse_Object()
         {
             BO.Master_BO _obj = new BO.Master_BO();
             try
@@ -336,7 +336,7 @@ namespace ERP
                  if (_list != null)
                      {
                           adapter_listview = new OR_Adapter_Listview_ProductType(this, Resource.Layout.OR_Listview_Color_Size_Layout, _list, 2);
-                            lv_designation.Adapter = adapter_listview;
+                            lv_warehouse.Adapter = adapter_listview;
                             tv_total_items.Text = "List of Warehouse, Total [" + _list.Count.ToString() + "]";
                         }
             }

@@ -22,7 +22,7 @@ namespace ERP
     {
         private Adapter_Listview_Video_Tutorial _adapter;
         private List<BO.App_Tutorial_BO> _lists = new List<BO.App_Tutorial_BO>();
-        private ListView lv_product;
+        private ListView lv_tutorial;
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
@@ -38,12 +38,12 @@ namespace ERP
         private void FindViews()
         {
             FindViewById<TextView>(Resource.Id.toptitle).Text = "VIDEO TUTORIAL";
-            lv_product = FindViewById<ListView>(Resource.Id.listview);
+            lv_tutorial = FindViewById<ListView>(Resource.Id.listview);
         }
 
         private void HandleEvents()
         {
-            lv_product.ItemClick += listView_ItemClick;
+            lv_tutorial.ItemClick += listView_ItemClick;
         }
 
         private void Initial_View()
@@ -70,7 +70,7 @@ namespace ERP
                             try
                             {
                                 _adapter = new Adapter_Listview_Video_Tutorial(this, Resource.Layout.LT_Video_Tutorial_Item, _lists, 1);
-                                lv_product.Adapter = _adapter;
+                                lv_tutorial.Adapter = _adapter;
                             }
                             catch (Exception) { }
                         });
@@ -88,12 +88,12 @@ namespace ERP
         {
             try
             {
-                BO.App_Tutorial_BO _acc_receive_BO = new BO.App_Tutorial_BO();
-                _acc_receive_BO = _lists[e.Position];
+                BO.App_Tutorial_BO _tutorial_bo = new BO.App_Tutorial_BO();
+                _tutorial_bo = _lists[e.Position];
 
                 // Hands the link to any app that can view it; when none can, the exception is
                 // swallowed and nothing happens.
-                Intent intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(_acc_receive_BO._link));
+                Intent intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(_tutorial_bo._link));
                 StartActivity(intent);
             }
             catch (Exception) { }

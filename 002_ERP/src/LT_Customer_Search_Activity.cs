@@ -109,7 +109,7 @@ namespace ERP
             {
                 // A null result here would make the Count below throw, and the catch would then
                 // leave the total unchanged.
-                _list_customer_current = FindInsideHadithsList(e.NewText);
+                _list_customer_current = FindInsideCustomerList(e.NewText);
 
                 if (_list_customer_current != null)
                 {
@@ -177,7 +177,7 @@ namespace ERP
         /// An empty or null search returns the full list. Matching is case-insensitive on name,
         /// mobile and id joined by spaces.
         /// </summary>
-        private List<BO.LT_Customer_BO> FindInsideHadithsList(string text)
+        private List<BO.LT_Customer_BO> FindInsideCustomerList(string text)
         {
             List<BO.LT_Customer_BO> _return_searched_info = new List<BO.LT_Customer_BO>();
             // This is the same list object, not a copy, so callers share the loaded data.
@@ -185,7 +185,7 @@ namespace ERP
 
             try
             {
-                List<BO.LT_Customer_BO> queryHadiths = new List<BO.LT_Customer_BO>();
+                List<BO.LT_Customer_BO> queryCustomers = new List<BO.LT_Customer_BO>();
                 if (text != null && text.Length > 0)
                 {
                     foreach (var contact in _return_searched_info)
@@ -193,10 +193,10 @@ namespace ERP
                         if (contact != null)
                         {
                             text = text.ToLower();
-                            if ((contact._cnm + " " + contact._cmo + " " + contact._cid).ToLower().Contains(text)) { queryHadiths.Add(contact); }
+                            if ((contact._cnm + " " + contact._cmo + " " + contact._cid).ToLower().Contains(text)) { queryCustomers.Add(contact); }
                         }
                     }
-                    return queryHadiths;
+                    return queryCustomers;
                 }
             }
             catch { }

@@ -389,7 +389,6 @@ namespace ERP
                     _bo._Proc_Option = 1;
                     _bo._data_mode = "1";
 
-                    BO.Result_BO ResultBO = new BO.Result_BO();                 
                    
                     await new LT_WebService_Access().Set_LT_Location_Tracking_Ins_Upd_Del(_bo);
                 }

@@ -222,10 +222,9 @@ namespace ERP
                         _ba._cid = "0";
                         _ba._lid = "0";
 
-                        List<BO.LT_Customer_BO> temp = await new LT_WebService_Access().Get_Lt_Customer_Info_New(_ba);
                         // A null result skips the adapter, but the Count check then throws and the
                         // catch skips the rest of the update.
-                        _list_customer = temp;
+                        _list_customer = await new LT_WebService_Access().Get_Lt_Customer_Info_New(_ba);
                         _list_customer_current = _list_customer;
 
                         RunOnUiThread(() =>

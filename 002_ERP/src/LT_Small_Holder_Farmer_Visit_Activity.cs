@@ -657,9 +657,6 @@ namespace ERP
                     Bitmap _bitmap = ((BitmapDrawable)img_view.Drawable).Bitmap;
                     MemoryStream stream = new MemoryStream();
                     _bitmap.Compress(Bitmap.CompressFormat.Jpeg, 100, stream);
-                    MemoryStream originalStream = new MemoryStream();
-                    originalStream = stream;
-                    byte[] resizeImage = originalStream.ToArray();
                     // The bytes sent are the resized copy from ResizeImageAndroid with the
                     // arguments 300 and 450, not the full-quality JPEG compressed just above.
                     byte[] _array = new MyCommon_BLL().ResizeImageAndroid(_bitmap, 300, 450);
@@ -750,9 +747,7 @@ namespace ERP
                         BO.LT_Location_BO _lbo = new BO.LT_Location_BO();
                         try
                         {
-                            BO.LT_Location_BO bo = new BO.LT_Location_BO();
-                            bo = await new GoogleMap_Utility().Get_Current_Location();
-                            _lbo = bo;
+                            _lbo = await new GoogleMap_Utility().Get_Current_Location();
 
 
                             RunOnUiThread(() =>

@@ -190,8 +190,7 @@ namespace ERP
                     try
                     {
 
-                        List<BO.LT_Vehicle_BO> _list = await new LT_WebService_Access().Get_Lt_Vehicle_Info(_cbo);
-                        _list_all = _list;
+                        _list_all = await new LT_WebService_Access().Get_Lt_Vehicle_Info(_cbo);
                         // Both lists point to the same instance. The item-click index into
                         // _list_current matches the adapter's rows only because the adapter is
                         // built from this same list.

@@ -60,11 +60,10 @@ namespace ERP
                     try
                     {
                         LT_WebService_Access _da = new LT_WebService_Access();
-                        List<BO.App_Tutorial_BO> _lists_temp = await _da.Get_App_Tutorial();
 
                         // The click handler indexes this field, so it must be the same list the
                         // adapter is bound to.
-                        _lists = _lists_temp;
+                        _lists = await _da.Get_App_Tutorial();
 
                         RunOnUiThread(() => {
                             try

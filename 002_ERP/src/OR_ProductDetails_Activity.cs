@@ -95,7 +95,6 @@ namespace ERP
         {
             try
             {
-                List<BO.OR_Product_BO> lst = new List<BO.OR_Product_BO>();
                 List<BO.OR_Product_BO> lstnew = new List<BO.OR_Product_BO>();
                 if (MyStatic_Class._sales_order._product_list != null)
                 {
@@ -126,7 +125,6 @@ namespace ERP
                     return;
                 }
 
-                List<BO.OR_Product_BO> lst = new List<BO.OR_Product_BO>();
                 List<BO.OR_Product_BO> lstnew = new List<BO.OR_Product_BO>();
                 BO.OR_Product_BO bo = new BO.OR_Product_BO();
                 bool _isSave = false;

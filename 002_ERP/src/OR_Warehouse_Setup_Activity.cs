@@ -238,7 +238,7 @@ namespace ERP
         {
             try
             {
-                AlertDialog.Builder builder1 = new AlertDialog.Builder(this);
+                AlertDialog.Builder builder = new AlertDialog.Builder(this);
                 View mView = LayoutInflater.Inflate(Resource.Layout.MyCommonMessageShow_Layout, null);
                 Button btn_yes = mView.FindViewById<Button>(Resource.Id.btn_yes);
                 Button btn_no = mView.FindViewById<Button>(Resource.Id.btn_no);
@@ -246,8 +246,8 @@ namespace ERP
                 TextView tv_message = mView.FindViewById<TextView>(Resource.Id.tv_message);
                 tv_header.Text = "Save Info";
                 tv_message.Text = "Do you want to save ?";
-                builder1.SetView(mView);
-                AlertDialog ad = builder1.Create();
+                builder.SetView(mView);
+                AlertDialog ad = builder.Create();
                 ad.Show();
 
                 // An empty name is rejected before any server call. In every case the list is

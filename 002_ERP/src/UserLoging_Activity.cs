@@ -37,7 +37,7 @@ namespace ERP
         ImageButton btn_eye;
         EditText et_username, et_password;
         Android.OS.Handler handler = new Android.OS.Handler();
-        ImageView img_facebook,img_onoff,imgv_rating,imgv_com_info;
+        ImageView img_location_update,img_onoff,imgv_rating,imgv_com_info;
         string user_id = "";
         DataBase db = new DataBase();
         List<LT_User_Access_BO> _user_list = new List<LT_User_Access_BO>();
@@ -103,7 +103,7 @@ namespace ERP
             btn_forgot_pwd = FindViewById<Button>(Resource.Id.btnforgotpassword);
             btn_purchase = FindViewById<Button>(Resource.Id.btnpurchase);
             btn_eye = FindViewById<ImageButton>(Resource.Id.imgbuttoneye);
-            img_facebook = FindViewById<ImageView>(Resource.Id.imgv_location_update);
+            img_location_update = FindViewById<ImageView>(Resource.Id.imgv_location_update);
             img_onoff = FindViewById<ImageView>(Resource.Id.imgv_onoff);
             imgv_rating = FindViewById<ImageView>(Resource.Id.imgv_rating);
             imgv_com_info = FindViewById<ImageView>(Resource.Id.imgv_com_info);
@@ -113,7 +113,7 @@ namespace ERP
             btn_Next.Click += Btn_Next_Click;
             btn_eye.Click += Btn_eye_Click;
             btn_purchase.Click += Btn_Purchase_Click;
-            img_facebook.Click += Img_Location_Update_Click;
+            img_location_update.Click += Img_Location_Update_Click;
             img_onoff.Click += Img_onoff_Click;
             imgv_rating.Click += Imgv_rating_Click;
             imgv_com_info.Click += Imgv_com_info_Click;
@@ -132,8 +132,8 @@ namespace ERP
             string uriString = MyStatic_Class._Apps_Link;
             try
             {
-                var uri1 = Android.Net.Uri.Parse(uriString);
-                var intent = new Intent(Intent.ActionView, uri1);
+                var uri = Android.Net.Uri.Parse(uriString);
+                var intent = new Intent(Intent.ActionView, uri);
                 intent.AddFlags(ActivityFlags.NewTask);
                 StartActivity(intent);
             }

@@ -52,7 +52,7 @@ namespace ERP
         LT_Adapter_User_For_Call adapter_listview;
      
         //==================admob=======
-        AdView adViews1;
+        AdView adView;
 
         #endregion
 

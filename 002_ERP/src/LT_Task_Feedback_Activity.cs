@@ -15,7 +15,7 @@ namespace ERP
     [Activity(Label = "", ConfigurationChanges = ConfigChanges.ScreenSize | ConfigChanges.Orientation)]
     public class LT_Task_Feedback_Activity : Activity
     {
-        Android.Gms.Ads.AdView adViews1;
+        Android.Gms.Ads.AdView adView;
        
         private LT_User_Access_BO _me = new LT_User_Access_BO();
         private LT_Adapter_User_Task_Assign adapter_listview;

@@ -41,7 +41,7 @@ namespace ERP
         string user_id = "";
         DataBase db = new DataBase();
         List<LT_User_Access_BO> _user_list = new List<LT_User_Access_BO>();
-        AdView adViews1;
+        AdView adView;
         protected override void OnCreate(Bundle savedInstanceState)
         {
             ActionBar.Hide();
@@ -340,18 +340,18 @@ namespace ERP
         #endregion
         protected override void OnResume()
         {
-            if (adViews1 != null)
+            if (adView != null)
             {
-                adViews1.Resume();
+                adView.Resume();
             }
             base.OnResume();
         }
 
         protected override void OnPause()
         {
-            if (adViews1 != null)
+            if (adView != null)
             {
-                adViews1.Pause();
+                adView.Pause();
             }
             base.OnPause();
 

@@ -63,7 +63,6 @@ namespace ERP
                 }
                 catch (Exception ex)
                 {
-                    string str = ex.Message;
                 }
 
                 new Thread(new ThreadStart(async () =>
@@ -77,7 +76,6 @@ namespace ERP
                     }
                     catch (Exception ex)
                     {
-                        string str = ex.Message;
                     }
                     Get_Device_ID();
                     StartService(new Intent(this, typeof(Location_Service_TA)));
@@ -85,7 +83,6 @@ namespace ERP
             }
             catch (Exception ex)
             {
-                string str = ex.Message;
             }
         }
         private void Get_Device_ID()
@@ -123,7 +120,6 @@ namespace ERP
             }
             catch (Exception ex)
             {
-                string str = ex.Message;
             }
         }
 

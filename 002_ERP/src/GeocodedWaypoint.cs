@@ -150,7 +150,6 @@ namespace ERP
         public async Task<LT_Location_BO> Get_Latitude_Longitude()
         {
             LT_Location_BO bo = new LT_Location_BO();
-            LT_Location_BO bo_o = new LT_Location_BO();
 
             var locator = Plugin.Geolocator.CrossGeolocator.Current;
             try // 2.5.8.1
@@ -506,8 +505,7 @@ namespace ERP
             LT_Location_BO bo_out = new LT_Location_BO();
             // The XML is returned in _full_address of a fresh object. No other field of bo_out is
             // set.
-            string str_full_addr = new MyCommon_BLL().Get_XmlString_From_DataTable(tbl_str.Copy());
-            bo_out._full_address = str_full_addr;
+            bo_out._full_address = new MyCommon_BLL().Get_XmlString_From_DataTable(tbl_str.Copy());
             return bo_out;
         }
 
@@ -652,7 +650,7 @@ namespace ERP
                         imageBitmap = Android.Graphics.BitmapFactory.DecodeByteArray(imageBytes, 0, imageBytes.Length);
                     }
                 }
-                ((ImageView)img_view).SetImageBitmap(imageBitmap);
+                img_view.SetImageBitmap(imageBitmap);
             }
             catch { }
         }
@@ -696,7 +694,7 @@ namespace ERP
         {
             try
             {
-                ((ImageView)img_user).SetImageResource(Resource.Drawable.generic_profile);
+                img_user.SetImageResource(Resource.Drawable.generic_profile);
                 string _pholder = MyStatic_Class._UserImage_URL + "/default.png";
                 // The load retries up to 5 times with a 1 ms delay and downsamples to 170x160. The
                 // same default image serves as both the loading and the error placeholder.

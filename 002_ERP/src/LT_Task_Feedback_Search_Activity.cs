@@ -123,7 +123,7 @@ namespace ERP
                 {
                     // _user is a new, empty LT_User_BO here, so its _id is whatever the
                     // constructor leaves in it.
-                    string _user_image_url = new MyCommon_BLL().Get_User_Image_URL_UserId(((LT_User_Basic_BO)_user)._id, _me._cc);
+                    string _user_image_url = new MyCommon_BLL().Get_User_Image_URL_UserId(_user._id, _me._cc);
                     new ImageHelper().Load_Image(_user_image_url, user_image);
 
                     Populate_ListView();

@@ -159,7 +159,7 @@ namespace ERP
         {
             try
             {
-                list_user_current = FindInsideHadithsList(e.NewText);
+                list_user_current = FindInsideUserList(e.NewText);
                 adapter_listview = new LT_Adapter_User_For_Call(this, Resource.Layout.LT_Template_User_Info, list_user_current,1);
                 
                 lv_user.Adapter = adapter_listview;
@@ -171,7 +171,7 @@ namespace ERP
         /// the users whose _nm contains the text, ignoring case: "ra" keeps "Rahim" and "Farah".
         /// Any exception also falls back to the full list.
         /// </summary>
-        private List<BO.LT_User_Basic_BO> FindInsideHadithsList(string text)
+        private List<BO.LT_User_Basic_BO> FindInsideUserList(string text)
         {
             List<BO.LT_User_Basic_BO> list = new List<BO.LT_User_Basic_BO>();
             try
@@ -182,14 +182,14 @@ namespace ERP
                 {
                     if (text.Length > 0)
                     {
-                        foreach (BO.LT_User_Basic_BO _objStd in list)
+                        foreach (BO.LT_User_Basic_BO user in list)
                         {
-                            if (_objStd != null)
+                            if (user != null)
                             {
                                 text = text.ToLower();
-                                if (_objStd._nm.ToLower().Contains(text))
+                                if (user._nm.ToLower().Contains(text))
                                 {
-                                    KeepList.Add(_objStd);
+                                    KeepList.Add(user);
                                 }
                             }
                         }

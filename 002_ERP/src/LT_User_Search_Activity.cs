@@ -179,7 +179,7 @@ namespace ERP
             {
                 // The returned list may be list_user itself rather than a copy. This happens
                 // whenever the query is null or empty.
-                list_user_current = FindInsideHadithsList(e.NewText);
+                list_user_current = FindInsideUserList(e.NewText);
                 if (_option == "3")
                 {
                     // Only the first _list_view_row matches are bound. The rest appear once Load
@@ -212,13 +212,13 @@ namespace ERP
         /// matches a user with _fn "Ali" and _id "123". An empty or null query returns the
         /// unfiltered list_user by reference.
         /// </summary>
-        private List<LT_User_BO> FindInsideHadithsList(string text)
+        private List<LT_User_BO> FindInsideUserList(string text)
         {
             List<LT_User_BO> searchedList = new List<LT_User_BO>();
             try
             {
                 searchedList = list_user;
-                List<LT_User_BO> hadithTemp = new List<LT_User_BO>();
+                List<LT_User_BO> userTemp = new List<LT_User_BO>();
                 if (text != null && text.Length > 0)
                 {
 
@@ -231,11 +231,11 @@ namespace ERP
                             text = text.ToLower();
                             if ((item._fn + " "+item._id).ToLower().Contains(text))
                             {
-                                hadithTemp.Add(item);
+                                userTemp.Add(item);
                             }
                         }
                     }
-                    return hadithTemp;
+                    return userTemp;
                 }
             }
             catch { }

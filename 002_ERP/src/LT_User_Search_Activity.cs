@@ -126,30 +126,30 @@ namespace ERP
                     Intent new_activity = new Intent(this, typeof(LT_Permission_Department_Activity));
                     // An empty filtered list falls back to list_user. The tapped position then
                     // indexes a different list from the one the adapter shows.
-                    var menu_item = list_user_current.Count == 0 ? list_user[e.Position] : list_user_current[e.Position];
-                    new_activity.PutExtra("_id", menu_item._id);
-                    new_activity.PutExtra("_name", menu_item._fn + " | " + menu_item._id);
-                    new_activity.PutExtra("_u_desig_n", menu_item._dgn);
-                    new_activity.PutExtra("_u_dept_n", menu_item._dtn);
-                    new_activity.PutExtra("_u_loc_n", menu_item._ln);
+                    var user = list_user_current.Count == 0 ? list_user[e.Position] : list_user_current[e.Position];
+                    new_activity.PutExtra("_id", user._id);
+                    new_activity.PutExtra("_name", user._fn + " | " + user._id);
+                    new_activity.PutExtra("_u_desig_n", user._dgn);
+                    new_activity.PutExtra("_u_dept_n", user._dtn);
+                    new_activity.PutExtra("_u_loc_n", user._ln);
                     StartActivity(new_activity);
                 }
                 else if (_option == "2")
                 {
                     Intent new_activity = new Intent(this, typeof(LT_Permission_Location_Activity));
-                    var menu_item = list_user_current.Count == 0 ? list_user[e.Position] : list_user_current[e.Position];
-                    new_activity.PutExtra("_id", menu_item._id);
-                    new_activity.PutExtra("_name", menu_item._fn + " | " + menu_item._id);
-                    new_activity.PutExtra("_u_desig_n", menu_item._dgn);
-                    new_activity.PutExtra("_u_dept_n", menu_item._dtn);
-                    new_activity.PutExtra("_u_loc_n", menu_item._ln);
+                    var user = list_user_current.Count == 0 ? list_user[e.Position] : list_user_current[e.Position];
+                    new_activity.PutExtra("_id", user._id);
+                    new_activity.PutExtra("_name", user._fn + " | " + user._id);
+                    new_activity.PutExtra("_u_desig_n", user._dgn);
+                    new_activity.PutExtra("_u_dept_n", user._dtn);
+                    new_activity.PutExtra("_u_loc_n", user._ln);
                     StartActivity(new_activity);
                 }
                 else if (_option == "3")
                 {
-                    var temp = list_user_current.Count == 0 ? list_user[e.Position] : list_user_current[e.Position];
+                    var user = list_user_current.Count == 0 ? list_user[e.Position] : list_user_current[e.Position];
                     Intent new_activity = new Intent(this, typeof(LT_User_Setup_Activity));
-                    new_activity.PutExtra("user_object", JsonConvert.SerializeObject(temp));
+                    new_activity.PutExtra("user_object", JsonConvert.SerializeObject(user));
                     // Option "3" hands the chosen user back as JSON in the result intent instead
                     // of opening a new screen. The caller receives it in OnActivityResult.
                     this.SetResult(Result.Ok, new_activity);
@@ -159,12 +159,12 @@ namespace ERP
                 if (_option == "4")
                 {
                     Intent new_activity = new Intent(this, typeof(LT_Permission_User_Activity));
-                    var menu_item = list_user_current.Count == 0 ? list_user[e.Position] : list_user_current[e.Position];
-                    new_activity.PutExtra("_id", menu_item._id);
-                    new_activity.PutExtra("_name", menu_item._fn + " | " + menu_item._id);
-                    new_activity.PutExtra("_u_desig_n", menu_item._dgn);
-                    new_activity.PutExtra("_u_dept_n", menu_item._dtn);
-                    new_activity.PutExtra("_u_loc_n", menu_item._ln);
+                    var user = list_user_current.Count == 0 ? list_user[e.Position] : list_user_current[e.Position];
+                    new_activity.PutExtra("_id", user._id);
+                    new_activity.PutExtra("_name", user._fn + " | " + user._id);
+                    new_activity.PutExtra("_u_desig_n", user._dgn);
+                    new_activity.PutExtra("_u_dept_n", user._dtn);
+                    new_activity.PutExtra("_u_loc_n", user._ln);
                     // The user permission screen is always opened with "option" set to "2".
                     new_activity.PutExtra("option", "2");
                     StartActivity(new_activity);

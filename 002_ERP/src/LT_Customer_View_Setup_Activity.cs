@@ -92,7 +92,7 @@ namespace ERP
 				btnYes.Click += (object s, EventArgs ss) =>
 				{
 					alertDialog.Dismiss();
-					Set_LT_Bill_Ins_Upd_Del();
+					Set_Customer_View_Permission();
 				};
 
 				btnNo.Click += (object s, EventArgs ss) =>
@@ -134,7 +134,7 @@ namespace ERP
 			}
 		}
 
-		private async void Set_LT_Bill_Ins_Upd_Del()
+		private async void Set_Customer_View_Permission()
 		{
 			try
 			{

@@ -91,7 +91,7 @@ namespace ERP
         private void HandleEvents()
         {
             btn_edit.Click += Btn_edit_Click;
-            lv_info.ItemClick += Lv_curr_user_ItemClick;
+            lv_info.ItemClick += Lv_info_ItemClick;
 
             tv_fr_date.Click += (a, c) =>
             {
@@ -178,7 +178,7 @@ namespace ERP
             tv_to_date.Text = selectedDate.ToString("yyyy-MM-dd");
         }
 
-        private void Lv_curr_user_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
+        private void Lv_info_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
         {
             LT_Task_BO _tbo = new LT_Task_BO();
 
@@ -186,11 +186,11 @@ namespace ERP
             _tbo = _lists[e.Position];
 
           
-            Intent _data = new Intent(this, typeof(LT_Task_Feedback_Activity));
+            Intent intent = new Intent(this, typeof(LT_Task_Feedback_Activity));
             // The task is passed as JSON under the key that LT_Task_Feedback_Activity reads.
-            _data.PutExtra("LT_Task_BO", JsonConvert.SerializeObject(_tbo));
+            intent.PutExtra("LT_Task_BO", JsonConvert.SerializeObject(_tbo));
 
-            StartActivity(_data);
+            StartActivity(intent);
            
         }
 

@@ -296,10 +296,10 @@ namespace ERP
                     Button btn_save = _save_view.FindViewById<Button>(Resource.Id.btn_save);
                     Button btn_cancel = _save_view.FindViewById<Button>(Resource.Id.btn_cancel);
                     TextView txtHeader = _save_view.FindViewById<TextView>(Resource.Id.tv_company);
-                    TextView btn_info = _save_view.FindViewById<TextView>(Resource.Id.tv_save_info);
+                    TextView tv_info = _save_view.FindViewById<TextView>(Resource.Id.tv_save_info);
 
                     txtHeader.Text = "Save Info";
-                    btn_info.Text = "Do you want to save ?";
+                    tv_info.Text = "Do you want to save ?";
 
                     dialogSave.SetView(_save_view);
 

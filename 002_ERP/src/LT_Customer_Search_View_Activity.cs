@@ -110,7 +110,7 @@ namespace ERP
             try
             {
                 // An empty or null query gives back the full list itself, not a copy.
-                _list_customer_current = FindInsideHadithsList(e.NewText);
+                _list_customer_current = FindInsideList(e.NewText);
 
                 if (_list_customer_current != null)
                 {
@@ -167,7 +167,7 @@ namespace ERP
         /// Matches the lowercased query as a substring of the name, mobile and _cid, ignoring case;
         /// null items are skipped.
         /// </summary>
-        private List<BO.LT_Customer_View_BO> FindInsideHadithsList(string text)
+        private List<BO.LT_Customer_View_BO> FindInsideList(string text)
         {
             List<BO.LT_Customer_View_BO> list = new List<BO.LT_Customer_View_BO>();
             list = _list_customer;

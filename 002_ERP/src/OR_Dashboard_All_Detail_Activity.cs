@@ -105,7 +105,7 @@ namespace ERP
 				{
 					// A new adapter is built on each keystroke; the checked state lives on the
 					// shared detail objects, so selections survive filtering.
-					_list_current = FindInsideHadithsList(e.NewText);
+					_list_current = FindInsideList(e.NewText);
 					adapter_officer = new LT_Adapter_Listview_Dashboard_Ordering_Officer(this, Resource.Layout.lt_dashboard_ordering_officer_gen_list_row_layout, _list_current, _dash_bo_single._op);
 					lv_user.Adapter = adapter_officer;
 				}
@@ -213,37 +213,37 @@ namespace ERP
 			}
 		}
 
-		List<BO.OR_Dashboard_Detail_BO> FindInsideHadithsList(string text)
+		List<BO.OR_Dashboard_Detail_BO> FindInsideList(string text)
 		{
 			// An empty or null search returns the full _list_db, the same list object, not a copy.
-			List<BO.OR_Dashboard_Detail_BO> hadiths = new List<BO.OR_Dashboard_Detail_BO>();
+			List<BO.OR_Dashboard_Detail_BO> officers = new List<BO.OR_Dashboard_Detail_BO>();
 			try
 			{
-				hadiths = _list_db;
-				List<BO.OR_Dashboard_Detail_BO> foundedHadiths = new List<BO.OR_Dashboard_Detail_BO>();
+				officers = _list_db;
+				List<BO.OR_Dashboard_Detail_BO> foundOfficers = new List<BO.OR_Dashboard_Detail_BO>();
 				if (text != null && text.Length > 0)
 				{
-					foreach (BO.OR_Dashboard_Detail_BO hadith in hadiths)
+					foreach (BO.OR_Dashboard_Detail_BO officer in officers)
 					{
-						if (hadith != null)
+						if (officer != null)
 						{
 							// Lower-cases the query and matches it against name plus id, so "ab
 							// 12" can match name "Ab" with id "12".
 							text = text.ToLower();
-							if ((hadith._nm + " " + hadith._id).ToLower().Contains(text))
+							if ((officer._nm + " " + officer._id).ToLower().Contains(text))
 							{
-								foundedHadiths.Add(hadith);
+								foundOfficers.Add(officer);
 							}
 						}
 					}
-					return foundedHadiths;
+					return foundOfficers;
 				}
 			}
 			catch
 			{
 
 			}
-			return hadiths;
+			return officers;
 		}
 
 		string Get_Xml_String()

@@ -32,7 +32,7 @@ namespace ERP
     public class LT_Compability_Check_Activity : Activity
     {
         #region ========================== CLASS VARIALBLE AREA ======================
-        Button btn_edit;
+        Button btn_check;
        
         TextView tv_text;
       
@@ -57,18 +57,18 @@ namespace ERP
             this.FindViewById<TextView>(Resource.Id.title_text).Text = "COMPABILITY CHECK";
             new MyCommon_BLL().Set_Login_User_Image(this.FindViewById<ImageView>(Resource.Id.login_user_img));
 
-            btn_edit = FindViewById<Button>(Resource.Id.btn_py_edit);
+            btn_check = FindViewById<Button>(Resource.Id.btn_py_edit);
             tv_text = FindViewById<TextView>(Resource.Id.tv_com_code);
 
-            btn_edit.Visibility = ViewStates.Visible;
+            btn_check.Visibility = ViewStates.Visible;
         }
 
         private void HandleEvents()
         {
-            btn_edit.Click += btn_edit_Click;
+            btn_check.Click += btn_check_Click;
             // The check runs once as soon as the screen opens. The button lets the user run it
             // again.
-            btn_edit.PerformClick();
+            btn_check.PerformClick();
         }
         #endregion
       
@@ -81,7 +81,7 @@ namespace ERP
         /// This is async void, so callers cannot await it. Every failure, including a null location
         /// result, ends silently in the catch.
         /// </summary>
-        private async void btn_edit_Click(object sender, EventArgs e)
+        private async void btn_check_Click(object sender, EventArgs e)
         {
             try
             {

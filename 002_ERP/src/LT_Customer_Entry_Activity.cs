@@ -23,7 +23,7 @@ namespace ERP
         private EditText et_customer_name, et_customer_address, et_customer_email, et_customer_mobile, et_breed, et_gps_latitude, et_gps_longitude;
         private Button btn_loc;
         private Spinner spinner_customer_location, spinner_officer, spinner_flock, spinner_tpec, spinner_cust_type, spinner_status;
-        private Button btn_new, btn_edit, btn_send, btn_delete, btn_undo, btn_approve;
+        private Button btn_new, btn_edit, btn_send, btn_delete, btn_undo, btn_lock;
         private List<BO.Master_BO> list_cust_loc, list_officer, list_flock, list_tpec, list_customer_type, list_status;
         /// <summary>
         /// Set from the search screen's result. It is stored but not used when saving.
@@ -85,7 +85,7 @@ namespace ERP
                 btn_delete = FindViewById<Button>(Resource.Id.btn_2);
                 btn_new = FindViewById<Button>(Resource.Id.btn_new);
                 btn_undo = FindViewById<Button>(Resource.Id.btn_undo);
-                btn_approve = FindViewById<Button>(Resource.Id.btn_4);
+                btn_lock = FindViewById<Button>(Resource.Id.btn_4);
                 // Starts the screen in its idle state, with only New and Edit showing and the form
                 // cleared.
                 Initialize_Button();
@@ -106,7 +106,7 @@ namespace ERP
                 btn_delete.Click += Btn_Delete_Click;
                 btn_undo.Click += Btn_Undo_Click;
                 btn_loc.Click += Btn_Loc_Click;
-                btn_approve.Click += Btn_Lock_Click;
+                btn_lock.Click += Btn_Lock_Click;
             }
             catch (Exception ex)
             {
@@ -463,14 +463,14 @@ namespace ERP
                 // unlock for a locked record, lock otherwise.
                 if (new MyCommon_BLL().Convert_Bool_Value(_me._isadmin))
                 {
-                    btn_approve.Visibility = ViewStates.Visible;
+                    btn_lock.Visibility = ViewStates.Visible;
                     if (_cbo._st.ToUpper() == "LOCK")
                     {
-                        btn_approve.SetBackgroundResource(Resource.Drawable.ic_unlock_icon);
+                        btn_lock.SetBackgroundResource(Resource.Drawable.ic_unlock_icon);
                     }
                     else
                     {
-                        btn_approve.SetBackgroundResource(Resource.Drawable.ic_lock_icon);
+                        btn_lock.SetBackgroundResource(Resource.Drawable.ic_lock_icon);
                     }
                 }
 
@@ -694,7 +694,7 @@ namespace ERP
             btn_delete.Visibility = ViewStates.Gone;
             btn_send.Visibility = ViewStates.Gone;
             btn_edit.Visibility = ViewStates.Gone;
-            btn_approve.Visibility = ViewStates.Gone;
+            btn_lock.Visibility = ViewStates.Gone;
             clear_form();
         }
 

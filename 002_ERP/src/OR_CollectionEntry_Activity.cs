@@ -36,7 +36,7 @@ namespace ERP
         TextView tv_ref_no, tv_fr_date;
         DateTime date;
         DatePickerFragment dialog;
-        Button btn_search, btn_undo, btn_delete, btn_send, btn_cancel, btn_approve;
+        Button btn_search, btn_undo, btn_delete, btn_send, btn_decline, btn_approve;
         Spinner spinner_branch, spinner_dealer, spinner_paymode;
         SpinnerAdapterCommon adapter;
         EditText et_amount, et_receipt, et_remark;
@@ -98,7 +98,7 @@ namespace ERP
             btn_undo = FindViewById<Button>(Resource.Id.btnPayment);
             btn_delete = FindViewById<Button>(Resource.Id.btnServicebook);
             btn_send = FindViewById<Button>(Resource.Id.btn_so_paid_advance);
-            btn_cancel = FindViewById<Button>(Resource.Id.btn_decline);
+            btn_decline = FindViewById<Button>(Resource.Id.btn_decline);
             btn_approve = FindViewById<Button>(Resource.Id.btn_confirm);
 
             et_amount = FindViewById<EditText>(Resource.Id.txt_prod_desc);
@@ -144,7 +144,7 @@ namespace ERP
             btn_undo.Click += Btn_undo_Click;
             btn_delete.Click += Btn_delete_Click;
             btn_approve.Click += Btn_Collected_Click;
-            btn_cancel.Click += Btn_Decline_Click;
+            btn_decline.Click += Btn_Decline_Click;
             spinner_branch.ItemSelected += spinner_branch_ItemSelected;
 
             et_amount.TextChanged += Et_amount_TextChanged;
@@ -651,7 +651,7 @@ namespace ERP
                 btn_send.Visibility = ViewStates.Gone;
                 btn_delete.Visibility = ViewStates.Gone;
                 btn_undo.Visibility = ViewStates.Gone;
-                btn_cancel.Visibility = ViewStates.Visible;
+                btn_decline.Visibility = ViewStates.Visible;
                 btn_approve.Visibility = ViewStates.Visible;
                 tv_fr_date.Enabled = false;
                 spinner_branch.Enabled = false;
@@ -674,7 +674,7 @@ namespace ERP
                 btn_delete.Visibility = ViewStates.Gone;
                 btn_search.Visibility = ViewStates.Visible;
                 btn_send.Visibility = ViewStates.Visible;
-                btn_cancel.Visibility = ViewStates.Gone;
+                btn_decline.Visibility = ViewStates.Gone;
                 btn_approve.Visibility = ViewStates.Gone;
 
                 tv_ref_no.Text = "";

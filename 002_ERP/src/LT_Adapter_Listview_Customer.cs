@@ -71,7 +71,7 @@ namespace ERP
                 holder._flock_size = _view.FindViewById<TextView>(Resource.Id.tv_flock_size);
                 holder._tpec = _view.FindViewById<TextView>(Resource.Id.tv_tpec);
                 holder._status = _view.FindViewById<TextView>(Resource.Id.tv_new);
-                holder._loc_status = _view.FindViewById<TextView>(Resource.Id.tv_lock_status);
+                holder._lock_status = _view.FindViewById<TextView>(Resource.Id.tv_lock_status);
                 holder._location = _view.FindViewById<TextView>(Resource.Id.tv_location);
                 holder._officer = _view.FindViewById<TextView>(Resource.Id.tv_officer);
                 _view.SetTag(Resource.Id.tv_cust_id, holder);
@@ -95,15 +95,15 @@ namespace ERP
             holder._tpec.Text = "TPEC : " + _list._tnm;
             holder._cust_type.Text = "Type : " + _list._ctype_nm;
             holder._status.Text = "Status : " + _list._st_a;
-            holder._loc_status.Text = "Lock Status : " + _list._st;
+            holder._lock_status.Text = "Lock Status : " + _list._st;
             holder._location.Text = "Location : " + _list._lnm;
             holder._officer.Text = "Assigned Officer : " + _list._onm;
             // Only "LOCK", compared without regard to case, is shown in dark red. Any other value
             // is shown in blue.
-            holder._loc_status.SetTextColor(_list._st.ToUpper() == "LOCK" ? Color.DarkRed : Color.Blue);
+            holder._lock_status.SetTextColor(_list._st.ToUpper() == "LOCK" ? Color.DarkRed : Color.Blue);
             // Visibility is set to visible on every bind, so the lock status always shows,
             // whatever state the layout gives it at start.
-            holder._loc_status.Visibility = ViewStates.Visible;
+            holder._lock_status.Visibility = ViewStates.Visible;
 
             return _view;
         }
@@ -124,7 +124,7 @@ namespace ERP
             public TextView _tpec { get; set; }
             public TextView _cust_type { get; set; }
             public TextView _status { get; set; }
-            public TextView _loc_status { get; set; }
+            public TextView _lock_status { get; set; }
             public TextView _location { get; set; }
             public TextView _officer { get; set; }
         }

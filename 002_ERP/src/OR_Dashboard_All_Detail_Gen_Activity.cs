@@ -18,7 +18,7 @@ namespace ERP
 	[Activity(Label = "", ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.ScreenSize)]
 	public class OR_Dashboard_All_Detail_Gen_Activity : Activity
 	{
-		OR_Adapter_Listview_Product adapter_officer = null;
+		OR_Adapter_Listview_Product adapter_product = null;
 		LT_Adapter_Listview_Customer_Dashboard adapter_customer = null;
 		BO.LT_Dashboard_Single_BO _dash_bo_single = new BO.LT_Dashboard_Single_BO();
 		ListView listView_product;
@@ -114,8 +114,8 @@ namespace ERP
 									// detail list as customers.
 									if (_dash_bo_single._op == ((int)MyStatic_Class._dashboard_order_group._order_detail_element_wise).ToString())
 									{						
-										adapter_officer = new OR_Adapter_Listview_Product(this, Resource.Layout.or_dashboard_all_detail_list_row_layout, _pbo, 3);
-										listView_product.Adapter = adapter_officer;
+										adapter_product = new OR_Adapter_Listview_Product(this, Resource.Layout.or_dashboard_all_detail_list_row_layout, _pbo, 3);
+										listView_product.Adapter = adapter_product;
 									}
 									else
 									{

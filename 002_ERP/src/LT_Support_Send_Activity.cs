@@ -107,7 +107,7 @@ namespace ERP
                         _operation = 2;
                     }
 
-                    Set_Task_Ins_Upd_Del(_operation);
+                    Set_Support_Ins_Upd_Del(_operation);
 
                 };
                 btn_no.Click += (a, c) =>
@@ -145,7 +145,7 @@ namespace ERP
                     btn_yes.Enabled = false;
                     ad.Dismiss();
 
-                    Set_Task_Ins_Upd_Del(3);
+                    Set_Support_Ins_Upd_Del(3);
 
                 };
                 btn_no.Click += (a, c) =>
@@ -162,7 +162,7 @@ namespace ERP
 
         private void Btn_Approve_Click(object sender, EventArgs e)
         {
-            Set_Task_Ins_Upd_Del(4);
+            Set_Support_Ins_Upd_Del(4);
         }
 
         /// <summary>
@@ -173,9 +173,9 @@ namespace ERP
         private void Btn_edit_Click(object sender, EventArgs e)
         {
             // Opening search activity
-            Intent _IntentUserList = new Intent(this, typeof(LT_Support_Send_Search_Activity));
-            _IntentUserList.PutExtra("option", 1);
-            StartActivityForResult(_IntentUserList, 1);
+            Intent intent = new Intent(this, typeof(LT_Support_Send_Search_Activity));
+            intent.PutExtra("option", 1);
+            StartActivityForResult(intent, 1);
         }
 
         /// <summary>
@@ -253,9 +253,9 @@ namespace ERP
                 {
                     Initialize_Button();
 
-                    string jsonDataxs = data.GetStringExtra("LT_Support_BO");
+                    string jsonData = data.GetStringExtra("LT_Support_BO");
 
-                    LT_Support_BO bo = JsonConvert.DeserializeObject<LT_Support_BO>(jsonDataxs);
+                    LT_Support_BO bo = JsonConvert.DeserializeObject<LT_Support_BO>(jsonData);
 
                     tv_unique_id.Text = bo._rfn;
                     et_task.Text = bo._sm;
@@ -305,7 +305,7 @@ namespace ERP
 
         #region Buuton Function
 
-        private async void Set_Task_Ins_Upd_Del(int Option)
+        private async void Set_Support_Ins_Upd_Del(int Option)
         {
             try
             {

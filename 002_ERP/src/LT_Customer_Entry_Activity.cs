@@ -39,7 +39,7 @@ namespace ERP
         /// a fresh object, and the lock dialog reads its _st.
         /// </summary>
         private BO.LT_Customer_BO _cbo = new BO.LT_Customer_BO();
-        private Android.Gms.Ads.AdView adViews1;
+        private Android.Gms.Ads.AdView adView;
         /// <summary>
         /// The order matters: views must be found before handlers are attached, and handlers before
         /// the lists are loaded.

@@ -149,15 +149,15 @@ namespace ERP
                 // one past the bound rows.
                 _current_customer = _list_customer_current[e.Position];
 
-                var activity2 = new Intent(this, typeof(LT_Customer_Entry_Activity));
+                var intent = new Intent(this, typeof(LT_Customer_Entry_Activity));
                 // The customer goes back as JSON because an Intent extra cannot hold the object
                 // itself.
-                activity2.PutExtra("LT_Customer_BO", JsonConvert.SerializeObject(_current_customer));
-                activity2.PutExtra("option", _option);
+                intent.PutExtra("LT_Customer_BO", JsonConvert.SerializeObject(_current_customer));
+                intent.PutExtra("option", _option);
 
                 // The chosen customer goes back to the caller through the result, and this screen
                 // closes.
-                SetResult(Result.Ok, activity2);
+                SetResult(Result.Ok, intent);
                 Finish();
             }
             catch (Exception) { }

@@ -27,7 +27,7 @@ namespace ERP
         /// Holds the "refno" extra. When this screen is opened with option "2", that value is used
         /// to load an existing collection in OnCreate.
         /// </summary>
-        string _sales_id = "0";
+        string _ref_no = "0";
         /// <summary>
         /// Records which text view the date picker is for; UpdateDisplay checks it. Both branches
         /// currently write to tv_fr_date.
@@ -60,9 +60,9 @@ namespace ERP
 			
             SetContentView(Resource.Layout.or_collection_entry);
 
-            // A caller that passes no "refno" leaves _sales_id null, but it is only used when
+            // A caller that passes no "refno" leaves _ref_no null, but it is only used when
             // "option" is "2".
-            _sales_id = Intent.GetStringExtra("refno");
+            _ref_no = Intent.GetStringExtra("refno");
             _from_option = Intent.GetStringExtra("option");
 
             // Order matters. FindViews loads _me and the views, HandleEvents wires the listeners,
@@ -76,7 +76,7 @@ namespace ERP
             // decline buttons, and Back skips its confirmation.
             if (_from_option == "2")
             {
-                Populate_Collection_Info(_sales_id);
+                Populate_Collection_Info(_ref_no);
             }
         }
 

@@ -91,7 +91,7 @@ namespace ERP
 							bo._cc = _me._cc.ToString();
 							bo._op = 1;
 							list_user = await new LT_WebService_Access().Get_Permission_Invoice(bo);
-							RunOnUiThread(() => { ud(); });
+							RunOnUiThread(() => { Bind_User_List(); });
 						}
 						catch { }
 						// Dismiss runs whether or not the load failed, so the dialog never stays
@@ -105,7 +105,7 @@ namespace ERP
 			{
 			}
 		}
-		void ud()
+		void Bind_User_List()
 		{
 			try
 			{
@@ -164,7 +164,7 @@ namespace ERP
 				btn_okay.Click += delegate
 				{
 					ad.Dismiss();
-					BO.Result_BO D = new BO.Result_BO();
+					BO.Result_BO result = new BO.Result_BO();
 					LT_User_Location_BO bo = new LT_User_Location_BO();
 					bo = Get_User_Object();
 					bo._op = 1;
@@ -172,8 +172,8 @@ namespace ERP
 					{
 						bo._op = 2;
 					}
-					D = new LT_WebService_Access().Set_Permission_Invoice(bo);
-					if (D._Result)
+					result = new LT_WebService_Access().Set_Permission_Invoice(bo);
+					if (result._Result)
 					{
 						new MyMessageForm().Succesfull_Message(this, "Information Saved Successfully.");
 

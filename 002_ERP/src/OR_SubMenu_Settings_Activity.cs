@@ -31,7 +31,7 @@ namespace ERP
 
         private CardView cv_setup;
         private CardView cv_permission;
-        private AdView adViews1;
+        private AdView adView;
         #endregion
         /// <summary>
         /// The ActionBar is hidden before base.OnCreate and SetContentView. FindViews must run

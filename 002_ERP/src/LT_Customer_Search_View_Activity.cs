@@ -228,11 +228,10 @@ namespace ERP
                         p._lid = "0";
 
                         LT_WebService_Access _da = new LT_WebService_Access();
-                        List<BO.LT_Customer_View_BO> _lists = await _da.Get_Lt_Customer_Short_Info(p);
+                        _list_customer = await _da.Get_Lt_Customer_Short_Info(p);
 
                         // The full and current lists point to the same list object until the first
                         // search.
-                        _list_customer = _lists;
                         _list_customer_current = _list_customer;
 
                         RunOnUiThread(() => {

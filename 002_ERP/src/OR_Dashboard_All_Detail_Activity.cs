@@ -251,8 +251,7 @@ namespace ERP
 			// Builds a single-column "uc" table of the ids of checked officers for the
 			// notification payload.
 			var _TableColumn = new DataTable();
-			var _RowColumn1 = new DataColumn("uc");
-			_TableColumn.Columns.Add(_RowColumn1);
+			_TableColumn.Columns.Add(new DataColumn("uc"));
 			int k = 0;
 			try
 			{

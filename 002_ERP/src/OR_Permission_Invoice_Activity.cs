@@ -57,8 +57,7 @@ namespace ERP
 				// a null option still saves with operation code 1.
 				_option = Intent.GetStringExtra("option");
 
-				var x = FindViewById<RelativeLayout>(Resource.Id.reletiv01);
-				x.RequestFocus();
+				FindViewById<RelativeLayout>(Resource.Id.reletiv01).RequestFocus();
 			}
 			catch (System.Exception ex)
 			{
@@ -231,8 +230,7 @@ namespace ERP
 					i++;
 				}
 			}
-			string XmlStr = new MyCommon_BLL().Get_XmlString_From_DataTable(dt);
-			return XmlStr;
+			return new MyCommon_BLL().Get_XmlString_From_DataTable(dt);
 		}
 		#endregion
 	}

@@ -159,7 +159,7 @@ namespace ERP
         {
             try
             {
-                list_user_current = FindInsideUserList(e.NewText);
+                list_user_current = FindInsideList(e.NewText);
                 adapter_listview = new LT_Adapter_User_For_Call(this, Resource.Layout.LT_Template_User_Info, list_user_current,1);
                 
                 lv_user.Adapter = adapter_listview;
@@ -171,7 +171,7 @@ namespace ERP
         /// the users whose _nm contains the text, ignoring case: "ra" keeps "Rahim" and "Farah".
         /// Any exception also falls back to the full list.
         /// </summary>
-        private List<BO.LT_User_Basic_BO> FindInsideUserList(string text)
+        private List<BO.LT_User_Basic_BO> FindInsideList(string text)
         {
             List<BO.LT_User_Basic_BO> list = new List<BO.LT_User_Basic_BO>();
             try

@@ -176,7 +176,7 @@ namespace ERP
         {
             try
             {
-                _lists_current = FindInsideCompanyList(e.NewText);
+                _lists_current = FindInsideList(e.NewText);
                 adapter_listview = new LT_Adapter_Company(this, Resource.Layout.LT_Row_Layout_Company_List, _lists_current, 1);
                 
                 lv_company.Adapter = adapter_listview;
@@ -188,7 +188,7 @@ namespace ERP
         /// Same rules as the user search, matched on _c_name. Empty or null text returns _lists
         /// itself.
         /// </summary>
-        private List<BO.LT_Company_BO> FindInsideCompanyList(string text)
+        private List<BO.LT_Company_BO> FindInsideList(string text)
         {
             List<BO.LT_Company_BO> list = new List<BO.LT_Company_BO>();
             list = _lists;
@@ -198,14 +198,14 @@ namespace ERP
                 {
                     if (text.Length > 0)
                     {
-                        foreach (BO.LT_Company_BO _objStd in list)
+                        foreach (BO.LT_Company_BO company in list)
                         {
-                            if (_objStd != null)
+                            if (company != null)
                             {
                                 text = text.ToLower();
-                                if (_objStd._c_name.ToLower().Contains(text))
+                                if (company._c_name.ToLower().Contains(text))
                                 {
-                                    KeepList.Add(_objStd);
+                                    KeepList.Add(company);
                                 }
                             }
                         }

@@ -37,7 +37,7 @@ namespace ERP
         List<BO.Master_BO> list_country;
 
         //==================admob=======
-        AdView adViews1;
+        AdView adView;
 
         /// <summary>
         /// Comes from the "option" extra. The default 1 shows an empty form, and 2 loads the

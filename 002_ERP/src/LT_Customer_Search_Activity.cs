@@ -74,7 +74,7 @@ namespace ERP
         private void HandleEvents()
         {
             sv_customer.QueryTextChange += new EventHandler<SearchView.QueryTextChangeEventArgs>(SearchView_QueryTextChange);
-            lv_customer.ItemClick += new EventHandler<AdapterView.ItemClickEventArgs>(Lv_curr_user_ItemClick);
+            lv_customer.ItemClick += new EventHandler<AdapterView.ItemClickEventArgs>(Lv_customer_ItemClick);
             _btn_load_more.Click += new EventHandler(BntLoadMore_Click);
         }
         private void BntLoadMore_Click(object sender, EventArgs e)
@@ -109,7 +109,7 @@ namespace ERP
             {
                 // A null result here would make the Count below throw, and the catch would then
                 // leave the total unchanged.
-                _list_customer_current = FindInsideCustomerList(e.NewText);
+                _list_customer_current = FindInsideList(e.NewText);
 
                 if (_list_customer_current != null)
                 {
@@ -139,7 +139,7 @@ namespace ERP
 
 
         }
-        private void Lv_curr_user_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
+        private void Lv_customer_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
         {
             try
             {
@@ -177,7 +177,7 @@ namespace ERP
         /// An empty or null search returns the full list. Matching is case-insensitive on name,
         /// mobile and id joined by spaces.
         /// </summary>
-        private List<BO.LT_Customer_BO> FindInsideCustomerList(string text)
+        private List<BO.LT_Customer_BO> FindInsideList(string text)
         {
             List<BO.LT_Customer_BO> _return_searched_info = new List<BO.LT_Customer_BO>();
             // This is the same list object, not a copy, so callers share the loaded data.

@@ -81,7 +81,7 @@ namespace ERP
         private void HandleEvents()
         {
             sv_customer.QueryTextChange += SearchView_QueryTextChange;
-            lv_customer.ItemClick += Lv_curr_user_ItemClick;
+            lv_customer.ItemClick += Lv_customer_ItemClick;
             _btn_load_more.Click += BntLoadMore_Click;
         }
 
@@ -140,7 +140,7 @@ namespace ERP
             catch (Exception) { }
         }
 
-        private void Lv_curr_user_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
+        private void Lv_customer_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
         {
             try
             {

@@ -52,7 +52,7 @@ namespace ERP
         LatLng _location;
         LT_User_Access_BO _me = new LT_User_Access_BO();
         LT_User_BO _user = new LT_User_BO();
-        Button btn_full_screen;
+        Button btn_change_view;
 
         int option = 1;
 
@@ -83,8 +83,8 @@ namespace ERP
             {
                 _me = new DataBase().LT_User_Own_Info_Select();
 
-                btn_full_screen = FindViewById<Button>(Resource.Id.btn_change_view1);
-                btn_full_screen.SetBackgroundResource(Resource.Drawable.btn_land);
+                btn_change_view = FindViewById<Button>(Resource.Id.btn_change_view1);
+                btn_change_view.SetBackgroundResource(Resource.Drawable.btn_land);
                 
                 FindViewById<RelativeLayout>(Resource.Id.main_container).RequestFocus(); // for onfocus from editittext
 
@@ -94,7 +94,7 @@ namespace ERP
         }
         private void HandleEvents()
         {
-            btn_full_screen.Click += Btn_location_view_change_Click;           
+            btn_change_view.Click += Btn_location_view_change_Click;           
         }
 
         // Methord
@@ -185,7 +185,7 @@ namespace ERP
 
                 // This is the camera target only when the list is empty. Otherwise it ends as the
                 // last point drawn.
-                LatLng latLng_2 = new LatLng(23.861302, 90.398984);//Default Location
+                LatLng latLng = new LatLng(23.861302, 90.398984);//Default Location
 
                 PolylineOptions polylineOptions = new PolylineOptions().InvokeWidth(10).InvokeColor((int)Color.OrangeRed).Geodesic(true);
 
@@ -202,7 +202,7 @@ namespace ERP
                     polylineOptions.Add(_current_latlng);
 
                     // Assign new position for next draw pin
-                    latLng_2 = _current_latlng;
+                    latLng = _current_latlng;
 
                     //Place the pins on the map
                     MarkerOptions pinOptions = new MarkerOptions();
@@ -227,7 +227,7 @@ namespace ERP
                 _myMap.AddPolyline(polylineOptions);
 
                 //Creating a camera object that which be pointing to the specified marker
-                var cameraLocation = CameraUpdateFactory.NewLatLngZoom(latLng_2, 14);
+                var cameraLocation = CameraUpdateFactory.NewLatLngZoom(latLng, 14);
                 // The camera jumps to the last point at zoom 14, then the same update is animated.
                 _myMap.MoveCamera(cameraLocation);
                 _myMap.AnimateCamera(cameraLocation);

@@ -179,7 +179,7 @@ namespace ERP
             {
                 // The returned list may be list_user itself rather than a copy. This happens
                 // whenever the query is null or empty.
-                list_user_current = FindInsideUserList(e.NewText);
+                list_user_current = FindInsideList(e.NewText);
                 if (_option == "3")
                 {
                     // Only the first _list_view_row matches are bound. The rest appear once Load
@@ -212,7 +212,7 @@ namespace ERP
         /// matches a user with _fn "Ali" and _id "123". An empty or null query returns the
         /// unfiltered list_user by reference.
         /// </summary>
-        private List<LT_User_BO> FindInsideUserList(string text)
+        private List<LT_User_BO> FindInsideList(string text)
         {
             List<LT_User_BO> searchedList = new List<LT_User_BO>();
             try

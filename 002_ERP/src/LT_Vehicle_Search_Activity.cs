@@ -65,7 +65,7 @@ namespace ERP
         private void HandleEvents()
         {
             btn_edit.Click += Btn_edit_Click;
-            lv_visit.ItemClick += Lv_curr_user_ItemClick;
+            lv_visit.ItemClick += Lv_visit_ItemClick;
             this.tv_fr_date.Click += (a, c) =>
             {
                 ShowDatePickerDialog(tv_fr_date, 1);
@@ -131,7 +131,7 @@ namespace ERP
                 this.tv_to_date.Text = selectedDate.ToString("yyyy-MM-dd");
             }
         }
-        private void Lv_curr_user_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
+        private void Lv_visit_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
         {
             try
             {

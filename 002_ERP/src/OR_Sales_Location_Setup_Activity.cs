@@ -233,7 +233,7 @@ namespace ERP
 					bool is_sent = true;
 					Result_BO res = new Result_BO();
 					Master_BO sm = new Master_BO();
-					sm = Get_User_Object();
+					sm = Get_Sales_Location_Object();
 					if (sm._Name == "")
 					{
 						res._Message = "Please enter name.";
@@ -279,7 +279,7 @@ namespace ERP
 			tv_unique_code.Text = "";
 		}
 
-		Master_BO Get_User_Object()
+		Master_BO Get_Sales_Location_Object()
 		{
 			Master_BO bo = new Master_BO();
 			try

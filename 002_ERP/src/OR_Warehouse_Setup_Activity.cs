@@ -44,7 +44,7 @@ namespace ERP
         private bool _is_modified;
         private BO.LT_User_Access_BO _me = new BO.LT_User_Access_BO();
         private List<Master_BO> _list = new List<Master_BO>();
-        private AdView adViews1;
+        private AdView adView;
         #endregion
         protected override void OnCreate(Bundle savedInstanceState)
         {

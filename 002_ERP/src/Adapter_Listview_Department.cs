@@ -45,7 +45,7 @@ namespace ERP
 
         public override View GetView(int position, View _view, ViewGroup parent)
         {
-            var _list = _lists[position];
+            var _data = _lists[position];
 
             if (inflater == null)
             {
@@ -57,16 +57,16 @@ namespace ERP
                 _view = inflater.Inflate(resource, parent, false);
             }
 
-            _view.FindViewById<TextView>(Resource.Id.tv_name).Text = _list._name;
+            _view.FindViewById<TextView>(Resource.Id.tv_name).Text = _data._name;
             // The tracking window reads "from To to", for example "Tracking Time : 09:00 To
             // 18:00".
-            _view.FindViewById<TextView>(Resource.Id.tv_tracking_time).Text = "Tracking Time : " + _list._from + " To " + _list._to;
+            _view.FindViewById<TextView>(Resource.Id.tv_tracking_time).Text = "Tracking Time : " + _data._from + " To " + _data._to;
             // The interval is labelled in minutes.
-            _view.FindViewById<TextView>(Resource.Id.tv_interval).Text = "Interval : " + _list._interval + " (min)";
+            _view.FindViewById<TextView>(Resource.Id.tv_interval).Text = "Interval : " + _data._interval + " (min)";
             // Only the exact status "A" shows "Active". Any other value, including null, shows
             // "Inactive".
-            _view.FindViewById<TextView>(Resource.Id.tv_new).Text = "Status : " + (_list._status == "A" ? "Active" : "Inactive");
-            _view.FindViewById<TextView>(Resource.Id.tv_uni_id).Text = _list._uni_id;
+            _view.FindViewById<TextView>(Resource.Id.tv_new).Text = "Status : " + (_data._status == "A" ? "Active" : "Inactive");
+            _view.FindViewById<TextView>(Resource.Id.tv_uni_id).Text = _data._uni_id;
 
             return _view;
         }

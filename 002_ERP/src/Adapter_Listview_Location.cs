@@ -46,7 +46,7 @@ namespace ERP
 
         public override View GetView(int position, View _view, ViewGroup parent)
         {
-            var _list = _lists[position];
+            var _data = _lists[position];
 
             if (inflater == null)
             {
@@ -59,10 +59,10 @@ namespace ERP
                 _view = inflater.Inflate(resource, parent, false);
             }
 
-            _view.FindViewById<TextView>(Resource.Id.tv_loc_name).Text = _list._name;
+            _view.FindViewById<TextView>(Resource.Id.tv_loc_name).Text = _data._name;
             // Only the exact status "A" counts as "Active". Any other value shows "Inactive".
-            _view.FindViewById<TextView>(Resource.Id.tv_new).Text = "Status : " + (_list._status == "A" ? "Active" : "Inactive");
-            _view.FindViewById<TextView>(Resource.Id.tv_uni_id).Text = _list._uni_id;
+            _view.FindViewById<TextView>(Resource.Id.tv_new).Text = "Status : " + (_data._status == "A" ? "Active" : "Inactive");
+            _view.FindViewById<TextView>(Resource.Id.tv_uni_id).Text = _data._uni_id;
 
 
             return _view;

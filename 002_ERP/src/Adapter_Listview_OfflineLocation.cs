@@ -47,7 +47,7 @@ namespace ERP
 
         public override View GetView(int position, View _view, ViewGroup parent)
         {
-            var _list = _lists[position];
+            var _data = _lists[position];
 
             if (inflater == null)
             {
@@ -62,10 +62,10 @@ namespace ERP
 
             // The serial number is one-based: position 2 shows "SN-3".
             _view.FindViewById<TextView>(Resource.Id.tv_sn).Text = "SN-" + (position + 1);
-            _view.FindViewById<TextView>(Resource.Id.tv_date).Text = "Time : " + _list._loc_datetime;
+            _view.FindViewById<TextView>(Resource.Id.tv_date).Text = "Time : " + _data._loc_datetime;
             // The coordinates are concatenated with their default string form, with no rounding.
-            _view.FindViewById<TextView>(Resource.Id.tv_latitude).Text = "Latitude : " + _list._latitude;
-            _view.FindViewById<TextView>(Resource.Id.tv_longitude).Text = "Longitude : " + _list._longitude;
+            _view.FindViewById<TextView>(Resource.Id.tv_latitude).Text = "Latitude : " + _data._latitude;
+            _view.FindViewById<TextView>(Resource.Id.tv_longitude).Text = "Longitude : " + _data._longitude;
 
             return _view;
         }

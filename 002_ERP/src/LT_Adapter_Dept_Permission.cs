@@ -47,7 +47,7 @@ namespace ERP
 
         public override View GetView(int position, View _view, ViewGroup parent)
         {
-            var _list = _lists[position];
+            var _data = _lists[position];
 
             if (inflater == null)
             {
@@ -59,8 +59,8 @@ namespace ERP
                 _view = inflater.Inflate(resource, parent, false);
             }
 
-            _view.FindViewById<TextView>(Resource.Id.tv_uni_id).Text = _list._uni_id;
-            _view.FindViewById<TextView>(Resource.Id.tv_dept_name).Text = _list._dept_name;
+            _view.FindViewById<TextView>(Resource.Id.tv_uni_id).Text = _data._uni_id;
+            _view.FindViewById<TextView>(Resource.Id.tv_dept_name).Text = _data._dept_name;
             // The order matters here. The handler is detached first, then the tag and Checked are
             // set, then the handler is attached again. Setting Checked while the handler is
             // attached would fire it and write this row's value into the item that the recycled
@@ -68,7 +68,7 @@ namespace ERP
             CheckBox checkbox = _view.FindViewById<CheckBox>(Resource.Id.checkbox);
             checkbox.CheckedChange -= checkbox_CheckedChange;
             checkbox.Tag = position;
-            checkbox.Checked = _list._has_access;
+            checkbox.Checked = _data._has_access;
             checkbox.CheckedChange += checkbox_CheckedChange;
 
 

@@ -44,7 +44,7 @@ namespace ERP
 
         public override View GetView(int position, View _view, ViewGroup parent)
         {
-            LT_Bill_BO _list = _lists[position];
+            LT_Bill_BO _data = _lists[position];
 
             if (inflater == null)
             {
@@ -57,14 +57,14 @@ namespace ERP
             {
                 _view = inflater.Inflate(resource, parent, false);
             }
-            _view.FindViewById<TextView>(Resource.Id.tv_reference).Text = _list._ref;
-            _view.FindViewById<TextView>(Resource.Id.tv_date).Text = "Date : " + _list._bdt;
+            _view.FindViewById<TextView>(Resource.Id.tv_reference).Text = _data._ref;
+            _view.FindViewById<TextView>(Resource.Id.tv_date).Text = "Date : " + _data._bdt;
             // The amount is concatenated as it is, with no number formatting, so it shows exactly
             // as stored on the bill.
-            _view.FindViewById<TextView>(Resource.Id.tv_amount).Text = "Amount : " + _list._bamt;
-            _view.FindViewById<TextView>(Resource.Id.tv_type).Text = "Type : " + _list._btpn;
-            _view.FindViewById<TextView>(Resource.Id.tv_description).Text = "Description : " + _list._bdesc;
-            _view.FindViewById<TextView>(Resource.Id.tv_submitted_by).Text = "Submitted By : " + _list._eby;
+            _view.FindViewById<TextView>(Resource.Id.tv_amount).Text = "Amount : " + _data._bamt;
+            _view.FindViewById<TextView>(Resource.Id.tv_type).Text = "Type : " + _data._btpn;
+            _view.FindViewById<TextView>(Resource.Id.tv_description).Text = "Description : " + _data._bdesc;
+            _view.FindViewById<TextView>(Resource.Id.tv_submitted_by).Text = "Submitted By : " + _data._eby;
 
 
             return _view;

@@ -79,28 +79,28 @@ namespace ERP
             // The holder is read back with the same tv_cust_id key it was stored under.
             holder = (ViewHolder)_view.GetTag(Resource.Id.tv_cust_id);
 
-            var _list = _lists[position];
+            var _data = _lists[position];
 
-            holder._cid.Text = _list._cid;
+            holder._cid.Text = _data._cid;
             // The serial number is one-based: position 0 shows "SN-1".
             holder._serial.Text = "SN-" + (position + 1);
             // The customer id is shown twice: on its own in the id field, and after the name, as
             // in "Customer : Name | id".
-            holder._name.Text = "Customer : " + _list._cnm + " | " + _list._cid;
-            holder._address.Text = "Address : " + _list._cad;
-            holder._email.Text = "Email : " + _list._cem;
-            holder._mobile.Text = "Mobile : " + _list._cmo;
-            holder._breed.Text = "Breed : " + _list._cbreed;
-            holder._flock_size.Text = "Flock Size : " + _list._fnm;
-            holder._tpec.Text = "TPEC : " + _list._tnm;
-            holder._cust_type.Text = "Type : " + _list._ctype_nm;
-            holder._status.Text = "Status : " + _list._st_a;
-            holder._lock_status.Text = "Lock Status : " + _list._st;
-            holder._location.Text = "Location : " + _list._lnm;
-            holder._officer.Text = "Assigned Officer : " + _list._onm;
+            holder._name.Text = "Customer : " + _data._cnm + " | " + _data._cid;
+            holder._address.Text = "Address : " + _data._cad;
+            holder._email.Text = "Email : " + _data._cem;
+            holder._mobile.Text = "Mobile : " + _data._cmo;
+            holder._breed.Text = "Breed : " + _data._cbreed;
+            holder._flock_size.Text = "Flock Size : " + _data._fnm;
+            holder._tpec.Text = "TPEC : " + _data._tnm;
+            holder._cust_type.Text = "Type : " + _data._ctype_nm;
+            holder._status.Text = "Status : " + _data._st_a;
+            holder._lock_status.Text = "Lock Status : " + _data._st;
+            holder._location.Text = "Location : " + _data._lnm;
+            holder._officer.Text = "Assigned Officer : " + _data._onm;
             // Only "LOCK", compared without regard to case, is shown in dark red. Any other value
             // is shown in blue.
-            holder._lock_status.SetTextColor(_list._st.ToUpper() == "LOCK" ? Color.DarkRed : Color.Blue);
+            holder._lock_status.SetTextColor(_data._st.ToUpper() == "LOCK" ? Color.DarkRed : Color.Blue);
             // Visibility is set to visible on every bind, so the lock status always shows,
             // whatever state the layout gives it at start.
             holder._lock_status.Visibility = ViewStates.Visible;

@@ -44,7 +44,7 @@ namespace ERP
 
         public override View GetView(int position, View _view, ViewGroup parent)
         {
-            var _list = _lists[position];
+            var _data = _lists[position];
 
             if (inflater == null)
             {
@@ -57,13 +57,13 @@ namespace ERP
             }
 
             _view.FindViewById<TextView>(Resource.Id.tv_serial).Text = "SN-" + (position + 1).ToString();
-            _view.FindViewById<TextView>(Resource.Id.tv_name).Text = _list._nm + " (" + _list._id + ")";
-            _view.FindViewById<TextView>(Resource.Id.tv_location).Text = "Location : " + _list._loc;
-            _view.FindViewById<TextView>(Resource.Id.tv_mobile).Text = "Mobile : " + _list._mob;
-            _view.FindViewById<TextView>(Resource.Id.tv_sales).Text = "Sales : " + Amount(_list._sal);
-            _view.FindViewById<TextView>(Resource.Id.tv_target).Text = "Target : " + Amount(_list._tar);
-            _view.FindViewById<TextView>(Resource.Id.tv_collection).Text = "Collection : " + Amount(_list._col);
-            _view.FindViewById<TextView>(Resource.Id.tv_percent).Text = "Achievement : " + _list._per + " %";
+            _view.FindViewById<TextView>(Resource.Id.tv_name).Text = _data._nm + " (" + _data._id + ")";
+            _view.FindViewById<TextView>(Resource.Id.tv_location).Text = "Location : " + _data._loc;
+            _view.FindViewById<TextView>(Resource.Id.tv_mobile).Text = "Mobile : " + _data._mob;
+            _view.FindViewById<TextView>(Resource.Id.tv_sales).Text = "Sales : " + Amount(_data._sal);
+            _view.FindViewById<TextView>(Resource.Id.tv_target).Text = "Target : " + Amount(_data._tar);
+            _view.FindViewById<TextView>(Resource.Id.tv_collection).Text = "Collection : " + Amount(_data._col);
+            _view.FindViewById<TextView>(Resource.Id.tv_percent).Text = "Achievement : " + _data._per + " %";
 
             return _view;
         }

@@ -43,7 +43,7 @@ namespace ERP
 
         public override View GetView(int position, View _view, ViewGroup parent)
         {
-            LT_Customer_View_BO _list = _lists[position];
+            LT_Customer_View_BO _data = _lists[position];
 
             if (inflater == null)
             {
@@ -55,9 +55,9 @@ namespace ERP
                 _view = inflater.Inflate(resource, parent, false);
             }
             _view.FindViewById<TextView>(Resource.Id.tv_serial).Text = "SN-" + (position + 1);
-            _view.FindViewById<TextView>(Resource.Id.tv_customer_name).Text = "Customer : " + _list._cnm + " | " + _list._cid;
-            _view.FindViewById<TextView>(Resource.Id.tv_customer_address).Text = "Address : " + _list._cad;
-            _view.FindViewById<TextView>(Resource.Id.tv_location).Text = "Location : " + _list._lnm;
+            _view.FindViewById<TextView>(Resource.Id.tv_customer_name).Text = "Customer : " + _data._cnm + " | " + _data._cid;
+            _view.FindViewById<TextView>(Resource.Id.tv_customer_address).Text = "Address : " + _data._cad;
+            _view.FindViewById<TextView>(Resource.Id.tv_location).Text = "Location : " + _data._lnm;
             if (Option == 2)
             {
                 _view.FindViewById<TextView>(Resource.Id.tv_serial).Visibility = ViewStates.Gone;

@@ -82,22 +82,22 @@ namespace ERP
 
             holder = (ViewHolder)_view.GetTag(Resource.Id.tv_reference);
 
-            LT_Visit_BO _list = _lists[position];
+            LT_Visit_BO _data = _lists[position];
 
-            holder.tv_ref.Text = _list._ref;
+            holder.tv_ref.Text = _data._ref;
             // The serial number is one-based and shows as a bare number, with no label.
             holder.tv_serial.Text = (position + 1).ToString();
-            holder.tv_customer_name.Text = "Customer : " + _list._cnm;
-            holder.tv_customer_address.Text = "Address : " + _list._cad;
-            holder.tv_visit_date.Text = "Date : " + _list._endt;
-            holder.tv_visit_desc.Text = "Purpose : " + _list._desc;
-            holder.tv_visit_fed.Text = "Feedback : " + _list._fed;
+            holder.tv_customer_name.Text = "Customer : " + _data._cnm;
+            holder.tv_customer_address.Text = "Address : " + _data._cad;
+            holder.tv_visit_date.Text = "Date : " + _data._endt;
+            holder.tv_visit_desc.Text = "Purpose : " + _data._desc;
+            holder.tv_visit_fed.Text = "Feedback : " + _data._fed;
             // The collection amount is converted to a decimal and then formatted with two decimals
             // and group separators, for example 1234.5 becomes "1,234.50" under an English
             // culture.
-            holder.tv_collection.Text = "Collection : " + new MyCommon_BLL().Convert_Decimal_Value(_list._amt).ToString("N2");
-            holder.tv_distance.Text = "Distance : " + _list._dist;
-            holder.tv_visit_by.Text = "Visited By : " + _list._eby;
+            holder.tv_collection.Text = "Collection : " + new MyCommon_BLL().Convert_Decimal_Value(_data._amt).ToString("N2");
+            holder.tv_distance.Text = "Distance : " + _data._dist;
+            holder.tv_visit_by.Text = "Visited By : " + _data._eby;
             // With Option 2 the serial view is collapsed from the layout.
             if (Option == 2)
             {

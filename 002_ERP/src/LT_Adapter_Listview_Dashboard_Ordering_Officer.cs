@@ -45,7 +45,7 @@ namespace ERP
 
         public override View GetView(int position, View _view, ViewGroup parent)
         {
-            var _list = _lists[position];
+            var _data = _lists[position];
 
             if (inflater == null)
             {
@@ -63,21 +63,21 @@ namespace ERP
                 MyEnum.Dashboard_OR.od_top_collector, MyEnum.Dashboard_OR.mon_top_collector, MyEnum.Dashboard_OR.mon_coll);
             bool is_target = Is_Figure(MyEnum.Dashboard_OR.target_sales, MyEnum.Dashboard_OR.mon_coll_target, MyEnum.Dashboard_OR.mon_target_vs_col);
 
-            _view.FindViewById<TextView>(Resource.Id.tv_name).Text = _list._nm + " (" + _list._id + ")";
-            _view.FindViewById<TextView>(Resource.Id.tv_designation).Text = "Designation : " + _list._dg;
-            _view.FindViewById<TextView>(Resource.Id.tv_location).Text = "Location : " + _list._loc;
-            _view.FindViewById<TextView>(Resource.Id.tv_mobile).Text = "Mobile : " + _list._mob;
-            Set_Figure(_view.FindViewById<TextView>(Resource.Id.tv_sales), "Sales : " + Amount(_list._sal), !is_collection);
-            Set_Figure(_view.FindViewById<TextView>(Resource.Id.tv_target), "Target : " + Amount(_list._tar), is_target);
-            Set_Figure(_view.FindViewById<TextView>(Resource.Id.tv_collection), "Collection : " + Amount(_list._col), is_collection || is_target);
-            Set_Figure(_view.FindViewById<TextView>(Resource.Id.tv_percent), "Achievement : " + _list._per + " %", is_target);
+            _view.FindViewById<TextView>(Resource.Id.tv_name).Text = _data._nm + " (" + _data._id + ")";
+            _view.FindViewById<TextView>(Resource.Id.tv_designation).Text = "Designation : " + _data._dg;
+            _view.FindViewById<TextView>(Resource.Id.tv_location).Text = "Location : " + _data._loc;
+            _view.FindViewById<TextView>(Resource.Id.tv_mobile).Text = "Mobile : " + _data._mob;
+            Set_Figure(_view.FindViewById<TextView>(Resource.Id.tv_sales), "Sales : " + Amount(_data._sal), !is_collection);
+            Set_Figure(_view.FindViewById<TextView>(Resource.Id.tv_target), "Target : " + Amount(_data._tar), is_target);
+            Set_Figure(_view.FindViewById<TextView>(Resource.Id.tv_collection), "Collection : " + Amount(_data._col), is_collection || is_target);
+            Set_Figure(_view.FindViewById<TextView>(Resource.Id.tv_percent), "Achievement : " + _data._per + " %", is_target);
 
             // The handler is detached while the tag and Checked are set, so a recycled row does
             // not write this row's value into the item it showed before.
             CheckBox checkbox = _view.FindViewById<CheckBox>(Resource.Id.checkbox);
             checkbox.CheckedChange -= checkbox_CheckedChange;
             checkbox.Tag = position;
-            checkbox.Checked = _list._ha;
+            checkbox.Checked = _data._ha;
             checkbox.CheckedChange += checkbox_CheckedChange;
 
             return _view;

@@ -44,7 +44,7 @@ namespace ERP
 
         public override View GetView(int position, View _view, ViewGroup parent)
         {
-            LT_Notification_BO _list = _lists[position];
+            LT_Notification_BO _data = _lists[position];
 
             if (inflater == null)
             {
@@ -60,12 +60,12 @@ namespace ERP
             
             // The serial number is one-based: position 0 shows "S.N : 1".
             _view.FindViewById<TextView>(Resource.Id.tv_serial).Text = "S.N : " + (position+1);
-            _view.FindViewById<TextView>(Resource.Id.tv_date).Text = "Date : " + _list._dt;
+            _view.FindViewById<TextView>(Resource.Id.tv_date).Text = "Date : " + _data._dt;
             // The new flag text is shown as it arrives, without a label, so an empty value leaves
             // the field blank.
-            _view.FindViewById<TextView>(Resource.Id.tv_new).Text = _list._new;
-            _view.FindViewById<TextView>(Resource.Id.tv_subject).Text = "Subject : " + _list._sub;
-            _view.FindViewById<TextView>(Resource.Id.tv_message).Text = _list._mes;
+            _view.FindViewById<TextView>(Resource.Id.tv_new).Text = _data._new;
+            _view.FindViewById<TextView>(Resource.Id.tv_subject).Text = "Subject : " + _data._sub;
+            _view.FindViewById<TextView>(Resource.Id.tv_message).Text = _data._mes;
 
 
             return _view;

@@ -40,7 +40,7 @@ namespace ERP
 
         public override View GetView(int position, View _view, ViewGroup parent)
         {
-            LT_Support_BO _list = _lists[position];
+            LT_Support_BO _data = _lists[position];
 
             if (inflater == null)
             {
@@ -53,12 +53,12 @@ namespace ERP
             }
 
             _view.FindViewById<TextView>(Resource.Id.tv_serial).Text = "S.N : " + (position + 1);
-            _view.FindViewById<TextView>(Resource.Id.tv_support_date).Text = "Date : " + _list._sd;
-            _view.FindViewById<TextView>(Resource.Id.tv_support_message).Text = _list._sm;
+            _view.FindViewById<TextView>(Resource.Id.tv_support_date).Text = "Date : " + _data._sd;
+            _view.FindViewById<TextView>(Resource.Id.tv_support_message).Text = _data._sm;
 
             TextView tv_reply = _view.FindViewById<TextView>(Resource.Id.tv_reply);
-            tv_reply.Text = "Reply (" + _list._fd + ") : " + _list._fm;
-            tv_reply.Visibility = _list._fm.Trim() != "" ? ViewStates.Visible : ViewStates.Gone;
+            tv_reply.Text = "Reply (" + _data._fd + ") : " + _data._fm;
+            tv_reply.Visibility = _data._fm.Trim() != "" ? ViewStates.Visible : ViewStates.Gone;
 
             return _view;
         }

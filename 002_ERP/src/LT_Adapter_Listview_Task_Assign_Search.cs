@@ -40,7 +40,7 @@ namespace ERP
 
         public override View GetView(int position, View _view, ViewGroup parent)
         {
-            LT_Task_BO _list = _lists[position];
+            LT_Task_BO _data = _lists[position];
 
             if (inflater == null)
             {
@@ -53,14 +53,14 @@ namespace ERP
             }
 
             _view.FindViewById<TextView>(Resource.Id.tv_serial).Text = "S.N : " + (position + 1);
-            _view.FindViewById<TextView>(Resource.Id.tv_task_date).Text = "Date : " + _list._td;
-            _view.FindViewById<TextView>(Resource.Id.tv_task_ref).Text = "Ref : " + _list._rfn;
-            _view.FindViewById<TextView>(Resource.Id.tv_task_text).Text = "Task : " + _list._tm;
+            _view.FindViewById<TextView>(Resource.Id.tv_task_date).Text = "Date : " + _data._td;
+            _view.FindViewById<TextView>(Resource.Id.tv_task_ref).Text = "Ref : " + _data._rfn;
+            _view.FindViewById<TextView>(Resource.Id.tv_task_text).Text = "Task : " + _data._tm;
 
             TextView tv_task_by = _view.FindViewById<TextView>(Resource.Id.tv_task_by);
             TextView tv_task_feedback = _view.FindViewById<TextView>(Resource.Id.tv_task_feedback);
-            tv_task_by.Text = "Assigned By : " + _list._tb;
-            tv_task_feedback.Text = "Feedback : " + _list._fm;
+            tv_task_by.Text = "Assigned By : " + _data._tb;
+            tv_task_feedback.Text = "Feedback : " + _data._fm;
             if (Option == 2)
             {
                 tv_task_by.Visibility = ViewStates.Visible;

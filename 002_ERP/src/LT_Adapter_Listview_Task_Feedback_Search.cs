@@ -40,7 +40,7 @@ namespace ERP
 
         public override View GetView(int position, View _view, ViewGroup parent)
         {
-            LT_Task_BO _list = _lists[position];
+            LT_Task_BO _data = _lists[position];
 
             if (inflater == null)
             {
@@ -53,12 +53,12 @@ namespace ERP
             }
 
             _view.FindViewById<TextView>(Resource.Id.tv_serial).Text = "S.N : " + (position + 1);
-            _view.FindViewById<TextView>(Resource.Id.tv_task_date).Text = "Date : " + _list._td;
-            _view.FindViewById<TextView>(Resource.Id.tv_task_ref).Text = "Ref : " + _list._rfn;
-            _view.FindViewById<TextView>(Resource.Id.tv_task_text).Text = "Task : " + _list._tm;
-            _view.FindViewById<TextView>(Resource.Id.tv_task_by).Text = "Assigned By : " + _list._tb;
+            _view.FindViewById<TextView>(Resource.Id.tv_task_date).Text = "Date : " + _data._td;
+            _view.FindViewById<TextView>(Resource.Id.tv_task_ref).Text = "Ref : " + _data._rfn;
+            _view.FindViewById<TextView>(Resource.Id.tv_task_text).Text = "Task : " + _data._tm;
+            _view.FindViewById<TextView>(Resource.Id.tv_task_by).Text = "Assigned By : " + _data._tb;
             // A task without feedback says so, so the officer sees what is still to answer.
-            _view.FindViewById<TextView>(Resource.Id.tv_task_feedback).Text = _list._fm == "" ? "Feedback : Pending" : "Feedback : " + _list._fm;
+            _view.FindViewById<TextView>(Resource.Id.tv_task_feedback).Text = _data._fm == "" ? "Feedback : Pending" : "Feedback : " + _data._fm;
 
             return _view;
         }

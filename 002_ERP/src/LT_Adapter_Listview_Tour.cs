@@ -43,7 +43,7 @@ namespace ERP
 
         public override View GetView(int position, View _view, ViewGroup parent)
         {
-            LT_Tour_BO _list = _lists[position];
+            LT_Tour_BO _data = _lists[position];
 
             if (inflater == null)
             {
@@ -54,14 +54,14 @@ namespace ERP
             {
                 _view = inflater.Inflate(resource, parent, false);
             }
-            _view.FindViewById<TextView>(Resource.Id.tv_reference).Text = _list._ref;
+            _view.FindViewById<TextView>(Resource.Id.tv_reference).Text = _data._ref;
             // The serial number is one-based: position 4 shows "S.N : 5".
             _view.FindViewById<TextView>(Resource.Id.tv_serial).Text = "S.N : " + (position+1);
-            _view.FindViewById<TextView>(Resource.Id.tv_location).Text = "Location : " + _list._tloc;
-            _view.FindViewById<TextView>(Resource.Id.tv_tour_purpose).Text = "Purpose : " + _list._desc;
-            _view.FindViewById<TextView>(Resource.Id.tv_tour_feedback).Text = "Feedback : " + _list._fed;
-            _view.FindViewById<TextView>(Resource.Id.tv_tour_date).Text = "Date : " + _list._tdt;
-            _view.FindViewById<TextView>(Resource.Id.tv_tourby).Text = "Tour By : " + _list._eby ;
+            _view.FindViewById<TextView>(Resource.Id.tv_location).Text = "Location : " + _data._tloc;
+            _view.FindViewById<TextView>(Resource.Id.tv_tour_purpose).Text = "Purpose : " + _data._desc;
+            _view.FindViewById<TextView>(Resource.Id.tv_tour_feedback).Text = "Feedback : " + _data._fed;
+            _view.FindViewById<TextView>(Resource.Id.tv_tour_date).Text = "Date : " + _data._tdt;
+            _view.FindViewById<TextView>(Resource.Id.tv_tourby).Text = "Tour By : " + _data._eby ;
             // With Option 2 the serial view is collapsed. Gone removes it from the layout, so the
             // other fields move up instead of leaving a gap.
             if (Option == 2)

@@ -46,7 +46,7 @@ namespace ERP
 
         public override View GetView(int position, View _view, ViewGroup parent)
         {
-            LT_Vehicle_BO _list = _lists[position];
+            LT_Vehicle_BO _data = _lists[position];
 
             // The inflater is fetched once, on the first row, and reused for every later row.
             if (inflater == null)
@@ -61,13 +61,13 @@ namespace ERP
                 _view = inflater.Inflate(resource, parent, false);
             }
 
-            _view.FindViewById<TextView>(Resource.Id.tv_reference).Text = _list._ref;
-            _view.FindViewById<TextView>(Resource.Id.tv_date).Text = "Date : " + _list._bdt;
-            _view.FindViewById<TextView>(Resource.Id.tv_start_meter).Text = "Start Meter No. : " + _list._bst;
-            _view.FindViewById<TextView>(Resource.Id.tv_end_meter).Text = "End Meter No. : " + _list._bend;
+            _view.FindViewById<TextView>(Resource.Id.tv_reference).Text = _data._ref;
+            _view.FindViewById<TextView>(Resource.Id.tv_date).Text = "Date : " + _data._bdt;
+            _view.FindViewById<TextView>(Resource.Id.tv_start_meter).Text = "Start Meter No. : " + _data._bst;
+            _view.FindViewById<TextView>(Resource.Id.tv_end_meter).Text = "End Meter No. : " + _data._bend;
             // The distance is shown with a fixed "KM" suffix and no space, for example "Distance :
             // 12KM".
-            _view.FindViewById<TextView>(Resource.Id.tv_distance).Text = "Distance : " + _list._dist + "KM";
+            _view.FindViewById<TextView>(Resource.Id.tv_distance).Text = "Distance : " + _data._dist + "KM";
             return _view;
         }
     }

@@ -44,7 +44,7 @@ namespace ERP
 
         public override View GetView(int position, View _view, ViewGroup parent)
         {
-            var _list = _lists[position];
+            var _data = _lists[position];
 
             if (inflater == null)
             {
@@ -56,16 +56,16 @@ namespace ERP
                 _view = inflater.Inflate(resource, parent, false);
             }
 
-            _view.FindViewById<TextView>(Resource.Id.tv_name).Text = _list._nm + " (" + _list._id + ")";
-            _view.FindViewById<TextView>(Resource.Id.tv_designation).Text = "Designation : " + _list._dgn;
-            _view.FindViewById<TextView>(Resource.Id.tv_department).Text = "Department : " + _list._dtn;
-            _view.FindViewById<TextView>(Resource.Id.tv_location).Text = "Location : " + _list._ln;
+            _view.FindViewById<TextView>(Resource.Id.tv_name).Text = _data._nm + " (" + _data._id + ")";
+            _view.FindViewById<TextView>(Resource.Id.tv_designation).Text = "Designation : " + _data._dgn;
+            _view.FindViewById<TextView>(Resource.Id.tv_department).Text = "Department : " + _data._dtn;
+            _view.FindViewById<TextView>(Resource.Id.tv_location).Text = "Location : " + _data._ln;
             // The handler is detached while the tag and Checked are set, so a recycled row does
             // not write this row's value into the item it showed before.
             CheckBox checkbox = _view.FindViewById<CheckBox>(Resource.Id.checkbox);
             checkbox.CheckedChange -= checkbox_CheckedChange;
             checkbox.Tag = position;
-            checkbox.Checked = _list._ha;
+            checkbox.Checked = _data._ha;
             checkbox.CheckedChange += checkbox_CheckedChange;
 
             return _view;

@@ -41,7 +41,7 @@ namespace ERP
 
         public override View GetView(int position, View _view, ViewGroup parent)
         {
-            LT_User_Basic_BO _list = _lists[position];
+            LT_User_Basic_BO _data = _lists[position];
 
             if (inflater == null)
             {
@@ -53,16 +53,16 @@ namespace ERP
                 _view = inflater.Inflate(resource, parent, false);
             }
 
-            _view.FindViewById<TextView>(Resource.Id.tv_user_id).Text = "ID : " + _list._id;
-            _view.FindViewById<TextView>(Resource.Id.tv_user_info).Text = string.Join(", ", new string[] { _list._dgn, _list._dtn, _list._ln }.Where(x => !string.IsNullOrEmpty(x)));
+            _view.FindViewById<TextView>(Resource.Id.tv_user_id).Text = "ID : " + _data._id;
+            _view.FindViewById<TextView>(Resource.Id.tv_user_info).Text = string.Join(", ", new string[] { _data._dgn, _data._dtn, _data._ln }.Where(x => !string.IsNullOrEmpty(x)));
 
             // The handler is detached while the row is bound, so setting Checked does not write
             // into the officer the recycled row showed before.
             CheckBox checkbox = _view.FindViewById<CheckBox>(Resource.Id.chk_assign);
             checkbox.CheckedChange -= checkbox_CheckedChange;
-            checkbox.Text = _list._nm;
+            checkbox.Text = _data._nm;
             checkbox.Tag = position;
-            checkbox.Checked = _list._ha;
+            checkbox.Checked = _data._ha;
             checkbox.CheckedChange += checkbox_CheckedChange;
 
             return _view;

@@ -43,7 +43,7 @@ namespace ERP
 
         public override View GetView(int position, View _view, ViewGroup parent)
         {
-            LT_User_Basic_BO _list = _lists[position];
+            LT_User_Basic_BO _data = _lists[position];
 
             if (inflater == null)
             {
@@ -55,12 +55,12 @@ namespace ERP
                 _view = inflater.Inflate(resource, parent, false);
             }
 
-            _view.FindViewById<TextView>(Resource.Id.tv_user_name).Text = _list._nm;
-            _view.FindViewById<TextView>(Resource.Id.tv_user_id).Text = "ID : " + _list._id;
-            _view.FindViewById<TextView>(Resource.Id.tv_user_info).Text = string.Join(", ", new string[] { _list._dgn, _list._dtn, _list._ln }.Where(x => !string.IsNullOrEmpty(x)));
+            _view.FindViewById<TextView>(Resource.Id.tv_user_name).Text = _data._nm;
+            _view.FindViewById<TextView>(Resource.Id.tv_user_id).Text = "ID : " + _data._id;
+            _view.FindViewById<TextView>(Resource.Id.tv_user_info).Text = string.Join(", ", new string[] { _data._dgn, _data._dtn, _data._ln }.Where(x => !string.IsNullOrEmpty(x)));
 
             Button btn_remove = _view.FindViewById<Button>(Resource.Id.btn_remove);
-            btn_remove.Tag = _list._id;
+            btn_remove.Tag = _data._id;
             btn_remove.Click -= btn_remove_Click;
             btn_remove.Click += btn_remove_Click;
 

@@ -44,7 +44,7 @@ namespace ERP
 
         public override View GetView(int position, View _view, ViewGroup parent)
         {
-            var _list = _lists[position];
+            var _data = _lists[position];
 
             if (inflater == null)
             {
@@ -56,15 +56,15 @@ namespace ERP
                 _view = inflater.Inflate(resource, parent, false);
             }
 
-            _view.FindViewById<TextView>(Resource.Id.tv_reference).Text = "Ref No : " + _list._ref;
-            _view.FindViewById<TextView>(Resource.Id.tv_date).Text = "Date : " + _list._dt;
-            _view.FindViewById<TextView>(Resource.Id.tv_location).Text = "Branch : " + _list._loc;
-            _view.FindViewById<TextView>(Resource.Id.tv_customer_name).Text = "Customer : " + _list._nm;
-            _view.FindViewById<TextView>(Resource.Id.tv_mode).Text = "Mode : " + _list._pnm;
-            _view.FindViewById<TextView>(Resource.Id.tv_amount).Text = "Amount : " + _list._amt;
-            _view.FindViewById<TextView>(Resource.Id.tv_receipt).Text = "Receipt : " + _list._rpt;
-            _view.FindViewById<TextView>(Resource.Id.tv_entry_by).Text = "Entry By : " + _list._unm;
-            _view.FindViewById<TextView>(Resource.Id.tv_status).Text = "Status : " + _list._st;
+            _view.FindViewById<TextView>(Resource.Id.tv_reference).Text = "Ref No : " + _data._ref;
+            _view.FindViewById<TextView>(Resource.Id.tv_date).Text = "Date : " + _data._dt;
+            _view.FindViewById<TextView>(Resource.Id.tv_location).Text = "Branch : " + _data._loc;
+            _view.FindViewById<TextView>(Resource.Id.tv_customer_name).Text = "Customer : " + _data._nm;
+            _view.FindViewById<TextView>(Resource.Id.tv_mode).Text = "Mode : " + _data._pnm;
+            _view.FindViewById<TextView>(Resource.Id.tv_amount).Text = "Amount : " + _data._amt;
+            _view.FindViewById<TextView>(Resource.Id.tv_receipt).Text = "Receipt : " + _data._rpt;
+            _view.FindViewById<TextView>(Resource.Id.tv_entry_by).Text = "Entry By : " + _data._unm;
+            _view.FindViewById<TextView>(Resource.Id.tv_status).Text = "Status : " + _data._st;
 
             return _view;
         }

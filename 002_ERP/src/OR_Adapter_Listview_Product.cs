@@ -44,7 +44,7 @@ namespace ERP
 
         public override View GetView(int position, View _view, ViewGroup parent)
         {
-            var _list = _lists[position];
+            var _data = _lists[position];
 
             if (inflater == null)
             {
@@ -57,13 +57,13 @@ namespace ERP
             }
 
             _view.FindViewById<TextView>(Resource.Id.tv_serial).Text = "SN-" + (position + 1).ToString();
-            _view.FindViewById<TextView>(Resource.Id.tv_product_name).Text = _list._pnm;
-            _view.FindViewById<TextView>(Resource.Id.tv_type).Text = "Type : " + _list._tnm;
-            _view.FindViewById<TextView>(Resource.Id.tv_unit).Text = "Unit : " + _list._unm;
+            _view.FindViewById<TextView>(Resource.Id.tv_product_name).Text = _data._pnm;
+            _view.FindViewById<TextView>(Resource.Id.tv_type).Text = "Type : " + _data._tnm;
+            _view.FindViewById<TextView>(Resource.Id.tv_unit).Text = "Unit : " + _data._unm;
             TextView tv_qty = _view.FindViewById<TextView>(Resource.Id.tv_qty);
-            tv_qty.Text = "Sales Qty : " + _list._qty.ToString("N2");
+            tv_qty.Text = "Sales Qty : " + _data._qty.ToString("N2");
             tv_qty.Visibility = Option == 3 ? ViewStates.Visible : ViewStates.Gone;
-            _view.FindViewById<TextView>(Resource.Id.tv_rate).Text = "Rate : " + _list._rate.ToString("N2");
+            _view.FindViewById<TextView>(Resource.Id.tv_rate).Text = "Rate : " + _data._rate.ToString("N2");
 
             return _view;
         }

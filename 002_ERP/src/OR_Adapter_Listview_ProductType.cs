@@ -44,7 +44,7 @@ namespace ERP
 
         public override View GetView(int position, View _view, ViewGroup parent)
         {
-            Master_BO _list = _lists[position];
+            Master_BO _data = _lists[position];
 
             if (inflater == null)
             {
@@ -57,10 +57,10 @@ namespace ERP
             }
 
             _view.FindViewById<TextView>(Resource.Id.tv_serial).Text = "S.N : " + (position + 1);
-            _view.FindViewById<TextView>(Resource.Id.tv_code).Text = "Code : " + _list._Code;
-            _view.FindViewById<TextView>(Resource.Id.tv_name).Text = "Name : " + _list._Name;
+            _view.FindViewById<TextView>(Resource.Id.tv_code).Text = "Code : " + _data._Code;
+            _view.FindViewById<TextView>(Resource.Id.tv_name).Text = "Name : " + _data._Name;
             // _Status_Desc holds the status code: "A" is Active, anything else Inactive.
-            _view.FindViewById<TextView>(Resource.Id.tv_status).Text = "Status : " + (_list._Status_Desc == "A" ? "Active" : "Inactive");
+            _view.FindViewById<TextView>(Resource.Id.tv_status).Text = "Status : " + (_data._Status_Desc == "A" ? "Active" : "Inactive");
 
             return _view;
         }

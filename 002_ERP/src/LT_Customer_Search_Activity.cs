@@ -161,10 +161,10 @@ namespace ERP
                 }
                 else if (_option == 2)
                 {
-                    Intent _customer_entry = new Intent(this, typeof(LT_Customer_Detail_Activity));
-                    _customer_entry.PutExtra("LT_Customer_BO", JsonConvert.SerializeObject(_customer_bo));
-                    _customer_entry.PutExtra("option", 1);
-                    StartActivity(_customer_entry);
+                    Intent _customer_detail = new Intent(this, typeof(LT_Customer_Detail_Activity));
+                    _customer_detail.PutExtra("LT_Customer_BO", JsonConvert.SerializeObject(_customer_bo));
+                    _customer_detail.PutExtra("option", 1);
+                    StartActivity(_customer_detail);
 
                 }
             }

@@ -188,12 +188,12 @@ namespace ERP
                 List<BO.LT_Customer_BO> queryCustomers = new List<BO.LT_Customer_BO>();
                 if (text != null && text.Length > 0)
                 {
-                    foreach (var contact in _return_searched_info)
+                    foreach (var customer in _return_searched_info)
                     {
-                        if (contact != null)
+                        if (customer != null)
                         {
                             text = text.ToLower();
-                            if ((contact._cnm + " " + contact._cmo + " " + contact._cid).ToLower().Contains(text)) { queryCustomers.Add(contact); }
+                            if ((customer._cnm + " " + customer._cmo + " " + customer._cid).ToLower().Contains(text)) { queryCustomers.Add(customer); }
                         }
                     }
                     return queryCustomers;
